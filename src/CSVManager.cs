@@ -1646,7 +1646,7 @@ public class CSVManager
 
 			// The row is already stored before this check. An out-of-range slot type is only
 			// logged, not removed.
-			if (stagePVPTable.slotType >= 0 && stagePVPTable.slotType < (int)GameSlotType.SlotType.ENUM_COUNT)
+			if (stagePVPTable.slotType >= 0 && stagePVPTable.slotType < (int)GameSlotType.SlotType.Max)
 				continue;
 			if (stagePVPTable.slotType == (int)Const.EventSlotType.SLOT_DUMMY_NORMAL)
 				continue;
@@ -1852,7 +1852,7 @@ public class CSVManager
 
 		// Every regular slot type needs at least one PVP row. The dummy event slot types are not
 		// required here.
-		for (int i = 0; i < (int)GameSlotType.SlotType.ENUM_COUNT; ++i)
+		for (int i = 0; i < (int)GameSlotType.SlotType.Max; ++i)
 		{
 			List<CSVStagePVPTable> pvpList;
 			if (m_stagePVPTable.TryGetValue(i, out pvpList) == false || pvpList.Count == 0)
@@ -2122,7 +2122,7 @@ public class CSVManager
 
 	/// <summary>
 	/// The price key is the grade's base key plus currLevel, so each level reads its own
-	/// SystemValue row. Example: Rare at level 2 reads ENHANCE_COIJN_RARE_SKILL_BASE + 2. A missing
+	/// SystemValue row. Example: Rare at level 2 reads SkillCardLevelUpPrice_ToLv1_Rare + 2. A missing
 	/// row gives 0 through GetSystemValue.
 	/// </summary>
 	public int GetSkillLevelUpPrice(Const.SkillGrade grade, int currLevel)
@@ -2133,15 +2133,15 @@ public class CSVManager
 		switch (grade)
 		{
 		case Const.SkillGrade.Normal:
-			csvSystemValueKey = (int)CSVSystemValue.Key.ENHANCE_COIJN_NORMAL_SKILL_BASE + enhanceIndex;
+			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Normal + enhanceIndex;
 			break;
 
 		case Const.SkillGrade.Rare:
-			csvSystemValueKey = (int)CSVSystemValue.Key.ENHANCE_COIJN_RARE_SKILL_BASE + enhanceIndex;
+			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Rare + enhanceIndex;
 			break;
 
 		case Const.SkillGrade.Epic:
-			csvSystemValueKey = (int)CSVSystemValue.Key.ENHANCE_COIJN_EPIC_SKILL_BASE + enhanceIndex;
+			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Epic + enhanceIndex;
 			break;
 
 		default:

@@ -220,8 +220,8 @@ public class GameServerReqReward : GameServerJob
 
                                     // The free pack count fills the {0} slot in the localized
                                     // message.
-                                    string message = string.Format(ExLocalization.Instance.GetString(Const.StringKey(180)), freePack); //"무료팩 {0}개 지급 되었습니다."
-                                    PopupManager.Inst.AddNoticeSimpleText(Notice.Type.Ok, message);
+                                    string freePackMessage = string.Format(ExLocalization.Instance.GetString(Const.StringKey(180)), freePack); //"무료팩 {0}개 지급 되었습니다."
+                                    PopupManager.Inst.AddNoticeSimpleText(Notice.Type.Ok, freePackMessage);
                                 }
 
                                 if (resultList.Count > 0)

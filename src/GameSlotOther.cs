@@ -1292,12 +1292,12 @@ public class GameSlotOther : GameSlot
 						case Const.SkillType.DestroyLineLR:
 							{
 								int percent = skillData.GetParam(0);
-								int lineCount = skillData.GetParam(1);
+								int destroyLineCount = skillData.GetParam(1);
 
 								// Clears lines from row 7 upward, centre column 3 first and then
 								// pairs outward (2/4, 1/5, 0/6).
 								int[] posX = new int[] { 3, 2, 4, 1, 5, 0, 6 };
-								for (int i = 0; i < lineCount; i++) {
+								for (int i = 0; i < destroyLineCount; i++) {
 									int y = 7 - i;
 
 									int x = 0;
@@ -1491,7 +1491,7 @@ public class GameSlotOther : GameSlot
 					if (currAttackedCount > 0) {
 						int attackedCount = currAttackedCount;
 						Vector2 discount = GameSlotType.Inst.GetDiscountForDestroyAttackedBlock(attackedCount, attackCount);
-						int attackedDiscount = (int)discount.x;
+						int comboAttackedDiscount = (int)discount.x;
 						int attackDiscount = (int)discount.y;
 						int leftCount = attackCount - attackDiscount;
 
@@ -1500,7 +1500,7 @@ public class GameSlotOther : GameSlot
 						gameData.combo = m_comboCount;
 						gameData.attackAllCount = attackCount;
 						gameData.attackedCount = attackedCount;
-						gameData.discountAttackedCount = attackedDiscount;
+						gameData.discountAttackedCount = comboAttackedDiscount;
 						gameData.attackCount = leftCount;
 						List<bool> isMirror = new List<bool>();
 						for (int i = 0; i < 4; i++) {
@@ -1556,7 +1556,7 @@ public class GameSlotOther : GameSlot
 	{
 		int initBallCount = InitBallCount;
 
-		if (UserData.Inst.dynamic.tutorialStep == UserData.TutorialStep.None && UserData.Inst.userStuff.tutorialGameSkill) {
+		if (UserData.Inst.dynamic.tutorialStep == Const.TutorialStep.None && UserData.Inst.userStuff.tutorialGameSkill) {
 			float diffTime = Time.time - UserData.Inst.userStuff.tutorialGameSkillTime;
 
 			int groupCount = (int)CSVManager.Inst.GetSystemValue(CSVSystemValue.Key.TutorialGame01_AIBall_GroupCount);
@@ -1564,8 +1564,8 @@ public class GameSlotOther : GameSlot
 				// System values come in consecutive time/ball pairs. The last pair whose time has
 				// passed sets the count, e.g. times 10 and 20 with balls 3 and 4 give 3 at 15 s
 				// and 4 at 25 s. Before the first time it stays at 5.
-				var timeKey = CSVSystemValue.Key.TutorialGame01_AIBall_Time1 + i * 2;
-				var ballKey = CSVSystemValue.Key.TutorialGame01_AIBall_Time1 + 1 + i * 2;
+				var timeKey = CSVSystemValue.Key.TutorialGame01_AIBall_Time00 + i * 2;
+				var ballKey = CSVSystemValue.Key.TutorialGame01_AIBall_Time00 + 1 + i * 2;
 				float time = CSVManager.Inst.GetSystemValue(timeKey);
 				int value = (int)CSVManager.Inst.GetSystemValue(ballKey);
 				if (diffTime < time) {

@@ -325,11 +325,11 @@ public class GameSlotUIMySelf : GameSlotUI
     {
         switch (GameStage.Inst.gameMode)
         {
-            case GameMode.Stage:
+            case Const.GameMode.Stage:
                 m_goGameLoseUI.SetActive(false);
                 GameStage.Inst.gameStrategy.GotoLobby(LobbyStage.Page.Stage, true);
                 break;
-            case GameMode.PVPUserAI:
+            case Const.GameMode.PVPUserAI:
                 m_goGameLoseUI.SetActive(false);
                 GameStage.Inst.gameSlotMySelf.SetGameResult(
                     GameStage.Inst.gameSlotMySelf.gamePlayRankByServer,
@@ -339,7 +339,7 @@ public class GameSlotUIMySelf : GameSlotUI
                 GameStage.Inst.gameSlotMySelf.gameResultToCoin);
                 GameStage.Inst.gameStrategy.SetGameResult();
                 break;
-            case GameMode.PVPAI:
+            case Const.GameMode.PVPAI:
                 m_goGameLoseUI.SetActive(false);
                 // In Team4 against AI the local rank is always recorded as 2; Elo is passed
                 // unchanged as both before and after, and coins as zero.
@@ -347,8 +347,8 @@ public class GameSlotUIMySelf : GameSlotUI
                 GameStage.Inst.gameSlotMySelf.SetGameResult(rank1, UserData.Inst.eloNum, UserData.Inst.eloNum, 0, 0);
                 GameStage.Inst.gameStrategy.SetGameResult();
                 break;
-            case GameMode.PVPUser:
-            case GameMode.PVPUserFriendly:
+            case Const.GameMode.PVPUser:
+            case Const.GameMode.PVPUserFriendly:
                 // The lose screen stays up until the server replies, so a failure can still show
                 // the notice below.
                 GameServerManager.Inst.OnReqExitResultGame(OnCallbackReqExitResultGame);

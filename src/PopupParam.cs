@@ -9,9 +9,9 @@ public class PopupParam
 	protected PopupManager.PopupType m_popupType = PopupManager.PopupType.None;
 
 	/// <summary>
-	/// func is stored as given and may be null.
+	/// func is stored as given and may be null or left out.
 	/// </summary>
-	public PopupParam(PopupManager.PopupType popupType, Popup.Callback func)
+	public PopupParam(PopupManager.PopupType popupType, Popup.Callback func = null)
 	{
 		m_popupType = popupType;
         m_onCallback = func;

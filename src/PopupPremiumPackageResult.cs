@@ -1,3 +1,5 @@
+using UnityEngine;
+
 class PremiumPackageResultParam : PopupParam
 {
 	private int m_inAppPurchaseKey;
