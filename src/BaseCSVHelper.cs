@@ -63,9 +63,21 @@ public class CSVFile
 
 public class BaseCSVHelper
 {
+	/// <summary>
+	/// Reads a plain CSV file at csvPath under Application.dataPath (the editor's tables); null,
+	/// with an error logged, when the file is missing.
+	/// </summary>
 	public static CSVFile Load(string csvPath)
 	{
-		return null;
+		string _path = System.IO.Path.Combine(Application.dataPath, csvPath);
+		if (System.IO.File.Exists(_path) == false)
+		{
+			Debug.LogError("[csv] Invalid csv Path : " + _path);
+			return null;
+		}
+		CSVFile _file = new CSVFile();
+		_file.Load(System.IO.File.ReadAllText(_path));
+		return _file;
 	}
 	public static CSVFile LoadInResource(string csvPath)
 	{

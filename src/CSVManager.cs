@@ -1116,6 +1116,7 @@ public class CSVManager
 	void LoadAIName() 
 	{ 
 		m_aiName.Clear();
+		m_aiNameChina.Clear();
 
 		string fileName = "AIName";
 		CSVFile csv = LoadCSVFile(fileName);

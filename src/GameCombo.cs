@@ -61,7 +61,7 @@ public class GameCombo : MonoBehaviour {
         if(m_goTweenCombo != null) {
             m_comboStartInitDuration = m_goTweenComboStart.duration;
             m_comboStartInitScaleFromX = m_goTweenComboStart.from.x;
-            m_comboStartInitScaleToX = m_goTweenComboStart.from.x;
+            m_comboStartInitScaleToX = m_goTweenComboStart.to.x;
         }
     }
 

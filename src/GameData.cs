@@ -42,7 +42,7 @@ public class GameData {
             case GameDataType.GameDataType_Lose:                    retData = new GameDataLose();                       break;
             case GameDataType.GameDataType_InteractiveTurnCount:    retData = new GameDataInteractiveTurnCount();       break;
             case GameDataType.GameDataType_BlockMove: retData = new GameDataBlockMove(); break;
-            default: Debug.LogError("[GameData] Invalid GameDataType : " + type); break;
+            default: Debug.LogError("[GameData] Invalid GameDataType : " + type); return null;
         }
 
         retData.Init(packet);

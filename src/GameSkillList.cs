@@ -255,8 +255,7 @@ public class GameSkillList : MonoBehaviour {
 			// PressedSkillCard의 위치를 설정
 			if (m_goPressedSkillCardMovePos != null) {
 				m_goPressedMove.gameObject.SetActive(true);
-				int mySlot		= GameSkillSlot.MAX_SLOT_COUNT;
-				m_pressedSkillCard.Init(GetSkillData(index), SkillCard.State.GameSkillSlot, true, IsByCopySkill(index), 0, mySlot);
+				m_pressedSkillCard.Init(GetSkillData(index), SkillCard.State.GameSkillSlot, true, IsByCopySkill(index), 0, GetSkillData(index).csv.iconAtlasIdx);
 
 				m_goPressedSkillCardTween.PlayTweenOpenAnim();
 				// PressedSkillCard 드래깅 위치 설정

@@ -349,13 +349,14 @@ public class PopupManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The queue is cleared first so closing popups does not pull queued ones in. Iterating by
-	/// index while ClosePopup removes entries can skip some, which the check below reports.
+	/// The queue is cleared first so closing popups does not pull queued ones in. Closing from the
+	/// top down keeps each ClosePopup's removal from shifting the entries still to visit; the
+	/// check below reports a popup opened meanwhile (by a callback).
 	/// </summary>
 	public void ClosePopupAll()
 	{
 		m_wait.Clear();
-		for (int i = 0; i < m_currentPopupList.Count; i++)
+		for (int i = m_currentPopupList.Count - 1; i >= 0; i--)
 		{
 			m_currentPopupList[i].ClosePopup();
 		}
@@ -415,7 +416,7 @@ public class PopupManager : MonoBehaviour
 	{
 		string num = string.Format("{0}:{1}:{2}", code, code02, code03);
 		string msg = string.Format(ExLocalization.Instance.GetString(Const.StringKey(500)), num);
-		Inst.AddNoticeSimpleText(Notice.Type.Ok, msg);
+		Inst.AddNoticeSimpleText(Notice.Type.Ok, msg, callback);
 		Debug.LogError("[debug] Network Failed " + msg);
 	}
 

@@ -99,6 +99,13 @@ public class StageInfoPopup : GameEndPopup
 		for (int i = 0; i < 3; ++i)
 		{
 			SkillData sd = UserData.Inst.GetSkillSlotSkillData(i);
+			// An empty slot shows no card.
+			m_skillCard[i].gameObject.SetActive(sd != null);
+			if (sd == null)
+			{
+				m_goSkillLocked[i].SetActive(false);
+				continue;
+			}
 
 			bool isLocked = false;
 			if (sd.csv.isLockedInStageMode)

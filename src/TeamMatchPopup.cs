@@ -7,6 +7,8 @@ public class TeamMatchPopup : Popup
 {
 	public void OnClickedTeam4()
 	{
+		// A random match is against users, whatever the training mode set before.
+		GameStage.Inst.isPVPAI = false;
 		PagePVP.Inst.StartGame(GameSlotType.SlotType.Team4);
 		ClosePopup();
 	}

@@ -105,7 +105,7 @@ public class UserAchievement
         {
             if (achiInfo[i].achiType == (int)type)
             {
-                if (IsAlreadyComplete(i)) continue;
+                if (IsAlreadyComplete(achiInfo[i].key)) continue;
 
                 if (IsComplete(achiInfo[i]))
                 {
