@@ -1,12 +1,16 @@
 using System;
 using System.Globalization;
+using System.Xml;
+using GameServerStub;
 using UnityEngine;
+using WebServerStub;
 
 namespace Example
 {
 	/// <summary>
-	/// The host: plays as the Unity editor, builds the scene and runs the frame loop for a bounded
-	/// time (--seconds N, default 6); the engine stand-in prints the game's log.
+	/// The host: starts the game server and web server stand-ins on the ports of the settings,
+	/// plays as the Unity editor, builds the scene and runs the frame loop for a bounded time
+	/// (--seconds N, default 6); the engine stand-in prints the game's log.
 	/// </summary>
 	public static class Program
 	{
@@ -23,10 +27,27 @@ namespace Example
 
 			Application.isEditor = true;
 
-			Scene.Build();
-			EngineHost.Run(seconds);
+			// The servers the settings point at, on this machine.
+			XmlDocument settings = new XmlDocument();
+			settings.LoadXml(Resources.Load<TextAsset>("Settings/ServerSettings").text);
+			int gamePort = int.Parse(settings.SelectSingleNode("Settings/GameServer").Attributes["port"].Value);
+			int webPort = new Uri(settings.SelectSingleNode("Settings/WebServer").Attributes["url"].Value).Port;
 
-			Console.WriteLine(string.Format("[Example] {0:f1} s run, stage : {1}", seconds, StageManager.Inst.currStage));
+			GameServer gameServer = new GameServer();
+			gameServer.Start(gamePort);
+			WebServer webServer = WebServer.Start(webPort);
+			Console.WriteLine(string.Format("[Example] game server on port {0}, web server at {1}", gameServer.Port, webServer.Url));
+			try
+			{
+				Scene.Build();
+				EngineHost.Run(seconds);
+				Console.WriteLine(string.Format("[Example] {0:f1} s run, stage : {1}", seconds, StageManager.Inst.currStage));
+			}
+			finally
+			{
+				webServer.Stop();
+				gameServer.Stop();
+			}
 			return 0;
 		}
 	}

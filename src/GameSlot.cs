@@ -90,10 +90,14 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	protected int m_boxDestroyCount = 0;
 	protected int m_boxDestroyCountTurn = 0;
 
+	protected int m_receivePacketCount = 0;
+
 	protected bool m_isBlackOut = false;
+	protected int m_blackOutTurn = 0;
 	protected int m_blackOutDisableTurn = 0;
 	protected int m_mirrorTurn = 0;
 	protected int m_skillLockTurn = 0;
+	protected List<SkillData> m_passiveSkillData = new List<SkillData>();
 	protected bool m_enableTutorialSkillUsing = false;
 	protected bool m_enableTutorialSkillEffect = false;
 
@@ -131,7 +135,8 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	public TurnStep turnStep { get { return m_turnStep; } }
 	public int gamePoint { get { return m_gamePoint; } }
 	public int boxDestroyCount { get { return m_boxDestroyCount; } }
-	public bool isBlackOut { get { return m_isBlackOut && m_blackOutDisableTurn == 0; } }
+	public bool isBlackOut { get { return (m_isBlackOut || m_blackOutTurn > 0) && m_blackOutDisableTurn == 0; } }
+	public List<SkillData> passiveSkillData { get { return m_passiveSkillData; } }
 	public int blackOutDisableTurn { get { return m_blackOutDisableTurn; } }
 	public string userId { get { return m_userId; } }
 	public GameTurnData turnData { get { return m_turnData; } }
@@ -185,6 +190,9 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 		m_boxDestroyCountTurn = 0;
 		m_mirrorTurn = 0;
 		m_skillLockTurn = 0;
+		m_blackOutTurn = 0;
+		m_blackOutDisableTurn = 0;
+		m_passiveSkillData.Clear();
 		m_lastUseSkillData = null;
 		m_isPressed = false;
 		ResetSkillInfo();
@@ -356,7 +364,6 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	{
 		m_receivePacketCount++;
 	}
-	protected int m_receivePacketCount = 0;
 
 	public virtual bool IsShowingEffect()
 	{
@@ -374,7 +381,7 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	}
 
 	/// <summary>
-	/// Leaves the game stage's strategy to decide the match when this board has lost.
+	/// The scene's game stage; null for a board without one (no StageManager in the scene).
 	/// </summary>
 	protected static GameStage FindGameStage()
 	{
@@ -825,15 +832,19 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 				m_goGameSkillList.SetLock(false);
 			}
 		}
+		if (m_blackOutTurn > 0)
+		{
+			m_blackOutTurn--;
+		}
 		if (m_blackOutDisableTurn > 0)
 		{
-			SetBlackOutDisableTurn(m_blackOutDisableTurn - 1);
+			m_blackOutDisableTurn--;
 		}
+		UpdateBlackOut();
 	}
 
 	/// <summary>
-	/// Lights the board for turn turn ends (a jellyfish's work), or puts the stage's blackout back
-	/// at 0.
+	/// Lights the board for turn turn ends (a jellyfish's work); 0 lets a blackout darken it again.
 	/// </summary>
 	public void SetBlackOutDisableTurn(int turn)
 	{
@@ -975,17 +986,19 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	}
 
 	/// <summary>
-	/// A passive skill shows on this board only.
+	/// A passive skill stays in effect on this board only; it joins the board's passive skills.
 	/// </summary>
 	protected void ShowSkillPassiveArrow(SkillData skillData)
 	{
-		m_lastUseSkillData = skillData;
-		SetEnableTutorialSkillEffect(false);
+		if (skillData != null && m_passiveSkillData.Contains(skillData) == false)
+		{
+			m_passiveSkillData.Add(skillData);
+		}
 	}
 
 	/// <summary>
 	/// Another board's attack skill: a blackout darkens this board, a skill lock locks its cards,
-	/// each for the skill's turns (param 0, at least 1).
+	/// each for the skill's turn ends (param 0, at least 1).
 	/// </summary>
 	public void ReceiveSkillAttack(SkillData skillData)
 	{
@@ -993,7 +1006,8 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 		switch (skillData.skillType)
 		{
 			case Const.SkillType.BlackOut:
-				SetBlackOut(true);
+				m_blackOutTurn = turn;
+				UpdateBlackOut();
 				break;
 
 			case Const.SkillType.SkillLock:

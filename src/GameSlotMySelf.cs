@@ -77,19 +77,32 @@ public class GameSlotMySelf : GameSlot
 
 	#region State Functions
 	/// <summary>
-	/// The rank of a decided board is also the rank the result shows.
+	/// The rank of a decided board is also the rank the result shows. Coming to Lose closes the
+	/// shutter and then shows the lose screen; coming to Win closes the win shutter. The same
+	/// state again (the server's exit result) shows nothing more.
 	/// </summary>
 	public override void SetState(State state, int rank)
 	{
+		State prevState = m_state;
 		base.SetState(state, rank);
 
 		if (state == State.Win || state == State.Lose)
 		{
 			m_gamePlayRankByServer = rank;
-			if (m_gameSlotUI != null)
-			{
-				m_gameSlotUI.ShowGameCloseShutterAndGameOver(rank);
-			}
+		}
+
+		if (m_gameSlotUI == null || state == prevState)
+		{
+			return;
+		}
+
+		if (state == State.Lose)
+		{
+			m_gameSlotUI.ShowGameCloseShutterAndGameOver(rank);
+		}
+		else if (state == State.Win)
+		{
+			m_gameSlotUI.SetShowShutter(GameCloseShutter.ShutterState.Win, rank);
 		}
 	}
 

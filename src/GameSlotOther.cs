@@ -705,6 +705,7 @@ public class GameSlotOther : GameSlot
 
 				// 특정 시간이 지날 경우 GameData를 Skip
 				if (RealTime.time - m_lastProcessTime > 3.0f) {
+					int skipIdx = -1;
 					foreach (KeyValuePair<int, ReceivePacket> pair in m_receiveList) {
 						packet = pair.Value;
 						// Decode2 advances the read offset. It is restored so the packet can still
@@ -713,10 +714,13 @@ public class GameSlotOther : GameSlot
 						ushort packetType = packet.Decode2();
 						packet.offset = offset;
 
-						if (packetType == 3 || packetType == 7 || packetType == 8) {
-							m_receiveIdx = pair.Key;
-							break;
+						// The lowest such index: the list does not enumerate in index order.
+						if ((packetType == 3 || packetType == 7 || packetType == 8) && (skipIdx == -1 || pair.Key < skipIdx)) {
+							skipIdx = pair.Key;
 						}
+					}
+					if (skipIdx != -1) {
+						m_receiveIdx = skipIdx;
 					}
 				}
 			}
@@ -730,7 +734,7 @@ public class GameSlotOther : GameSlot
 
 		// 중복 처리는 하지 않는다.
 		int receiveIdx = packet.Decode2();
-		if (m_receiveList.ContainsKey(receiveIdx)) {
+		if (receiveIdx < m_receiveIdx || m_receiveList.ContainsKey(receiveIdx)) {
 			Debug.LogError(string.Format("[Debug] Already ReceiveIdx {0}, {1}", receiveIdx, m_receiveIdx));
 			return;
 		}

@@ -103,11 +103,14 @@ public class LobbyStage : MonoBehaviour
 		}
 		if (m_page == page) return;
 
+		// A hidden lobby (set from a match before it returns) cannot run the transition.
+		bool transition = showTransition && gameObject.activeInHierarchy;
+
 		m_page = page;
-		m_pageMenu.SetPage(page, showTransition);
+		m_pageMenu.SetPage(page, transition);
 
 		StopCoroutine("CoShowPage");
-		if (showTransition && gameObject.activeInHierarchy)
+		if (transition)
 		{
 			StartCoroutine("CoShowPage", page);
 		}

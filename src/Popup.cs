@@ -89,20 +89,23 @@ public class Popup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Deactivates first, so the manager's wait queue sees this type closed and may reopen it;
-	/// the callback comes last and may itself open popups.
+	/// Deactivates first, so the manager's wait queue sees this type closed and may reopen it
+	/// (Init then takes the next param); the callback and answer of this opening are taken before
+	/// that, and the callback comes last, so it may itself open popups.
 	/// </summary>
 	public virtual void ClosePopup()
 	{
+		Popup.Callback callback = m_onCallback;
+		int ret = m_return;
+		m_onCallback = null;
+
 		gameObject.SetActive(false);
 
 		PopupManager.Inst.ClosePopup(this);
 
-		Popup.Callback callback = m_onCallback;
-		m_onCallback = null;
 		if (callback != null)
 		{
-			callback(m_return);
+			callback(ret);
 		}
 	}
 }

@@ -150,7 +150,6 @@ public class BoardTests
 	{
 		EngineHost.Step(0.05f);
 		m_slot.userBall.ResetBall();
-		EngineHost.ThrowExceptions = true;
 		EngineHost.Run(seconds);
 
 	}

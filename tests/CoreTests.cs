@@ -63,9 +63,15 @@ public class CoreTests
 		StartGame();
 		GameStage first = StageManager.Inst.gameStage;
 
-		LobbyStage.Inst.DoPlayStage(1);
+		int stageNum = new System.Collections.Generic.List<int>(CSVManager.Inst.stageTable.Keys)[0];
+		PopupManager.Inst.AddPopup(new StageInfoParam(PopupManager.PopupType.StageInfo, stageNum, 1, 0, 0));
+		StageInfoPopup info = PopupManager.Inst.GetComponentInChildren<StageInfoPopup>();
+		info.OnClickedPlay();
+		Assert.False(info.gameObject.activeSelf);
 		RunUntil(() => StageManager.Inst.currStage == StageManager.StageType.Game && FadeCleared(), 5f);
-		Assert.True(first.gameObject.activeSelf);
+		Assert.True(first.gameObject.activeSelf && first.isLoaded);
+		Assert.Equal(Const.GameMode.Stage, first.gameMode);
+		Assert.Equal(stageNum, first.stageNum);
 		Assert.False(LobbyStage.Inst.gameObject.activeSelf);
 
 		StageManager.Inst.ChangeStage(StageManager.StageType.Lobby);
@@ -86,6 +92,7 @@ public class CoreTests
 		UserData.Inst.Save();
 
 		old.CallbackResetAndGotoLogin(0);
+		EngineHost.Step(1 / 30f);
 		Assert.True(old == null);
 		RunUntil(() => StageManager.Inst.loginStage.gameObject.activeSelf, 2f);
 		Assert.Equal(StageManager.StageType.Login, StageManager.Inst.currStage);
@@ -113,11 +120,13 @@ public class CoreTests
 		sys.gameObject.SendMessage("OnApplicationFocus", false);
 		EngineHost.Step(590f);
 		sys.gameObject.SendMessage("OnApplicationFocus", true);
+		EngineHost.Step(1 / 30f);
 		Assert.True(sys != null);
 
 		sys.gameObject.SendMessage("OnApplicationFocus", false);
 		EngineHost.Step(601f);
 		sys.gameObject.SendMessage("OnApplicationFocus", true);
+		EngineHost.Step(1 / 30f);
 		Assert.True(sys == null);
 		RunUntil(() => StageManager.Inst.loginStage.gameObject.activeSelf, 2f);
 	}

@@ -36,6 +36,7 @@ public class GameUITests : IDisposable
 		if (m_web != null) m_web.Stop();
 		GameServerManager.serverInfo = null;
 		NetworkManager.webUrl = null;
+		UICamera.currentTouch = null;
 		File.Delete(m_prefs);
 	}
 
@@ -92,6 +93,12 @@ public class GameUITests : IDisposable
 	static bool PageSelected(LobbyStage.Page page)
 	{
 		return LobbyStage.Inst.m_pageMenu.m_goButton[(int)page].m_goIconEnable.activeSelf;
+	}
+
+	/// <summary>The manager's popup of the type (GetPopup finds only popups opened before).</summary>
+	static Popup PopupOf(PopupManager.PopupType type)
+	{
+		return PopupManager.Inst.m_parentPopup.transform.GetChild((int)type).GetComponent<Popup>();
 	}
 
 	static Popup Open(PopupParam param)
@@ -241,28 +248,41 @@ public class GameUITests : IDisposable
 		RunUntil(() => ui.m_goGameLoseUI.activeSelf, 2f);
 		Assert.False(ui.IsPlayingLoseUI());
 
-		// PVPUser: the game server has gone; the failed exit result opens notice 179 → login.
+		// Stage: back to the lobby's stage page.
+		LobbyStage.Inst.SetPage(LobbyStage.Page.Shop, false);
+		GameStage.Inst.SetStageGame(1);
+		ui.OnClickedExit();
+		Assert.False(ui.m_goGameLoseUI.activeSelf);
+		Run(1.5f);
+		Assert.True(PageSelected(LobbyStage.Page.Stage));
+
+		// PVPUser: the lose screen waits for the game server's exit result, then the result.
 		m_server = new GameServer();
 		m_server.Start(0);
-		m_server.Stop();
+		m_server.Player.Match = new MatchRecord { Rank = 2, EloChange = 10 };
 		GameServerManager.serverInfo = new SocketServerInfo("127.0.0.1", m_server.Port, ServerType.GameServer);
-		int loads = 0;
-		SceneManager.RegisterScene(0, () => loads++);
+		ui.SetShowGameOver(true, true);
 		GameStage.Inst.SetPVPGame(Const.GameMode.PVPUser, GameSlotType.SlotType.FFA2, null);
 		ui.OnClickedExit();
-		Notice notice = (Notice)PopupManager.Inst.GetPopup(PopupManager.PopupType.NoticeSimple);
+		Assert.True(ui.m_goGameLoseUI.activeSelf);
+		Popup result = PopupOf(PopupManager.PopupType.PvpGameLose);
+		RunUntil(() => result.gameObject.activeSelf, 5f);
+		Assert.False(ui.m_goGameLoseUI.activeSelf);
+		Assert.Equal(2, GameStage.Inst.gameSlotMySelf.gamePlayRankByServer);
+
+		// The game server has gone: the failed exit result opens notice 179 → login.
+		m_server.Stop();
+		int loads = 0;
+		SceneManager.RegisterScene(0, () => loads++);
+		ui.SetShowGameOver(true, true);
+		ui.OnClickedExit();
+		Notice notice = (Notice)PopupOf(PopupManager.PopupType.NoticeSimple);
 		RunUntil(() => notice.gameObject.activeSelf, 5f);
 		Assert.Equal("179", notice.m_goMessage.key);
 		Assert.True(ui.m_goGameLoseUI.activeSelf);
 		notice.OnClickedOk();
 		EngineHost.Step(1 / 30f);
 		Assert.Equal(1, loads);
-
-		// Stage: back to the lobby's stage page.
-		GameStage.Inst.SetStageGame(1);
-		ui.OnClickedExit();
-		Assert.False(ui.m_goGameLoseUI.activeSelf);
-		Assert.True(PageSelected(LobbyStage.Page.Stage));
 	}
 
 	[Fact]
@@ -358,6 +378,7 @@ public class GameUITests : IDisposable
 
 		p.OnClickedSkillChange();
 		Assert.False(p.gameObject.activeSelf);
+		Run(LobbyStage.TransitionDuration);
 		Assert.True(PageSelected(LobbyStage.Page.Skill));
 
 		GameStage.Inst.isPVPAI = true;
@@ -438,7 +459,7 @@ public class GameUITests : IDisposable
 
 		TeamMatchPopup p = (TeamMatchPopup)Open(new PopupParam(PopupManager.PopupType.TeamMatch, null));
 		p.OnClickedTeam4Friendly();
-		Popup friendly = PopupManager.Inst.GetPopup(PopupManager.PopupType.FriendFrienlyMatch);
+		Popup friendly = PopupOf(PopupManager.PopupType.FriendFrienlyMatch);
 		RunUntil(() => friendly.gameObject.activeSelf, 5f);
 		Assert.False(p.gameObject.activeSelf);
 		Assert.True(UserData.Inst.friend.friendList.ContainsKey(11));

@@ -153,31 +153,34 @@ public class PopupTests
 		int b = sm.PlaySfx(Const.SoundType.BoxHit);
 		Assert.True(a >= 0 && b >= 0 && a != b);
 		Assert.True(sm.IsPlayingSfx(a));
-		sm.StopSfx(a);
-		Assert.False(sm.IsPlayingSfx(a));
-
 		Assert.Equal(-1, sm.PlaySfx((Const.SoundType)99999));
 
-		CSVSoundInfo info = CSVManager.Inst.soundInfo[(int)Const.SoundType.BoxIceHit];
+		CSVSoundInfo info = CSVManager.Inst.soundInfo[(int)Const.SoundType.BoxHit];
 		int oldMax = info.maxCount;
-		info.maxCount = 1;
 		try
 		{
-			Assert.True(sm.PlaySfx(Const.SoundType.BoxIceHit) >= 0);
-			Assert.Equal(-1, sm.PlaySfx(Const.SoundType.BoxIceHit));
+			info.maxCount = 2;
+			Assert.Equal(-1, sm.PlaySfx(Const.SoundType.BoxHit));
+			sm.StopSfx(a);
+			Assert.False(sm.IsPlayingSfx(a));
+			Assert.True(sm.PlaySfx(Const.SoundType.BoxHit) >= 0);
+
+			// Unlimited: the rest of the pool fills, then every source is busy.
+			info.maxCount = 0;
+			int played = 0;
+			while (sm.PlaySfx(Const.SoundType.BoxHit) >= 0) played++;
+			Assert.Equal(sm.m_audioSfxCount - 2, played);
 		}
 		finally
 		{
 			info.maxCount = oldMax;
 		}
 
-		int played = 0;
-		while (sm.PlaySfx(Const.SoundType.BoxHit) >= 0) played++;
-		Assert.True(played < sm.m_audioSfxCount);
-
 		sm.SetEnableSfx(false);
 		UserData.Inst.userStuff.sfxOn = false;
-		Assert.Equal(-1, sm.PlaySfx(Const.SoundType.BoxHit));
+		Assert.Equal(-1, sm.PlaySfx(Const.SoundType.GameStart));
+		UserData.Inst.userStuff.sfxOn = true;
+		Assert.True(sm.PlaySfx(Const.SoundType.GameStart) >= 0);
 	}
 
 	[Fact]

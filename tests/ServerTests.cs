@@ -19,11 +19,12 @@ public class ServerTests : IDisposable
 	public ServerTests()
 	{
 		EngineHost.Reset();
+		Application.isEditor = true;
 		PlayerPrefs.FilePath = m_prefs;
 		PlayerPrefs.DeleteAll();
 		Example.Scene.Build();
-		if (CSVManager.Inst.skillInfo.Count == 0)
-			CSVManager.Inst.Load();
+		// The login stage loads the tables, the user data and the popups, then shows the lobby.
+		EngineHost.Run(3f);
 		SceneManager.RegisterScene(0, () => m_sceneLoads++);
 
 		m_server.Start(0);
@@ -170,27 +171,44 @@ public class ServerTests : IDisposable
 		Assert.True(m_server.Player.Quests[0].Claimed);
 	}
 
-	[Fact]
-	public void R4_ExitResult_SetsTheSlotsStateAndResult()
+	/// <summary>A user match lost on the board, its lose screen up: the player presses Exit.</summary>
+	static GameSlotUIMySelf ExitUserMatch()
 	{
-		m_server.Player.Elo = 1000;
+		GameStage.Inst.SetPVPGame(Const.GameMode.PVPUser, GameSlotType.SlotType.FFA2, null);
+		GameSlotUIMySelf ui = (GameSlotUIMySelf)GameStage.Inst.gameSlotMySelf.m_gameSlotUI;
+		ui.m_goGameLoseUI.SetActive(true);
+		ui.OnClickedExit();
+		return ui;
+	}
+
+	[Fact]
+	public void R4_ExitResult_SetsTheSlotsStateAndShowsTheResult()
+	{
+		m_server.Player.Elo = 1090;
 		m_server.Player.Match = new MatchRecord { Rank = 1, EloChange = 15 };
+
+		GameSlotUIMySelf ui = ExitUserMatch();
+		Pump(() => PopupManager.Inst.IsActivePopup(PopupManager.PopupType.PvpGameWin));
+
 		GameSlotMySelf slot = GameStage.Inst.gameSlotMySelf;
-
-		bool? result = null;
-		GameServerManager.Inst.OnReqExitResultGame(ok => result = ok);
-		Pump(() => result != null);
-
-		Assert.True(result);
 		Assert.Equal(GameSlot.State.Win, slot.state);
 		Assert.Equal(1, slot.gamePlayRankByServer);
-		Assert.Equal(1015, m_server.Player.Elo);
+		Assert.False(ui.m_goGameLoseUI.activeSelf);
+		Assert.True(PopupManager.Inst.IsActivePopup(PopupManager.PopupType.PvpGameWin));
+		Assert.Equal(1105, m_server.Player.Elo);
+	}
 
-		// No ended match left: the server does not ack.
-		result = null;
-		GameServerManager.Inst.OnReqExitResultGame(ok => result = ok);
-		Pump(() => result != null);
-		Assert.False(result);
+	[Fact]
+	public void R4_ExitResult_NoAck_ShowsNoticeLeadingToLogin()
+	{
+		GameSlotUIMySelf ui = ExitUserMatch();
+		Pump(() => PopupManager.Inst.IsActivePopup(PopupManager.PopupType.NoticeSimple));
+
+		Assert.True(ui.m_goGameLoseUI.activeSelf);
+		Assert.Equal(GameSlot.State.Empty, GameStage.Inst.gameSlotMySelf.state);
+		((Notice)PopupManager.Inst.GetPopup(PopupManager.PopupType.NoticeSimple)).OnClickedOk();
+		EngineHost.Step(1f / 30f);
+		Assert.Equal(1, m_sceneLoads);
 	}
 
 	public static IEnumerable<object[]> ErrorCases()
@@ -239,7 +257,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void ConnectedUserList_AndMatchPacketsReachTheirReaders()
+	public void ConnectedUserList_FillsTheListAndCallsBack()
 	{
 		m_server.ConnectedUsers.AddRange(new[] { "alice", "bob" });
 		bool? result = null;
@@ -248,5 +266,40 @@ public class ServerTests : IDisposable
 
 		Assert.True(result);
 		Assert.Equal(new[] { "alice", "bob" }, GameServerManager.Inst.connectedUserList);
+	}
+
+	/// <summary>Records what the manager hands a slot: the receive index, then the decoded event.</summary>
+	class RecordingSlot : GameSlot
+	{
+		public readonly List<KeyValuePair<int, GameData>> received = new List<KeyValuePair<int, GameData>>();
+
+		public override void AddReceivePacket(ReceivePacket packet)
+		{
+			base.AddReceivePacket(packet);
+			int index = packet.Decode2();
+			received.Add(new KeyValuePair<int, GameData>(index, GameData.DecodeGameData(packet)));
+		}
+	}
+
+	[Fact]
+	public void MatchPackets_GoToTheirSlotWithTheReceiveIndexFirst()
+	{
+		RecordingSlot slot = new GameObject("Slot2").AddComponent<RecordingSlot>();
+		GameStage.Inst.gameSlots[2] = slot;
+		// The client connects at its first request.
+		bool? result = null;
+		GameServerManager.Inst.OnReqConnectedUserList(ok => result = ok);
+		Pump(() => result != null);
+
+		m_server.SendGameData(2, new[]
+		{
+			new PacketWriter().Put2(5).Put2((int)GameDataType.GameDataType_Lose).Put1(3).ToArray(),
+			new PacketWriter().Put2(6).Put2((int)GameDataType.GameDataType_CharacterPos).PutFloat(1.5f).PutFloat(-2f).ToArray(),
+		});
+		Pump(() => slot.received.Count == 2);
+
+		Assert.Equal(new[] { 5, 6 }, slot.received.Select(r => r.Key));
+		Assert.Equal(3, ((GameDataLose)slot.received[0].Value).rank);
+		Assert.Equal(new Vector2(1.5f, -2f), ((GameDataCharacterPos)slot.received[1].Value).pos);
 	}
 }

@@ -361,6 +361,28 @@ public class UserTests : IDisposable
 		Assert.Equal(Date(2), Event.attendData.endDate);
 	}
 
+	static XmlDocument Xml(string text) { XmlDocument doc = new XmlDocument(); doc.LoadXml(text); return doc; }
+
+	[Fact]
+	public void LoadFromServer_ErrorCodeOrMissingListFails_NoResponseChangesNothing()
+	{
+		Roll(g => Quest(g, Const.QuestType.StageClear, 3), g => Quest(g, Const.QuestType.Login, 1),
+			g => Quest(g, Const.QuestType.ShowAd, 1), g => Quest(g, Const.QuestType.ShowAd, 2),
+			g => Quest(g, Const.QuestType.ShowAd, 3), g => Quest(g, Const.QuestType.ShowAd, 4));
+		List<int> ids = Event.questData.Select(q => q.questId).ToList();
+
+		Assert.False(Event.LoadFromServer(Xml("<response><code>7</code></response>")));
+		Assert.Contains(EngineHost.Errors, e => e.Contains("ResponseFail code:7"));
+		Assert.True(Event.LoadFromServer(Xml("<other/>")));
+		Assert.Equal(ids, Event.questData.Select(q => q.questId));
+
+		Assert.False(Event.LoadFromServer(Xml("<response><code>0</code><data><attend_list/></data></response>")));
+		Assert.Equal(ids, Event.questData.Select(q => q.questId));
+		Assert.False(Event.LoadFromServer(Xml("<response><code>0</code><data><quest_list>" +
+			"<quest idx=\"0\" id=\"5\" cnt=\"1\" date=\"1\" reward=\"0\"/></quest_list></data></response>")));
+		Assert.Equal(5, Event.questData[0].questId);         // quests taken before the missing attend_list
+	}
+
 	[Fact]
 	public void Web_FailedSave_KeepsQuestsModifiedForTheNextSave()
 	{
@@ -384,6 +406,7 @@ public class UserTests : IDisposable
 	public void QuestClaim_SavesToWebThenGameServerRewards()
 	{
 		EngineHost.Reset();
+		Application.isEditor = true;                         // the plain tables
 		Example.Scene.Build();
 		CSVManager.Inst.Load();
 		PopupManager.Inst.Load();

@@ -309,7 +309,8 @@ namespace GameServerStub
 
 		/// <summary>
 		/// The result of the player's ended match: the winner (rank 1) gains EloChange and keeps
-		/// the win streak going, the others lose it. No ended match: ack 0.
+		/// the win streak going, the others lose it; the grade is the Elo's hundreds. No ended
+		/// match: ack 0.
 		/// </summary>
 		byte[] ExitResult(PacketWriter w)
 		{
@@ -319,13 +320,13 @@ namespace GameServerStub
 
 			Player.Match = null;
 			bool win = match.Rank == 1;
-			int beforeElo = Player.Elo;
+			int beforeGrade = Player.Elo / 100;
 			Player.Elo = Math.Max(0, Player.Elo + (win ? match.EloChange : -match.EloChange));
 			Player.WinStreak = win ? Player.WinStreak + 1 : 0;
-			// The client reads: state, game result, level (its rank), level score, grade before and
-			// after (Elo here), win streak.
+			// The client reads: ack, state, game result, level (the rank, as its SetState takes it),
+			// level score, grade before and after, win streak.
 			return w.Put1(1).Put1(win ? StateWin : StateLose).Put1(win ? 1 : 0).Put1(match.Rank)
-				.Put4(Player.Elo).Put4(beforeElo).Put4(Player.Elo).Put4(Player.WinStreak).ToArray();
+				.Put4(Player.Elo).Put4(beforeGrade).Put4(Player.Elo / 100).Put4(Player.WinStreak).ToArray();
 		}
 
 		static void Write(TcpClient client, int type, byte[] body)
