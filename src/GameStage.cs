@@ -210,6 +210,7 @@ public class GameStage : MonoBehaviour
 
 		ResetWaitInputTime();
 		ResetWaitInputBallShotTime();
+		StopCoroutine("CoStartGame");
 		m_isLoaded = true;
 		m_isStarted = false;
 		if (gameObject.activeInHierarchy) {

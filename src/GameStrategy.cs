@@ -12,6 +12,7 @@ public class GameStrategy
 	private GameUserInfo m_gameUserInfo = new GameUserInfo();
 	private bool m_isGameEnd = false;
 	private List<int> m_loseSlotIdx = new List<int>();
+	private Coroutine m_coGameEnd = null;
 
 	/// <summary>
 	/// How long the winner's shutter shows before the result popup of a match against the computer.
@@ -43,6 +44,10 @@ public class GameStrategy
 
 	public void Init()
 	{
+		if (m_coGameEnd != null) {
+			m_gameStage.StopCoroutine(m_coGameEnd);
+			m_coGameEnd = null;
+		}
 		m_isGameEnd = false;
 		m_loseSlotIdx.Clear();
 	}
@@ -101,7 +106,7 @@ public class GameStrategy
 			}
 		}
 
-		m_gameStage.StartCoroutine(CoGameEnd());
+		m_coGameEnd = m_gameStage.StartCoroutine(CoGameEnd());
 	}
 
 	/// <summary>

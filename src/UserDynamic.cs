@@ -3,7 +3,14 @@
 /// </summary>
 public class UserDynamic
 {
-    private Const.TutorialStep m_tutorialStep = Const.TutorialStep.None;
+    /// <summary>
+    /// Where a new user's tutorial stands. The tutorial's own stages are not among these scripts
+    /// and the login goes straight to the lobby, whose menu accepts only a tutorial step or
+    /// Complete (PageMenu.InitTutorialUI); so a new user starts with the tutorial done.
+    /// </summary>
+    public const Const.TutorialStep NewUserTutorialStep = Const.TutorialStep.Complete;
+
+    private Const.TutorialStep m_tutorialStep = NewUserTutorialStep;
     private int m_tutorialReward = 0;
     private int m_cardPackCoinLeftCount = 0;
 
@@ -15,7 +22,7 @@ public class UserDynamic
     public Const.TutorialStep tutorialStep { get { return m_tutorialStep; } set { m_tutorialStep = value; } }
 
     /// <summary>
-    /// Between the first tutorial step and Complete; None is a user the tutorial does not run for.
+    /// From the first tutorial step up to (not including) Complete.
     /// </summary>
     public bool isTutorial { get { return m_tutorialStep > Const.TutorialStep.None && m_tutorialStep < Const.TutorialStep.Complete; } }
 
@@ -31,7 +38,7 @@ public class UserDynamic
 
     public void Reset()
     {
-        m_tutorialStep = Const.TutorialStep.None;
+        m_tutorialStep = NewUserTutorialStep;
         m_tutorialReward = 0;
         m_cardPackCoinLeftCount = 0;
     }
@@ -45,7 +52,7 @@ public class UserDynamic
 
     public void Load()
     {
-        m_tutorialStep = (Const.TutorialStep)SecurityPlayerPrefs.GetInt("Dynamic_TutorialStep", (int)Const.TutorialStep.None);
+        m_tutorialStep = (Const.TutorialStep)SecurityPlayerPrefs.GetInt("Dynamic_TutorialStep", (int)NewUserTutorialStep);
         m_tutorialReward = SecurityPlayerPrefs.GetInt("Dynamic_TutorialReward", 0);
         m_cardPackCoinLeftCount = SecurityPlayerPrefs.GetInt("Dynamic_CardPackCoinLeft", 0);
     }

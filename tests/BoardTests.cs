@@ -385,6 +385,23 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void BoxReachingTheBottomRowLosesTheGame()
+	{
+		Build();
+		m_slot.InitBlockMap(GameSlotType.SlotType.FFA1, 1);
+		m_slot.Shot();
+		EndShot(3f);
+		Assert.Equal(GameSlot.State.Play, m_slot.state);
+
+		Put(2, 5, 7, 9);
+		m_slot.Shot();
+		EndShot(3f);
+		Assert.Equal(GameSlot.State.Lose, m_slot.state);
+		Assert.Equal(GameSlot.TurnStep.End, m_slot.turnStep);
+		Assert.False(m_slot.IsEnableShot());
+	}
+
+	[Fact]
 	public void PercentDamageIsOfTheStartingDurationAtLeastOne()
 	{
 		Build();

@@ -47,7 +47,13 @@ public class CoreTests
 		Assert.Equal(StageManager.StageType.Login, StageManager.Inst.currStage);
 		Assert.Null(StageManager.Inst.lobbyStage);
 
-		RunUntil(() => StageManager.Inst.currStage == StageManager.StageType.Lobby && FadeCleared(), 10f);
+		// The lobby is current but still loading: the screen stays black until it completes.
+		RunUntil(() => StageManager.Inst.currStage == StageManager.StageType.Lobby, 10f);
+		Assert.False(StageManager.Inst.lobbyStage.IsLoadingComplete());
+		EngineHost.Run(0.5f);
+		Assert.Equal(1f, FadeInOutManager.Inst.m_panelFade.alpha);
+
+		RunUntil(() => FadeCleared(), 3f);
 		Assert.True(CSVManager.Inst.soundInfo.Count > 0);
 		Assert.True(StageManager.Inst.lobbyStage.gameObject.activeSelf);
 		Assert.True(StageManager.Inst.lobbyStage.IsLoadingComplete());
@@ -88,7 +94,7 @@ public class CoreTests
 	{
 		StartGame();
 		StageManager old = StageManager.Inst;
-		UserData.Inst.dynamic.tutorialStep = Const.TutorialStep.Complete;
+		UserData.Inst.dynamic.cardPackCoinLeftCount = 5;
 		UserData.Inst.Save();
 
 		old.CallbackResetAndGotoLogin(0);
@@ -98,7 +104,7 @@ public class CoreTests
 		Assert.Equal(StageManager.StageType.Login, StageManager.Inst.currStage);
 
 		UserData.Inst.Load();
-		Assert.NotEqual(Const.TutorialStep.Complete, UserData.Inst.dynamic.tutorialStep);
+		Assert.Equal(0, UserData.Inst.dynamic.cardPackCoinLeftCount);
 	}
 
 	[Fact]

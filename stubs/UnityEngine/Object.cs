@@ -116,6 +116,7 @@ namespace UnityEngine
 				// An asset (TextAsset, Sprite, AudioClip, ...): a copy with the same field values.
 				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
 				CopyFields(original, copy, new Dictionary<Object, Object>(), typeof(Object));
+				s_plainCopies.Clear();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -131,7 +132,7 @@ namespace UnityEngine
 				if (parent != null) root.transform.SetParent(parent, worldStays);
 				if (setPose) { root.transform.position = pos; root.transform.rotation = rot; }
 			}
-			finally { EngineHost.s_suspendLifecycle--; }
+			finally { EngineHost.s_suspendLifecycle--; s_plainCopies.Clear(); }
 			EngineHost.RefreshTree(root);
 			return map[original];
 		}
@@ -156,6 +157,8 @@ namespace UnityEngine
 			}
 			return dst;
 		}
+
+		static readonly Dictionary<object, object> s_plainCopies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 
 		static void CopyComponent(Component src, Component dst, Dictionary<Object, Object> map)
 		{
@@ -194,7 +197,7 @@ namespace UnityEngine
 		static bool TryCopyValue(object v, Dictionary<Object, Object> map, out object result)
 		{
 			result = v;
-			if (v == null || v is string || v.GetType().IsValueType) return true;
+			if (v == null || v is string || v is Delegate || v.GetType().IsValueType) return true;
 			Object uo = v as Object;
 			if (!ReferenceEquals(uo, null))
 			{
@@ -248,9 +251,13 @@ namespace UnityEngine
 				return true;
 			}
 			if (v is IEnumerable) return false;
-			if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
+			if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly
+				&& t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 			{
-				object copy = Activator.CreateInstance(t, true);
+				object copy;
+				if (s_plainCopies.TryGetValue(v, out copy)) { result = copy; return true; }   // shared or cyclic
+				copy = Activator.CreateInstance(t, true);
+				s_plainCopies[v] = copy;
 				CopyFields(v, copy, map, typeof(object));
 				result = copy;
 				return true;
