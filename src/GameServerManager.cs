@@ -157,16 +157,16 @@ public class GameServerManager : MonoBehaviour
 
 	void Update()
 	{
-		List<ReceivePacket> packets = new List<ReceivePacket>();
-		lock (m_receiveQueue)
+		while (true)
 		{
-			packets.AddRange(m_receiveQueue);
-			m_receiveQueue.Clear();
-		}
-
-		for (int i = 0; i < packets.Count; i++)
-		{
-			Dispatch(packets[i]);
+			ReceivePacket packet;
+			lock (m_receiveQueue)
+			{
+				if (m_receiveQueue.Count == 0)
+					break;
+				packet = m_receiveQueue.Dequeue();
+			}
+			Dispatch(packet);
 		}
 
 		// Jobs still waiting on a lost connection get no reply: they end failed.

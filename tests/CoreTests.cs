@@ -61,6 +61,7 @@ public class CoreTests
 		Assert.False(StageManager.Inst.gameStage.gameObject.activeSelf);
 		Assert.Equal(0f, FadeInOutManager.Inst.m_panelFade.alpha);
 		Assert.NotNull(PopupManager.Inst.GetComponentInChildren<Notice>(true));
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]

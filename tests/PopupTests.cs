@@ -191,8 +191,17 @@ public class PopupTests
 		AudioSource bgm = GameObject.Find("AudioBgm").GetComponent<AudioSource>();
 		sm.PlayBgm(Const.SoundType.BgmGameMain);
 		Assert.True(bgm.isPlaying && bgm.loop);
+		sm.SetPause(true);
+		Assert.False(bgm.isPlaying);
+		sm.SetPause(false);
+		Assert.True(bgm.isPlaying);
 		sm.PlayBgm(Const.SoundType.None);
 		Assert.False(bgm.isPlaying);
+		// BGM off: the clip is set for a later SetEnableBgm(true), but nothing plays.
+		UserData.Inst.userStuff.bgmOn = false;
+		sm.PlayBgm(Const.SoundType.BgmLobbyMain);
+		Assert.False(bgm.isPlaying);
+		Assert.Same(CSVManager.Inst.soundInfo[(int)Const.SoundType.BgmLobbyMain].clip, bgm.clip);
 
 		BlockHitSoundOption o = sm.hitOption;
 		o.checkIgnoreTime = 0.05f;

@@ -92,6 +92,7 @@ public class ServerTests : IDisposable
 		Assert.Equal(2, User.inven.GetSkillData(csv.key).level);
 		Assert.Equal(m_server.Player.Timestamp, User.timestamp);
 		Assert.Equal(380, m_server.Player.Coin);
+		Assert.Equal(380, SecurityPlayerPrefs.GetInt("User_Coin", -1));
 		Assert.False(PopupManager.Inst.IsActivePopup(PopupManager.PopupType.NoticeSimple));
 	}
 
