@@ -329,18 +329,18 @@ namespace Example
 			SkillLevelUpPopup p = PopupPrefab<SkillLevelUpPopup>("SkillLevelUp", StageManager.BlurType.Strong);
 			p.m_goAni = Add<Animator>(p.gameObject, "Ani");
 			p.m_goSkillCardIcon = Add<UISprite>(p.gameObject, "SkillCardIcon");
-			p.m_goSkillCardLevel = Add<UILabel>(p.gameObject, "SkillCardLevel");
+			p.m_goSkillCardLevel = Label(p.gameObject, "SkillCardLevel", "Lv.{0}");
 			p.m_goSkillInfoCurrStat = Add<UILabel>(p.gameObject, "SkillInfoCurrStat");
 			p.m_goSkillInfoNextStat = Add<UILabel>(p.gameObject, "SkillInfoNextStat");
 			p.m_goCountGauge = Add<UISprite>(p.gameObject, "CountGauge");
-			p.m_goCountNum = Add<UILabel>(p.gameObject, "CountNum");
+			p.m_goCountNum = Label(p.gameObject, "CountNum", "{0}/{1}");
 			return p.gameObject;
 		}
 
 		static GameObject BuildQuestPrefab()
 		{
 			QuestPopup p = PopupPrefab<QuestPopup>("Quest", StageManager.BlurType.Strong);
-			p.m_goLeftTime = Add<UILabel>(p.gameObject, "LeftTime");
+			p.m_goLeftTime = Label(p.gameObject, "LeftTime", "{0:00}:{1:00}:{2:00}");
 			p.m_goGrid = Add<UIGrid>(p.gameObject, "Grid");
 			p.m_parent = p.m_goGrid.gameObject;
 			p.m_prefabQuestItem = BuildQuestItemPrefab();
@@ -354,7 +354,7 @@ namespace Example
 			item.m_goBg = Children(go, "Bg", 2);
 			item.m_goMission = Add<UILabel>(go, "Mission");
 			item.m_goCountGauge = Add<UISprite>(go, "CountGauge");
-			item.m_goCountNum = Add<UILabel>(go, "CountNum");
+			item.m_goCountNum = Label(go, "CountNum", "{0}/{1}");
 			item.m_goItemCoin = Child(go, "ItemCoin");
 			item.m_goItemCash = Child(go, "ItemCash");
 			item.m_goItemSkill = Child(go, "ItemSkill");
@@ -398,21 +398,39 @@ namespace Example
 			PremiumPackageResultPopup p = PopupPrefab<PremiumPackageResultPopup>("PremiumPackagePurchase", StageManager.BlurType.Strong);
 			p.m_goBeginner = Child(p.gameObject, "Beginner");
 			p.m_goExpert = Child(p.gameObject, "Expert");
-			p.m_goPackageBeginner = Add<PackageResultUI>(p.m_goBeginner, "Package");
-			p.m_goPackageExpert = Add<PackageResultUI>(p.m_goExpert, "Package");
+			p.m_goPackageBeginner = BuildPackageResultUI(p.m_goBeginner);
+			p.m_goPackageExpert = BuildPackageResultUI(p.m_goExpert);
 			return p.gameObject;
+		}
+
+		static PackageResultUI BuildPackageResultUI(GameObject parent)
+		{
+			PackageResultUI ui = Add<PackageResultUI>(parent, "Package");
+			ui.m_labelName = Add<UILabel>(ui.gameObject, "Name");
+			ui.m_labelCount = Add<UILabel>(ui.gameObject, "Count");
+			ui.m_labelPrice = Add<UILabel>(ui.gameObject, "Price");
+			ui.m_spriteIcon = Add<UISprite>(ui.gameObject, "Icon");
+			ui.m_spriteGlow = Add<UISprite>(ui.gameObject, "Glow");
+			return ui;
 		}
 
 		static GameObject BuildRewardItemPrefab()
 		{
 			RewardItemPopup p = PopupPrefab<RewardItemPopup>("RewardItemPopup", StageManager.BlurType.Strong);
 			p.Contents = Child(p.gameObject, "Contents").transform;
-			p.m_goItemNum = Add<UILabel>(p.Contents.gameObject, "ItemNum");
+			p.m_goItemNum = Label(p.Contents.gameObject, "ItemNum", "x{0}");
 			p.m_goItemGet = Add<UILabel>(p.Contents.gameObject, "ItemGet");
 			p.m_goItem = Add<UISprite>(p.Contents.gameObject, "Item");
 			p.m_goGlow = Add<UISprite>(p.Contents.gameObject, "Glow");
 			// The burst: a tween object the popup finds with GetComponentInChildren.
-			GameObject burst = Add<TweenController>(p.Contents.gameObject, "Burst").gameObject;
+			TweenController burstTween = Add<TweenController>(p.Contents.gameObject, "Burst");
+			GameObject burst = burstTween.gameObject;
+			// Its close animation is the burst: the glow grows out (the popup sets its duration).
+			TweenScale grow = burst.AddComponent<TweenScale>();
+			grow.from = new Vector3(0.5f, 0.5f, 1f);
+			grow.to = new Vector3(1.5f, 1.5f, 1f);
+			grow.enabled = false;
+			burstTween.tweenCloseAnim = new TweenAnimList() { tweenScaleList = new TweenScale[] { grow } };
 			p.m_goGlow00 = Add<UISprite>(burst, "Glow00");
 			p.m_goGlow01 = Add<UISprite>(burst, "Glow01");
 			// Indexed by the popup's Item enum: cash, coin.

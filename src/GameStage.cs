@@ -227,6 +227,16 @@ public class GameStage : MonoBehaviour
 		m_gameSlotMySelf.SetUserId(user.userId, user.countryCode);
 		m_gameSlotMySelf.InitGameFrame(m_slotType, true);
 		m_gameSlotMySelf.PreloadBlock();
+
+		// The player's hand is the skills of the user's slots; a stage locks the cards its mode
+		// does not allow (pressing one shows why).
+		SkillData[] skillData = new SkillData[GameSkillSlot.MAX_SLOT_COUNT];
+		bool[] isEnabled = new bool[GameSkillSlot.MAX_SLOT_COUNT];
+		for (int i = 0; i < skillData.Length; i++) {
+			skillData[i] = UserData.Inst.GetSkillSlotSkillData(i);
+			isEnabled[i] = !(m_gameMode == Const.GameMode.Stage && skillData[i] != null && skillData[i].csv.isLockedInStageMode);
+		}
+		m_gameSlotMySelf.m_goGameSkillList.Init(m_gameSlotMySelf, skillData, isEnabled);
 	}
 
 	private void LoadSlotOther(GameSlotOther other, int slotIdx, GameUserInfo.SlotUser user, bool isTeamMySelf)

@@ -102,7 +102,7 @@ public class GameStrategy
 		GameSlot[] gameSlots = m_gameStage.gameSlots;
 		for (int i = 0; i < gameSlots.Length; i++) {
 			if (gameSlots[i] != null && gameSlots[i].isPlaying) {
-				gameSlots[i].SetState(GameSlot.State.Win, 1);
+				gameSlots[i].SetState(GameSlot.State.Win, GameValue.GameWinRank);
 			}
 		}
 
@@ -120,7 +120,7 @@ public class GameStrategy
 
 		GameSlotMySelf mySelf = m_gameStage.gameSlotMySelf;
 		if (m_gameStage.gameMode == Const.GameMode.PVPAI && mySelf != null && !m_loseSlotIdx.Contains(mySelf.slotIdx)) {
-			mySelf.SetGameResult(1, UserData.Inst.eloNum, UserData.Inst.eloNum, 0, 0);
+			mySelf.SetGameResult(GameValue.GameWinRank, UserData.Inst.eloNum, UserData.Inst.eloNum, 0, 0);
 			SetGameResult();
 		}
 	}
@@ -133,7 +133,7 @@ public class GameStrategy
 	{
 		GameSlotMySelf mySelf = m_gameStage.gameSlotMySelf;
 		int rank = mySelf.gamePlayRankByServer;
-		PopupManager.PopupType popupType = rank == 1 ? PopupManager.PopupType.PvpGameWin : PopupManager.PopupType.PvpGameLose;
+		PopupManager.PopupType popupType = rank == GameValue.GameWinRank ? PopupManager.PopupType.PvpGameWin : PopupManager.PopupType.PvpGameLose;
 
 		PopupManager.Inst.AddPopup(new PVPGameResultParam(popupType, m_gameStage.slotType, rank,
 			mySelf.gameResultFromEloNum, mySelf.gameResultToEloNum, mySelf.gameResultFromCoin, mySelf.gameResultToCoin,

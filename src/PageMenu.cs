@@ -66,10 +66,10 @@ public class PageMenu : MonoBehaviour
 
 	IEnumerator CoShowPageTransition( LobbyStage.Page page )
 	{
-		m_goButton[(int)m_page].SetSelected( false );
+		if( m_page != LobbyStage.Page.None ) m_goButton[(int)m_page].SetSelected( false );
 
 		// The button switches halfway through the lobby transition. m_page keeps the old page
-		// until then.
+		// (None before the first page, with no button to clear) until then.
 		yield return new WaitForSeconds( LobbyStage.TransitionDuration / 2 );
 
 		SetPage( page, false );

@@ -4,6 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The tweens one animation of a TweenController plays together.
 /// </summary>
+[System.Serializable]
 public class TweenAnimList
 {
 	public TweenScale[] tweenScaleList;

@@ -16,8 +16,6 @@ namespace UnityEngine
 		internal bool m_dontDestroyOnLoad;
 
 		public virtual string name { get { return m_name; } set { m_name = value ?? ""; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_destroyed; }
@@ -50,64 +48,15 @@ namespace UnityEngine
 			if (!Alive(obj)) return;
 			EngineHost.DestroyNow(obj);
 		}
-		public static void DontDestroyOnLoad(Object target)
-		{
-			if (!Alive(target)) return;
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
-			else target.m_dontDestroyOnLoad = true;
-		}
 		internal virtual void OnDestroyedInternal() { m_destroyed = true; }
 
-		// ---- Find ----
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			Object[] all = FindObjectsOfType(typeof(T));
-			T[] res = new T[all.Length];
-			for (int i = 0; i < all.Length; i++) res[i] = (T)all[i];
-			return res;
-		}
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> res = new List<Object>();
-			foreach (GameObject go in EngineHost.AllGameObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (type.IsAssignableFrom(typeof(GameObject))) { res.Add(go); continue; }
-				foreach (Component c in go.m_components)
-					if (type.IsInstanceOfType(c)) res.Add(c);
-			}
-			return res.ToArray();
-		}
-
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) { return Instantiate(original, (Transform)null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, null, false, true, position, rotation);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Clone(original, parent, false, true, position, rotation);
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+		public static Object Instantiate(Object original) { return Clone(original, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
 
-		static Object Clone(Object original, Transform parent, bool worldStays, bool setPose, Vector3 pos, Quaternion rot)
+		static Object Clone(Object original, Transform parent)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -129,8 +78,7 @@ namespace UnityEngine
 				foreach (KeyValuePair<Object, Object> kv in map)
 					if (kv.Key is Component) CopyComponent((Component)kv.Key, (Component)kv.Value, map);
 				root.name = srcGo.name + "(Clone)";
-				if (parent != null) root.transform.SetParent(parent, worldStays);
-				if (setPose) { root.transform.position = pos; root.transform.rotation = rot; }
+				if (parent != null) root.transform.SetParent(parent, false);
 			}
 			finally { EngineHost.s_suspendLifecycle--; s_plainCopies.Clear(); }
 			EngineHost.RefreshTree(root);
@@ -142,7 +90,6 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name);
 			dst.m_activeSelf = src.m_activeSelf;
 			dst.layer = src.layer;
-			dst.tag = src.tag;
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			foreach (Component c in src.m_components)
@@ -266,5 +213,4 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
 }
