@@ -36,6 +36,16 @@ namespace Example
 			GameServer gameServer = new GameServer();
 			gameServer.Start(gamePort);
 			WebServer webServer = WebServer.Start(webPort);
+			// The real servers share one database: a quest saved to the web server is the one the
+			// game server pays, as its row says.
+			webServer.QuestSaved += (nid, idx, q) =>
+			{
+				CSVQuestInfo csv = CSVManager.Inst.questInfo[q.Id];
+				QuestRecord quest = new QuestRecord { QuestId = q.Id, Date = q.Date, Completed = q.Count >= q.CountMax, Claimed = q.Rewarded };
+				if (csv.itemCategory == (int)Const.ItemCategory.Coin) quest.Reward.Coin = csv.itemCount;
+				if (csv.itemCategory == (int)Const.ItemCategory.Cash) quest.Reward.Cash = csv.itemCount;
+				gameServer.Player.Quests[idx] = quest;
+			};
 			Console.WriteLine(string.Format("[Example] game server on port {0}, web server at {1}", gameServer.Port, webServer.Url));
 			try
 			{

@@ -30,6 +30,7 @@ public class LoginStage : MonoBehaviour
 		Debug.Log("[LoginStage] Tables loaded");
 
 		UserData.Inst.Load();
+		yield return StartCoroutine(UserData.Inst.LoadFromServer());
 		Debug.Log("[LoginStage] User data loaded");
 
 		PopupManager.Inst.Load();

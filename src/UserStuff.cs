@@ -28,7 +28,7 @@ public class UserStuff
     public void Save()
     {
         SecurityPlayerPrefs.SetInt("Stuff_Bgm", bgmOn ? 1 : 0);
-        SecurityPlayerPrefs.SetInt("Stuff_Sfx", sfxOn ? 1 : 0);
+        SecurityPlayerPrefs.SetInt("StuffSfxOn", sfxOn ? 1 : 0);
         SecurityPlayerPrefs.SetInt("Stuff_NewSkill", isNewSkill ? 1 : 0);
         SecurityPlayerPrefs.SetInt("Stuff_RatingIgnore", showRatingIgnore ? 1 : 0);
         SecurityPlayerPrefs.SetInt("Stuff_TermsGame", termsGame ? 1 : 0);
@@ -39,7 +39,7 @@ public class UserStuff
     public void Load()
     {
         bgmOn = SecurityPlayerPrefs.GetInt("Stuff_Bgm", 1) == 1;
-        sfxOn = SecurityPlayerPrefs.GetInt("Stuff_Sfx", 1) == 1;
+        sfxOn = SecurityPlayerPrefs.GetInt("StuffSfxOn", 1) == 1;
         isNewSkill = SecurityPlayerPrefs.GetInt("Stuff_NewSkill", 0) == 1;
         showRatingIgnore = SecurityPlayerPrefs.GetInt("Stuff_RatingIgnore", 0) == 1;
         termsGame = SecurityPlayerPrefs.GetInt("Stuff_TermsGame", 0) == 1;

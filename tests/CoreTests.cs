@@ -22,7 +22,9 @@ public class CoreTests
 
 	public static void RunUntil(System.Func<bool> done, float maxSeconds)
 	{
-		for (float t = 0; t < maxSeconds && !done(); t += 1 / 30f)
+		// The login waits for the web server's reply, which takes real time.
+		System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; (t < maxSeconds || real.Elapsed.TotalSeconds < maxSeconds) && !done(); t += 1 / 30f)
 		{
 			EngineHost.Step(1 / 30f);
 		}

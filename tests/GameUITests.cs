@@ -42,7 +42,9 @@ public class GameUITests : IDisposable
 
 	static void RunUntil(Func<bool> done, float maxSeconds)
 	{
-		for (float t = 0; t < maxSeconds && !done(); t += 1 / 30f)
+		// Replies from the stand-in servers take real time, so the wait covers both clocks.
+		System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; (t < maxSeconds || real.Elapsed.TotalSeconds < maxSeconds) && !done(); t += 1 / 30f)
 		{
 			EngineHost.Step(1 / 30f);
 			Thread.Sleep(1);

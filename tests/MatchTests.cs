@@ -83,7 +83,9 @@ public class MatchTests
 
 	static void RunUntil(System.Func<bool> done, float maxSeconds)
 	{
-		for (float t = 0; t < maxSeconds && !done(); t += 0.1f)
+		// The login waits for the web server's reply, which takes real time.
+		System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; (t < maxSeconds || real.Elapsed.TotalSeconds < maxSeconds) && !done(); t += 0.1f)
 		{
 			EngineHost.Step(0.1f);
 		}

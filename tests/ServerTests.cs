@@ -25,6 +25,7 @@ public class ServerTests : IDisposable
 		Example.Scene.Build();
 		// The login stage loads the tables, the user data and the popups, then shows the lobby.
 		EngineHost.Run(3f);
+		Pump(() => StageManager.Inst.currStage == StageManager.StageType.Lobby);
 		SceneManager.RegisterScene(0, () => m_sceneLoads++);
 
 		m_server.Start(0);

@@ -20,20 +20,16 @@ namespace UnityEngine
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<Component> s_behaviours = new List<Component>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
-		static readonly List<Invocation> s_invokes = new List<Invocation>();
-		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+		static readonly List<Object> s_pendingDestroy = new List<Object>();
+		static readonly Dictionary<(Type, string, Type), MethodInfo> s_methods = new Dictionary<(Type, string, Type), MethodInfo>();
 		static GameObject s_prefabRoot;
 		internal static int s_pendingScene = -1;
 		static bool s_inStep;
 
-		class Invocation { public MonoBehaviour owner; public string method; public float time; public float repeat; }
-
 		// ---------------- host API ----------------
 
 		/// <summary>One frame: advances the clocks by deltaTime (Time.time by deltaTime * Time.timeScale),
-		/// then pending Start calls, FixedUpdate (once per Time.fixedDeltaTime of game time passed),
-		/// Update, Invoke, coroutines, LateUpdate, then pending Destroy and LoadScene.</summary>
+		/// then pending Start calls, Update, coroutines, LateUpdate, then pending Destroy and LoadScene.</summary>
 		public static void Step(float deltaTime)
 		{
 			if (s_inStep) throw new InvalidOperationException("EngineHost.Step called from inside a frame");
@@ -42,10 +38,8 @@ namespace UnityEngine
 			{
 				Time.Advance(deltaTime);
 				RunStarts();
-				RunFixedUpdates();
 				foreach (Component c in s_behaviours.ToArray())
 					if (c.m_live && c.m_started && !c.m_destroyed) CallFrame(c, 0);
-				RunInvokes();
 				RunCoroutines();
 				foreach (Component c in s_behaviours.ToArray())
 					if (c.m_live && c.m_started && !c.m_destroyed) CallFrame(c, 1);
@@ -64,8 +58,8 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Step(step);
 		}
 
-		/// <summary>Destroys every object (OnDisable/OnDestroy are called), drops coroutines, invokes,
-		/// cached resources and logs (Debug.logs, Application.openedURLs), puts the clocks back to StartTime
+		/// <summary>Destroys every object (OnDisable/OnDestroy are called), drops coroutines, pending
+		/// Destroy/LoadScene, registered and cached resources and logs (Debug.logs, Application.openedURLs), puts the clocks back to StartTime
 		/// (timeScale 1, frameCount 0), Screen.sleepTimeout and Application.targetFrameRate to their defaults.
 		/// Keeps: Application.isEditor/dataPath, PlayerPrefs (file and values), registered scenes.</summary>
 		public static void Reset()
@@ -88,15 +82,12 @@ namespace UnityEngine
 			foreach (Coroutine c in s_coroutines) c.m_done = true;
 			s_coroutines.Clear();
 			s_pendingDestroy.Clear();
-			s_invokes.Clear();
 			s_prefabRoot = null;
 			s_pendingScene = -1;
 			s_suspendLifecycle = 0;
-			s_fixedAccum = 0;
 			Time.ResetClock();
 			lock (Debug.logs) Debug.logs.Clear();
 			Application.openedURLs.Clear();
-			Application.quitRequested = false;
 			Application.targetFrameRate = -1;
 			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			Resources.ClearCache();
@@ -104,14 +95,13 @@ namespace UnityEngine
 			Animator.defaultStateLength = 1f;
 			global::UICamera.currentCamera = null;
 			global::UICamera.currentTouch = null;
-			global::UITweener.current = null;
 			ThrowExceptions = throwing;
 		}
 
 		/// <summary>An inactive root object ("[Prefabs]", kept across LoadScene) under which prefabs
 		/// live: a prefab keeps activeSelf = true but gets no Awake/Update and GameObject.Find does
 		/// not see it; its Instantiate copies come out active (as from a Unity prefab asset).</summary>
-		public static GameObject PrefabRoot
+		internal static GameObject PrefabRoot
 		{
 			get
 			{
@@ -136,7 +126,7 @@ namespace UnityEngine
 		/// <summary>Makes Resources.Load(path, ...) return 'asset' (e.g. a prefab built by the host).</summary>
 		public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }
 
-		/// <summary>Messages of type Error, Exception or Assert logged since the last Reset.</summary>
+		/// <summary>Messages of type Error or Exception logged since the last Reset.</summary>
 		public static List<string> Errors
 		{
 			get
@@ -144,21 +134,10 @@ namespace UnityEngine
 				List<string> res = new List<string>();
 				lock (Debug.logs)
 					foreach (Debug.LogEntry e in Debug.logs)
-						if (e.type == LogType.Error || e.type == LogType.Exception || e.type == LogType.Assert) res.Add(e.message);
+						if (e.type == LogType.Error || e.type == LogType.Exception) res.Add(e.message);
 				return res;
 			}
 		}
-
-		/// <summary>Calls methodName (with arg if it takes one) on every active and enabled MonoBehaviour,
-		/// as Unity does for OnApplicationPause(bool) / OnApplicationFocus(bool) / OnApplicationQuit.</summary>
-		public static void SendToAll(string methodName, object arg = null)
-		{
-			foreach (Component c in s_behaviours.ToArray())
-				if (c.m_live && !c.m_destroyed) Invoke(c, methodName, arg);
-		}
-
-		/// <summary>Every live GameObject (creation order), inactive ones and prefabs included.</summary>
-		public static GameObject[] AllObjects { get { return AllGameObjects(); } }
 
 		// ---------------- object registry and lifecycle ----------------
 
@@ -205,10 +184,7 @@ namespace UnityEngine
 			if (!active) StopCoroutines(mb, co => true);
 		}
 
-		internal static void ScheduleDestroy(Object obj, float time)
-		{
-			s_pendingDestroy.Add(new KeyValuePair<Object, float>(obj, time));
-		}
+		internal static void ScheduleDestroy(Object obj) { s_pendingDestroy.Add(obj); }
 
 		internal static void DestroyNow(Object obj)
 		{
@@ -267,12 +243,7 @@ namespace UnityEngine
 		{
 			c.m_destroyed = true;
 			c.m_live = false;
-			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null)
-			{
-				StopCoroutines(mb, co => true);
-				CancelInvoke(mb, null);
-			}
+			if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, co => true);
 		}
 
 		static void RunStarts()
@@ -291,28 +262,14 @@ namespace UnityEngine
 			}
 		}
 
-		static double s_fixedAccum;
-		static void RunFixedUpdates()
-		{
-			if (Time.fixedDeltaTime <= 0f) return;
-			s_fixedAccum += Math.Min(Time.deltaTime, Time.maximumDeltaTime);
-			float frameDelta = Time.deltaTime;
-			while (s_fixedAccum >= Time.fixedDeltaTime - 1e-6)
-			{
-				s_fixedAccum -= Time.fixedDeltaTime;
-				Time.SetDelta(Time.fixedDeltaTime);
-				foreach (Component c in s_behaviours.ToArray())
-					if (c.m_live && c.m_started && !c.m_destroyed) CallFrame(c, 2);
-			}
-			Time.SetDelta(frameDelta);
-		}
-
 		static void ProcessDestroys()
 		{
-			if (s_pendingDestroy.Count == 0) return;
-			List<KeyValuePair<Object, float>> due = s_pendingDestroy.FindAll(p => p.Value <= Time.time);
-			s_pendingDestroy.RemoveAll(p => p.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> p in due) DestroyNow(p.Key);
+			while (s_pendingDestroy.Count > 0)
+			{
+				Object[] due = s_pendingDestroy.ToArray();
+				s_pendingDestroy.Clear();
+				foreach (Object o in due) DestroyNow(o);
+			}
 		}
 
 		// ---------------- reflection ----------------
@@ -321,7 +278,7 @@ namespace UnityEngine
 		// with no parameter, or one parameter that accepts 'arg'.
 		internal static MethodInfo FindMethod(Type type, string name, object arg, bool noParameter = false)
 		{
-			string key = type.FullName + "::" + name + "::" + (noParameter ? "()" : arg == null ? "" : arg.GetType().FullName);
+			(Type, string, Type) key = (type, name, noParameter ? typeof(void) : arg == null ? null : arg.GetType());
 			MethodInfo found;
 			if (s_methods.TryGetValue(key, out found)) return found;
 			MethodInfo zero = null;
@@ -340,7 +297,7 @@ namespace UnityEngine
 			return found;
 		}
 
-		class Frame { public MethodInfo update, lateUpdate, fixedUpdate; }
+		class Frame { public MethodInfo update, lateUpdate; }
 		static readonly Dictionary<Type, Frame> s_frame = new Dictionary<Type, Frame>();
 		static void CallFrame(Component c, int which)
 		{
@@ -351,23 +308,18 @@ namespace UnityEngine
 				s_frame[t] = f = new Frame
 				{
 					update = FindMethod(t, "Update", null, true),
-					lateUpdate = FindMethod(t, "LateUpdate", null, true),
-					fixedUpdate = FindMethod(t, "FixedUpdate", null, true)
+					lateUpdate = FindMethod(t, "LateUpdate", null, true)
 				};
 			}
 			c.m_frame = f;
-			MethodInfo m = which == 0 ? f.update : which == 1 ? f.lateUpdate : f.fixedUpdate;
+			MethodInfo m = which == 0 ? f.update : f.lateUpdate;
 			if (m != null) Run(c, m, null);
 		}
 
-		static readonly Dictionary<(Type, string), MethodInfo> s_lifecycle = new Dictionary<(Type, string), MethodInfo>();
 		static void Call(Component c, string name)
 		{
-			MethodInfo m;
-			(Type, string) key = (c.GetType(), name);
-			if (!s_lifecycle.TryGetValue(key, out m)) s_lifecycle[key] = m = FindMethod(key.Item1, name, null, true);
-			if (m == null) return;
-			Run(c, m, null);
+			MethodInfo m = FindMethod(c.GetType(), name, null, true);
+			if (m != null) Run(c, m, null);
 		}
 
 		// SendMessage: calls the method if the component has it; false if not.
@@ -436,7 +388,6 @@ namespace UnityEngine
 			object w = co.m_wait;
 			if (w is WaitForSeconds) return Time.time >= co.m_until;
 			if (w is Coroutine) return ((Coroutine)w).m_done;
-			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 			return true;
 		}
 
@@ -459,7 +410,7 @@ namespace UnityEngine
 				if (co.m_done) return;
 				co.m_yieldFrame = Time.frameCount;
 				IEnumerator nested = cur as IEnumerator;
-				if (nested != null && !(cur is CustomYieldInstruction))
+				if (nested != null)
 					cur = StartCoroutine(co.m_owner, nested, null);
 				co.m_wait = cur;
 				WaitForSeconds ws = cur as WaitForSeconds;
@@ -482,50 +433,20 @@ namespace UnityEngine
 				if (!w.m_done && w.m_wait == (object)co) Advance(w);
 			co.m_waiters.Clear();
 		}
-
-		// ---------------- Invoke ----------------
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			s_invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-		static void RunInvokes()
-		{
-			foreach (Invocation inv in s_invokes.ToArray())
-			{
-				if (inv.owner.m_destroyed) { s_invokes.Remove(inv); continue; }
-				if (inv.time > Time.time || !inv.owner.m_gameObject.activeInHierarchy) continue;
-				if (inv.repeat > 0f) inv.time += inv.repeat;
-				else s_invokes.Remove(inv);
-				Invoke(inv.owner, inv.method, null);
-			}
-		}
 	}
 
 	public static class Time
 	{
 		// kept in double so long runs of small frames do not drift
-		static double s_time = EngineHost.StartTime, s_unscaled = EngineHost.StartTime, s_levelLoad = EngineHost.StartTime;
+		static double s_time = EngineHost.StartTime, s_unscaled = EngineHost.StartTime;
 		static float s_timeScale = 1f;
 
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get; private set; }
+		/// <summary>Unscaled clock (also RealTime.time and realtimeSinceStartup).</summary>
 		public static float unscaledTime { get { return (float)s_unscaled; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get { return (float)s_unscaled; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_time - s_levelLoad); } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return time; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static int frameCount { get; private set; }
 		public static float timeScale
 		{
@@ -543,12 +464,10 @@ namespace UnityEngine
 		}
 		internal static void ResetClock()
 		{
-			s_time = s_unscaled = s_levelLoad = EngineHost.StartTime;
+			s_time = s_unscaled = EngineHost.StartTime;
 			deltaTime = unscaledDeltaTime = 0f;
 			frameCount = 0;
 			s_timeScale = 1f;
 		}
-		internal static void SetDelta(float dt) { deltaTime = dt; }
-		internal static void MarkLevelLoad() { s_levelLoad = s_time; }
 	}
 }

@@ -36,17 +36,14 @@ namespace UnityEngine
 		public override int GetHashCode() { return m_id; }
 
 		// ---- Destroy ----
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		// Destroy takes effect at the end of the frame (EngineHost.Step), DestroyImmediate at once.
+		public static void Destroy(Object obj)
 		{
-			if (!Alive(obj)) return;
-			EngineHost.ScheduleDestroy(obj, Time.time + t);
+			if (Alive(obj)) EngineHost.ScheduleDestroy(obj);
 		}
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		public static void DestroyImmediate(Object obj)
 		{
-			if (!Alive(obj)) return;
-			EngineHost.DestroyNow(obj);
+			if (Alive(obj)) EngineHost.DestroyNow(obj);
 		}
 		internal virtual void OnDestroyedInternal() { m_destroyed = true; }
 

@@ -8,11 +8,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class PlayerPrefsException : Exception
-	{
-		public PlayerPrefsException(string error) : base(error) { }
-	}
-
 	public sealed class PlayerPrefs
 	{
 		static Dictionary<string, object> s_values;
