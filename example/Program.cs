@@ -50,7 +50,15 @@ namespace Example
 			try
 			{
 				Scene.Build();
-				EngineHost.Run(seconds);
+				// Frames at 30 a second of real time, as a device runs them.
+				System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
+				for (int frame = 1; frame <= (int)(seconds * 30); frame++)
+				{
+					EngineHost.Step(1 / 30f);
+					int wait = (int)(frame * 1000 / 30 - real.ElapsedMilliseconds);
+					if (wait > 0)
+						System.Threading.Thread.Sleep(wait);
+				}
 				Console.WriteLine(string.Format("[Example] {0:f1} s run, stage : {1}", seconds, StageManager.Inst.currStage));
 			}
 			finally

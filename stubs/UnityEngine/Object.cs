@@ -60,7 +60,9 @@ namespace UnityEngine
 			if (srcGo == null)
 			{
 				// An asset (TextAsset, Sprite, AudioClip, ...): a copy with the same field values.
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+				Type at = original.GetType();
+				Object copy = (Object)(at.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(at, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(at));
 				CopyFields(original, copy, new Dictionary<Object, Object>(), typeof(Object));
 				s_plainCopies.Clear();
 				copy.name = original.name + "(Clone)";
