@@ -108,7 +108,6 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 
 	#region Getter/Setter
 	public State state { get { return m_state; } }
-	public State slotState { get { return m_state; } }
 	public bool isPlaying { get { return m_state == State.Play || m_state == State.Disconnect; } }
 	public bool isMirror { get { return m_mirrorTurn > 0; } }
 	public bool isMySelf { get { return m_isMySelf; } }

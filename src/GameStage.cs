@@ -276,14 +276,14 @@ public class GameStage : MonoBehaviour
 	{
 		yield return new WaitForSeconds(ReadyDelay);
 		for (int i = 0; i < MaxSlotCount; i++) {
-			if (m_gameSlots[i] != null && m_gameSlots[i].slotState != GameSlot.State.Empty) {
+			if (m_gameSlots[i] != null && m_gameSlots[i].state != GameSlot.State.Empty) {
 				m_gameSlots[i].SetState(GameSlot.State.Ready, 0);
 			}
 		}
 
 		yield return new WaitForSeconds(PlayDelay);
 		for (int i = 0; i < MaxSlotCount; i++) {
-			if (m_gameSlots[i] != null && m_gameSlots[i].slotState == GameSlot.State.Ready) {
+			if (m_gameSlots[i] != null && m_gameSlots[i].state == GameSlot.State.Ready) {
 				m_gameSlots[i].SetState(GameSlot.State.Play, 0);
 			}
 		}
