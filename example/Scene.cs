@@ -658,9 +658,18 @@ namespace Example
 			ComboBlockAttackArrow arrow = Prefab("ComboBlockAttackArrow").AddComponent<ComboBlockAttackArrow>();
 			arrow.m_labelCount = Add<UILabel>(arrow.gameObject, "Count");
 			arrow.m_goGaugeStep = Children(arrow.gameObject, "GaugeStep", GameValue.ComboGaugeStepMax + 1);
+			// A board's skill-grid icon: sprite, count, background colour tween and active effect.
+			SkillIcon icon = Prefab("SkillIcon").AddComponent<SkillIcon>();
+			icon.m_spriteIcon = Add<UISprite>(icon.gameObject, "Icon");
+			icon.m_labelParam = Add<UILabel>(icon.gameObject, "Param");
+			icon.m_tweenBgColor = Add<TweenColor>(icon.gameObject, "Bg");
+			icon.m_tweenBgColor.duration = 0.5f;
+			icon.m_tweenBgColor.enabled = false;
+			icon.m_goActiveEffect = Child(icon.gameObject, "ActiveEffect");
 
 			GameSlotMySelf mySelf = BuildGameSlot<GameSlotMySelf, UserBall>(stage.gameObject, "GameSlotMySelf", ball);
 			mySelf.m_gameSlotUI = BuildGameSlotUIMySelf(mySelf.gameObject);
+			mySelf.m_prefabSkillIcon = icon.gameObject;
 			mySelf.m_goGamePlayInput = Add<GamePlayInput>(mySelf.gameObject, "GamePlayInput");
 			stage.m_gameSlotMySelf = mySelf;
 
@@ -669,6 +678,7 @@ namespace Example
 			{
 				GameSlotOther other = BuildGameSlot<GameSlotOther, UserBallOther>(stage.gameObject, "GameSlotOther" + i, ball);
 				other.m_gameSlotUI = BuildGameSlotUIOther(other.gameObject);
+				other.m_prefabSkillIcon = icon.gameObject;
 				other.m_goWall = Children(other.gameObject, "Wall", 3);
 				other.m_goBallShotCannonUI = Child(other.gameObject, "BallShotCannonUI");
 				other.m_prefabComboBlockAttackArrow = arrow.gameObject;

@@ -100,7 +100,8 @@ public class GameSkillSlot : MonoBehaviour
 
 	void UpdateCard()
 	{
-		if (m_currSkillData == null)
+		// An empty slot (a SkillData with no table row) shows no card.
+		if (m_currSkillData == null || m_currSkillData.csv == null)
 			return;
 
 		bool isCopy = m_initSkillData.skillType == Const.SkillType.CopySkill && m_currSkillData.skillType != Const.SkillType.CopySkill;

@@ -55,6 +55,7 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	public GameObject m_goTutorialSkillEffect;
 	public EffectParticle m_effectMirror;
 	public UILabel m_goBallCount;
+	public GameObject m_prefabSkillIcon;
 	#endregion
 
 	#region Protected Variables
@@ -993,6 +994,7 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 		{
 			m_passiveSkillData.Add(skillData);
 		}
+		AddSkillIcon(skillData);
 	}
 
 	/// <summary>
@@ -1002,6 +1004,7 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	public void ReceiveSkillAttack(SkillData skillData)
 	{
 		int turn = Mathf.Max(1, skillData.GetParam(0));
+		AddSkillIcon(skillData);
 		switch (skillData.skillType)
 		{
 			case Const.SkillType.BlackOut:
@@ -1017,6 +1020,29 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 				}
 				break;
 		}
+	}
+
+	/// <summary>
+	/// A turn skill (GuardBlock, Gravity: its blocks come at the board's turn ends) shows its icon
+	/// on the board's skill grid, counting param 0 down (GameSlotOther.UpdateInteractiveTurn); a
+	/// skill that comes again adds to what its icon has left.
+	/// </summary>
+	protected void AddSkillIcon(SkillData skillData)
+	{
+		if (skillData == null || m_prefabSkillIcon == null || (skillData.skillType != Const.SkillType.GuardBlock && skillData.skillType != Const.SkillType.Gravity))
+		{
+			return;
+		}
+
+		SkillIcon icon = GetSkillAttackIcon(skillData.skillId);
+		if (icon == null)
+		{
+			icon = NGUITools.AddChild(m_gameSlotUI.parentSkillAttack, m_prefabSkillIcon).GetComponent<SkillIcon>();
+			m_attackSkillIcon.Add(icon);
+		}
+		icon.gameObject.SetActive(true);
+		icon.Init(skillData, true, icon.param + skillData.GetParam(0));
+		m_gameSlotUI.gridSkillAttack.Reposition();
 	}
 
 	protected bool IsSkillLock()

@@ -284,6 +284,32 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void G2_InteractiveTurnCountCountsTheSkillIconDown()
+	{
+		GameSlotOther other = StartUserMatch();
+		SkillData guard = new SkillData();
+		guard.Init((int)Const.SkillType.GuardBlock, 0, 1);
+		other.m_goGameSkillList.Init(other, new SkillData[] { guard, guard, guard }, new bool[] { true, true, true });
+
+		// A passive turn skill puts its icon (count param 0) on the opponent's own skill grid.
+		other.ProcessGameData(Decode<GameDataUseSkill>(Ev(GameDataType.GameDataType_UseSkill).Put1(0).Put2(guard.skillId).Put2(0)));
+		RunFor(1.2f);
+		SkillIcon icon = other.m_gameSlotUI.parentSkillAttack.GetComponentInChildren<SkillIcon>();
+		Assert.NotNull(icon);
+		Assert.Equal(2, (int)icon.param);
+
+		other.ProcessGameData(Decode<GameDataInteractiveTurnCount>(Ev(GameDataType.GameDataType_InteractiveTurnCount).Put2(guard.skillId).Put2(1)));
+		Assert.Equal(1, (int)icon.param);
+		Assert.False(icon.isOn);
+		other.ProcessGameData(Decode<GameDataInteractiveTurnCount>(Ev(GameDataType.GameDataType_InteractiveTurnCount).Put2(guard.skillId).Put2(1)));
+		Assert.True(icon.isOn);
+		RunFor(1f);
+		Assert.False(icon.gameObject.activeSelf);
+		Assert.False(icon.isOn);
+		Assert.Empty(MatchErrors());
+	}
+
+	[Fact]
 	public void G3_TrainingFFA2PlaysTheComputerUntilItLoses()
 	{
 		CoreTests.StartGame();
