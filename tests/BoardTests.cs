@@ -24,16 +24,6 @@ public class BoardTests
 		return go.AddComponent<T>();
 	}
 
-	static T Box<T>(string name) where T : BlockBox
-	{
-		T b = Prefab<T>(name);
-		b.m_collider = Child(b.gameObject, "Collider").AddComponent<BoxCollider2D>();
-		b.m_goShowUI = Child(b.gameObject, "ShowUI");
-		b.m_goBg = Child(b.m_goShowUI, "Bg");
-		b.m_goDuration = Child(b.m_goShowUI, "Duration").AddComponent<UIImageLabel>();
-		return b;
-	}
-
 	static GameCombo BuildCombo(GameObject parent)
 	{
 		GameCombo c = Child(parent, "Combo").AddComponent<GameCombo>();
@@ -64,26 +54,7 @@ public class BoardTests
 		Example.Scene.Build();
 		CSVManager.Inst.Load();
 
-		BlockBoxNormal normal = Box<BlockBoxNormal>("BlockBoxNormal");
-		normal.m_goIce = Child(normal.gameObject, "Ice");
-		normal.m_effectDestory = Child(normal.gameObject, "Destroy").AddComponent<EffectParticle>();
-		BlockBoxAttacked attacked = Box<BlockBoxAttacked>("BlockBoxAttacked");
-		attacked.m_goAniFace = Child(attacked.gameObject, "Face").AddComponent<Animator>();
-		Box<BlockBoxAngel>("BlockBoxAngel");
-		Box<BlockBoxBomb>("BlockBoxBomb").m_effectTypeDefault = BlockBoxBomb.EffectType.Bomb;
-		Box<BlockBoxBomb>("BlockBoxNavalMine").m_effectTypeDefault = BlockBoxBomb.EffectType.NavalMine;
-		Box<BlockBoxCandyJelly>("BlockBoxCandyJelly");
-		BlockBoxHive hive = Box<BlockBoxHive>("BlockBoxHive");
-		hive.m_goHideUI = Child(hive.gameObject, "Hide");
-		BlockBoxIce ice = Box<BlockBoxIce>("BlockBoxIce");
-		ice.m_goHideUI = Child(ice.gameObject, "Hide");
-		BlockBoxJellyfish fish = Box<BlockBoxJellyfish>("BlockBoxJellyfish");
-		fish.m_goHideUI = Child(fish.gameObject, "Hide");
-		Box<BlockBoxHole>("BlockBoxBlackhole").m_specialType = Const.BoxSpecialType.Blackhole;
-		Box<BlockBoxHole>("BlockBoxWhitehole").m_specialType = Const.BoxSpecialType.Whitehole;
-		Box<BlockBoxSpecialOther>("BlockBoxSpecialOther");
-		Prefab<Block>("ItemLineUD");
-		Prefab<Block>("ItemLineLR");
+		// The block prefabs are the scene's own (Example.Scene.BuildBlockPrefabs).
 
 		GameObject root = new GameObject("Board");
 		root.SetActive(false);
