@@ -24,7 +24,9 @@ public class LobbyTests
 
 	static void Pump(Func<bool> done)
 	{
-		for (int i = 0; i < 500 && !done(); i++)
+		// The stand-in servers answer in real time, so the wait covers both clocks.
+		System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; (i < 500 || real.Elapsed.TotalSeconds < 10) && !done(); i++)
 		{
 			EngineHost.Step(1 / 30f);
 			Thread.Sleep(2);

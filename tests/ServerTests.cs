@@ -54,7 +54,9 @@ public class ServerTests : IDisposable
 
 	static void Pump(Func<bool> done)
 	{
-		for (int i = 0; i < 300 && !done(); i++)
+		// The stand-in servers answer in real time, so the wait covers both clocks.
+		System.Diagnostics.Stopwatch real = System.Diagnostics.Stopwatch.StartNew();
+		for (int i = 0; (i < 300 || real.Elapsed.TotalSeconds < 10) && !done(); i++)
 		{
 			EngineHost.Step(1f / 30f);
 			Thread.Sleep(3);
