@@ -47,7 +47,6 @@ public class Block : MonoBehaviour
 	public CSVBlockInfo csvBlockInfo { get { return m_csvBlockInfo; } }
 	public BlockList blockList { get { return m_blockList; } }
 	public bool isMoving { get { return m_isMoving; } }
-	public bool isCreateTween { get { return m_isCreateTween; } }
 	#endregion
 
 	#region Unity Functions

@@ -16,7 +16,6 @@ public class BlockMapCreatorPVP : BlockMapCreator
 	#endregion
 
 	#region Getter/Setter
-	public CSVStagePVPTable csvPVP { get { return m_csvPVP; } }
 	public override int lineCountMax { get { return 0; } }
 	public override int ballCount { get { return m_csvPVP != null ? m_csvPVP.ballCnt : 0; } }
 	public override int durationNum { get { return m_csvPVP != null ? m_csvPVP.durationNum : 0; } }

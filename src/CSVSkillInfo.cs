@@ -22,11 +22,6 @@ public class CSVSkillInfo
 
 	private List<CSVSkillLevelInfo> m_levelInfo = new List<CSVSkillLevelInfo>();
 
-	public List<CSVSkillLevelInfo> levelInfo
-	{
-		get { return m_levelInfo; }
-	}
-
 	public int levelMax
 	{
 		get { return m_levelInfo.Count; }

@@ -87,7 +87,6 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	protected int m_durationNum = 1;
 
 	protected int m_gamePoint = 0;
-	protected int[] m_gamePointEventCount = new int[(int)GameStage.GamePointEvent.Max];
 	protected int m_boxDestroyCount = 0;
 	protected int m_boxDestroyCountTurn = 0;
 
@@ -136,11 +135,8 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	public int gamePoint { get { return m_gamePoint; } }
 	public int boxDestroyCount { get { return m_boxDestroyCount; } }
 	public bool isBlackOut { get { return (m_isBlackOut || m_blackOutTurn > 0) && m_blackOutDisableTurn == 0; } }
-	public List<SkillData> passiveSkillData { get { return m_passiveSkillData; } }
 	public int blackOutDisableTurn { get { return m_blackOutDisableTurn; } }
 	public string userId { get { return m_userId; } }
-	public GameTurnData turnData { get { return m_turnData; } }
-	public int GetGamePointEventCount(GameStage.GamePointEvent ev) { return m_gamePointEventCount[(int)ev]; }
 	#endregion
 
 	#region Unity Functions
@@ -182,10 +178,6 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 		m_turnStep = TurnStep.None;
 		m_rank = 0;
 		m_gamePoint = 0;
-		for (int i = 0; i < m_gamePointEventCount.Length; ++i)
-		{
-			m_gamePointEventCount[i] = 0;
-		}
 		m_boxDestroyCount = 0;
 		m_boxDestroyCountTurn = 0;
 		m_mirrorTurn = 0;
@@ -436,14 +428,6 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	/// </summary>
 	public void AddGamePointEvent(GameStage.GamePointEvent ev)
 	{
-		int idx = (int)ev;
-		if (idx < 0 || idx >= m_gamePointEventCount.Length)
-		{
-			Debug.LogError("[GameSlot] Invalid GamePointEvent : " + ev);
-			return;
-		}
-		m_gamePointEventCount[idx]++;
-
 		int point = 0;
 		switch (ev)
 		{
@@ -455,6 +439,10 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 				point = (int)CSVManager.Inst.GetSystemValue(CSVSystemValue.Key.GamePointBoxDestroy);
 				point = point * GetGamePointMultiPercent(m_boxDestroyCountTurn) / 100;
 				break;
+
+			default:
+				Debug.LogError("[GameSlot] Invalid GamePointEvent : " + ev);
+				return;
 		}
 		m_gamePoint += point;
 	}

@@ -17,7 +17,6 @@ public class GameStage : MonoBehaviour
 	{
 		BoxHit = 0,
 		BoxDestroy,
-		Max,
 	}
 
 	/// <summary>

@@ -34,14 +34,6 @@ public class GameStrategy
 		get { return m_isGameEnd; }
 	}
 
-	/// <summary>
-	/// Slot indexes in the order they lost.
-	/// </summary>
-	public List<int> loseSlotIdx
-	{
-		get { return m_loseSlotIdx; }
-	}
-
 	public void Init()
 	{
 		if (m_coGameEnd != null) {

@@ -85,18 +85,4 @@ public class GameUserInfo
 		user.eloNum = eloNum;
 		user.isAI = isAI;
 	}
-
-	/// <summary>
-	/// Seats that hold a player, the local one included.
-	/// </summary>
-	public int GetUserCount()
-	{
-		int count = 0;
-		for (int i = 0; i < m_slotUser.Length; i++) {
-			if (!m_slotUser[i].isEmpty) {
-				count++;
-			}
-		}
-		return count;
-	}
 }

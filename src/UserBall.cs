@@ -43,13 +43,9 @@ public class UserBall : MonoBehaviour
 	#region Getter/Setter
 	public int ballCount { get { return m_ballCount; } }
 	public int power { get { return m_power; } }
-	public float ballSpeed { get { return m_ballSpeed; } }
 	public Vector3 startPos { get { return m_startPos; } }
-	public Vector3 nextStartPos { get { return m_nextStartPos; } }
 	public Vector2 shotDir { get { return m_shotDir; } }
 	public bool shotBall { get { return m_shotBall; } }
-	public int backCount { get { return m_backCount; } }
-	public List<Ball> ballList { get { return m_ballList; } }
 	#endregion
 
 	#region Init Functions
@@ -74,11 +70,6 @@ public class UserBall : MonoBehaviour
 	public void SetBallCount(int ballCount)
 	{
 		m_ballCount = Mathf.Max(1, ballCount);
-	}
-
-	public void SetPower(int power)
-	{
-		m_power = Mathf.Max(1, power);
 	}
 
 	/// <summary>

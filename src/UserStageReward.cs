@@ -7,13 +7,6 @@ public class UserStageReward
 {
     private List<int> m_rewardedChapter = new List<int>();
 
-    public List<int> rewardedChapter { get { return m_rewardedChapter; } }
-
-    public bool IsRewardedChapter(int chapter)
-    {
-        return m_rewardedChapter.Contains(chapter);
-    }
-
     /// <summary>
     /// A chapter is kept once, however often the server reports it.
     /// </summary>
