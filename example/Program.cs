@@ -28,10 +28,12 @@ namespace Example
 			Application.isEditor = true;
 
 			// The servers the settings point at, on this machine.
-			XmlDocument settings = new XmlDocument();
-			settings.LoadXml(Resources.Load<TextAsset>("Settings/ServerSettings").text);
-			int gamePort = int.Parse(settings.SelectSingleNode("Settings/GameServer").Attributes["port"].Value);
-			int webPort = new Uri(settings.SelectSingleNode("Settings/WebServer").Attributes["url"].Value).Port;
+			XmlDocument settings = BaseXmlHelper.LoadInResource("Settings/ServerSettings");
+			int gamePort;
+			string webUrl;
+			BaseXmlHelper.GetValue(settings.SelectSingleNode("Settings/GameServer"), "port", out gamePort);
+			BaseXmlHelper.GetValue(settings.SelectSingleNode("Settings/WebServer"), "url", out webUrl);
+			int webPort = new Uri(webUrl).Port;
 
 			GameServer gameServer = new GameServer();
 			gameServer.Start(gamePort);

@@ -10,11 +10,10 @@ public static class XmlNodeExtensions
     /// </summary>
     public static string GetAttrValue(this XmlNode node, string name)
     {
-        if (node == null || node.Attributes == null)
-            return string.Empty;
-
-        XmlAttribute attr = node.Attributes[name];
-        return attr == null ? string.Empty : attr.Value;
+        string value = string.Empty;
+        if (node != null && node.Attributes != null)
+            BaseXmlHelper.GetValue(node, name, out value);
+        return value;
     }
 
     /// <summary>
