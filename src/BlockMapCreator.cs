@@ -45,7 +45,10 @@ public class BlockMapCreator
 	public virtual int durationNum { get { return m_csvStage != null ? m_csvStage.durationNum : 0; } }
 	#endregion
 
-	public virtual void Init(GameSlotType.SlotType slotType, int stageNum)
+	/// <summary>
+	/// Starts over with no lines made and no table row.
+	/// </summary>
+	protected void ResetLines(GameSlotType.SlotType slotType, int stageNum)
 	{
 		m_slotType = slotType;
 		m_stageNum = stageNum;
@@ -53,8 +56,12 @@ public class BlockMapCreator
 		m_durationList.Clear();
 		m_stageCells.Clear();
 		m_stageDurations.Clear();
-
 		m_csvStage = null;
+	}
+
+	public virtual void Init(GameSlotType.SlotType slotType, int stageNum)
+	{
+		ResetLines(slotType, stageNum);
 		if (CSVManager.Inst.stageTable.TryGetValue(stageNum, out m_csvStage) == false)
 		{
 			Debug.LogError("[BlockMapCreator] Invalid StageNum : " + stageNum);

@@ -23,11 +23,7 @@ public class BlockMapCreatorPVP : BlockMapCreator
 
 	public override void Init(GameSlotType.SlotType slotType, int stageNum)
 	{
-		m_slotType = slotType;
-		m_stageNum = stageNum;
-		m_lineCount = 0;
-		m_durationList.Clear();
-		m_csvStage = null;
+		ResetLines(slotType, stageNum);
 		m_csvPVP = null;
 
 		List<CSVStagePVPTable> list;
