@@ -27,27 +27,9 @@ namespace Example
 
 			Application.isEditor = true;
 
-			// The servers the settings point at, on this machine.
-			XmlDocument settings = BaseXmlHelper.LoadInResource("Settings/ServerSettings");
-			int gamePort;
-			string webUrl;
-			BaseXmlHelper.GetValue(settings.SelectSingleNode("Settings/GameServer"), "port", out gamePort);
-			BaseXmlHelper.GetValue(settings.SelectSingleNode("Settings/WebServer"), "url", out webUrl);
-			int webPort = new Uri(webUrl).Port;
-
-			GameServer gameServer = new GameServer();
-			gameServer.Start(gamePort);
-			WebServer webServer = WebServer.Start(webPort);
-			// The real servers share one database: a quest saved to the web server is the one the
-			// game server pays, as its row says.
-			webServer.QuestSaved += (nid, idx, q) =>
-			{
-				CSVQuestInfo csv = CSVManager.Inst.questInfo[q.Id];
-				QuestRecord quest = new QuestRecord { QuestId = q.Id, Date = q.Date, Completed = q.Count >= q.CountMax, Claimed = q.Rewarded };
-				if (csv.itemCategory == (int)Const.ItemCategory.Coin) quest.Reward.Coin = csv.itemCount;
-				if (csv.itemCategory == (int)Const.ItemCategory.Cash) quest.Reward.Cash = csv.itemCount;
-				gameServer.Player.Quests[idx] = quest;
-			};
+			GameServer gameServer;
+			WebServer webServer;
+			StartServers(out gameServer, out webServer);
 			Console.WriteLine(string.Format("[Example] game server on port {0}, web server at {1}", gameServer.Port, webServer.Url));
 			try
 			{
@@ -69,6 +51,33 @@ namespace Example
 				gameServer.Stop();
 			}
 			return 0;
+		}
+
+		/// <summary>The game server and web server stand-ins on the ports of the settings, on this machine.</summary>
+		public static void StartServers(out GameServer gameServer, out WebServer webServer)
+		{
+			// The servers the settings point at, on this machine.
+			XmlDocument settings = BaseXmlHelper.LoadInResource("Settings/ServerSettings");
+			int gamePort;
+			string webUrl;
+			BaseXmlHelper.GetValue(settings.SelectSingleNode("Settings/GameServer"), "port", out gamePort);
+			BaseXmlHelper.GetValue(settings.SelectSingleNode("Settings/WebServer"), "url", out webUrl);
+			int webPort = new Uri(webUrl).Port;
+
+			gameServer = new GameServer();
+			gameServer.Start(gamePort);
+			webServer = WebServer.Start(webPort);
+			// The real servers share one database: a quest saved to the web server is the one the
+			// game server pays, as its row says.
+			GameServer game = gameServer;
+			webServer.QuestSaved += (nid, idx, q) =>
+			{
+				CSVQuestInfo csv = CSVManager.Inst.questInfo[q.Id];
+				QuestRecord quest = new QuestRecord { QuestId = q.Id, Date = q.Date, Completed = q.Count >= q.CountMax, Claimed = q.Rewarded };
+				if (csv.itemCategory == (int)Const.ItemCategory.Coin) quest.Reward.Coin = csv.itemCount;
+				if (csv.itemCategory == (int)Const.ItemCategory.Cash) quest.Reward.Cash = csv.itemCount;
+				game.Player.Quests[idx] = quest;
+			};
 		}
 	}
 }
