@@ -65,19 +65,10 @@ namespace Example
 			int webPort = new Uri(webUrl).Port;
 
 			gameServer = new GameServer();
+			gameServer.LoadQuestTable(System.IO.Path.Combine(Application.dataPath, "DevResources/Excels/QuestInfo.csv"));
 			gameServer.Start(gamePort);
-			webServer = WebServer.Start(webPort);
-			// The real servers share one database: a quest saved to the web server is the one the
-			// game server pays, as its row says.
-			GameServer game = gameServer;
-			webServer.QuestSaved += (nid, idx, q) =>
-			{
-				CSVQuestInfo csv = CSVManager.Inst.questInfo[q.Id];
-				QuestRecord quest = new QuestRecord { QuestId = q.Id, Date = q.Date, Completed = q.Count >= q.CountMax, Claimed = q.Rewarded };
-				if (csv.itemCategory == (int)Const.ItemCategory.Coin) quest.Reward.Coin = csv.itemCount;
-				if (csv.itemCategory == (int)Const.ItemCategory.Cash) quest.Reward.Cash = csv.itemCount;
-				game.Player.Quests[idx] = quest;
-			};
+			// The real servers share one database: the web server keeps its quests in the game server's record.
+			webServer = WebServer.Start(webPort, gameServer.Player);
 		}
 	}
 }

@@ -151,7 +151,8 @@ public class UserData : MonoBehaviour
 
     /// <summary>
     /// The login's web load (coroutine): the web server's quests, attendance and friends replace
-    /// the local ones and are saved locally; without an answer the local data stays.
+    /// the local ones, the quests are rolled to today if their day has passed (a new user's list is
+    /// empty), and all is saved locally; without an answer the local data stays.
     /// </summary>
     public IEnumerator LoadFromServer()
     {
@@ -159,7 +160,10 @@ public class UserData : MonoBehaviour
         yield return StartCoroutine(ProtocolManager.Inst.LoadUserData((ret, error, errorCode) => { loadRet = ret; }));
 
         if ((ProtocolState)loadRet == ProtocolState.Ok)
+        {
+            m_userEvent.CheckTodayDateForQuest();
             Save();
+        }
         else
             Debug.LogWarning("[UserData] LoadFromServer failed, the local data stays");
     }

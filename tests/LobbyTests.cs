@@ -42,19 +42,13 @@ public class LobbyTests
 	[Fact]
 	public void P3_QuestPopup_RewardClaimedThroughWebAndGameServer_DayRolls()
 	{
-		CoreTests.StartGame();
-		WebServer web = WebServer.Start(WebServer.FreePort());
-		GameServer game = new GameServer();
-		game.Start(0);
-		NetworkManager.webUrl = web.Url;
-		GameServerManager.serverInfo = new SocketServerInfo("127.0.0.1", game.Port, ServerType.GameServer);
-		User.account.memberNo = 77;
-		// The real servers share one database: the game server pays what the quest's row says.
-		web.QuestSaved += (nid, idx, q) => game.Player.Quests[idx] = new QuestRecord
-			{ QuestId = q.Id, Date = q.Date, Completed = q.Count >= q.CountMax, Claimed = q.Rewarded,
-			  Reward = { Coin = CSVManager.Inst.questInfo[q.Id].itemCount } };
+		// A new user logs in with both servers running on the settings' ports.
+		GameServer game;
+		WebServer web;
+		Example.Program.StartServers(out game, out web);
 		try
 		{
+			CoreTests.StartGame();
 			QuestData quest = User.userEvent.GetQuest(0);
 			CSVQuestInfo csv = quest.csvQuestInfo;
 			User.AddQuest((Const.QuestType)csv.questType, csv.count, 0, 0);
@@ -93,9 +87,16 @@ public class LobbyTests
 			Assert.False(rows[0].isRewardEnable);
 			Assert.True(quest.isRewarded);
 			Assert.True(game.Player.Quests[0].Claimed);
-			lock (web.Lock) Assert.Equal(quest.questId, web.User(77).Quests[0].Id);
 			Assert.Equal(coin + csv.itemCount, User.coin);
 			Assert.True(PM.IsActivePopup(PopupManager.PopupType.RewardItemPopup));
+
+			// Back to login: the web server's load keeps the quest the game server paid.
+			StageManager.Inst.CallbackGotoLogin(0);
+			CoreTests.RunUntil(() => StageManager.Inst.currStage == StageManager.StageType.Lobby && !FadeInOutManager.Inst.m_goFade.activeSelf, 10f);
+			popup = Open<QuestPopup>(new PopupParam(PopupManager.PopupType.Quest, null));
+			rows = popup.m_parent.GetComponentsInChildren<QuestItem>();
+			Assert.True(rows[0].m_goRewarded.activeSelf);
+			Assert.False(rows[0].isRewardEnable);
 
 			// The popup stays open past UTC midnight: its rows are reloaded for the new day. (Ids
 			// cleared: a shipped group has no second enabled quest to replace yesterday's.)
@@ -111,8 +112,6 @@ public class LobbyTests
 		{
 			web.Stop();
 			game.Stop();
-			NetworkManager.webUrl = null;
-			GameServerManager.serverInfo = null;
 		}
 	}
 

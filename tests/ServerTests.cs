@@ -161,11 +161,8 @@ public class ServerTests : IDisposable
 		CSVSkillInfo csv = NormalSkill();
 		int today = User.dynamic.todayDate;
 		QuestData quest = User.userEvent.GetQuest(0);
-		m_server.Player.Quests[0] = new QuestRecord
-		{
-			QuestId = quest.questId, Date = today, Completed = true,
-			Reward = new RewardRecord { Coin = 30, Cards = { new CardRecord { SkillId = csv.key, Count = 2 } } },
-		};
+		m_server.Player.Quests[0] = new QuestRecord { QuestId = quest.questId, Date = today, Completed = true };
+		m_server.QuestRewards[quest.questId] = new RewardRecord { Coin = 30, Cards = { new CardRecord { SkillId = csv.key, Count = 2 } } };
 
 		Assert.True(Send(new GameServerReqReward(), (int)Const.RewardType.Reward_Quest, 0, quest.questId, today));
 

@@ -359,6 +359,12 @@ public class UserTests : IDisposable
 		Assert.False(User.isModified);
 		Assert.Equal(1, Event.attendData.rewardCount);
 		Assert.Equal(Date(2), Event.attendData.endDate);
+
+		// Quests the web server holds from a past day are rolled to today.
+		lock (m_web.Lock) foreach (QuestRecord q in m_web.User(77).Quests.Values) q.Date = Date(-1);
+		User.StartCoroutine(User.LoadFromServer());
+		Pump(() => Event.questData[0].count == 0);
+		Assert.All(Event.questData, q => Assert.Equal(Today, q.date));
 	}
 
 	static XmlDocument Xml(string text) { XmlDocument doc = new XmlDocument(); doc.LoadXml(text); return doc; }
@@ -400,46 +406,5 @@ public class UserTests : IDisposable
 		Assert.Equal(ProtocolError.Network, error);
 		Assert.True(User.isModified);
 		Assert.All(Event.questData, q => Assert.True(q.isModified));
-	}
-
-	[Fact]
-	public void QuestClaim_SavesToWebThenGameServerRewards()
-	{
-		EngineHost.Reset();
-		Application.isEditor = true;                         // the plain tables
-		Example.Scene.Build();
-		CSVManager.Inst.Load();
-		PopupManager.Inst.Load();
-		for (int i = 0; i < 6; ++i) CSVManager.Inst.questInfoGroup[i] = new List<CSVQuestInfo>();
-		StartWeb();
-		GameServer game = new GameServer();
-		game.Start(0);
-		GameServerManager.serverInfo = new SocketServerInfo("127.0.0.1", game.Port, ServerType.GameServer);
-		// The real servers share one database: the game server sees what the web save kept.
-		m_web.QuestSaved += (nid, idx, q) => game.Player.Quests[idx] = new QuestRecord
-			{ QuestId = q.Id, Date = q.Date, Completed = q.Count >= q.CountMax, Claimed = q.Rewarded, Reward = { Coin = 30 } };
-		try
-		{
-			Roll(g => Quest(g, Const.QuestType.StageClear, 1), g => Quest(g, Const.QuestType.Login, 1),
-				g => Quest(g, Const.QuestType.ShowAd, 1), g => Quest(g, Const.QuestType.ShowAd, 2),
-				g => Quest(g, Const.QuestType.ShowAd, 3), g => Quest(g, Const.QuestType.ShowAd, 4));
-			User.AddQuest(Const.QuestType.StageClear, 1, 0, 0);
-			QuestData quest = Event.GetQuest(0);
-
-			bool? result = null;
-			User.StartCoroutine(User.SaveUserDataAndReqQuestReward(0, quest.questId, quest.date, ok => result = ok));
-			Pump(() => result != null);
-
-			Assert.True(result);
-			Assert.True(game.Player.Quests[0].Claimed);
-			Assert.True(quest.isRewarded);
-			Assert.False(Event.IsEnableQuestReward(0));
-			Assert.Equal(30, User.coin);
-		}
-		finally
-		{
-			game.Stop();
-			GameServerManager.serverInfo = null;
-		}
 	}
 }

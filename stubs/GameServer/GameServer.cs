@@ -8,6 +8,7 @@
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -23,6 +24,8 @@ namespace GameServerStub
 		const int Success = 0, ErrTimeStamp = 1, ErrQuerySave = 2, ErrPriceSmall = 3;
 		// Reward types of a reward request.
 		public const int RewardAttend = 1, RewardQuest = 2;
+		// Item categories of the quest table.
+		const int ItemCoin = 1, ItemCash = 2, ItemSkill = 3;
 		// A player's slot state after a match.
 		public const int StateWin = 4, StateLose = 5;
 
@@ -32,6 +35,8 @@ namespace GameServerStub
 
 		/// <summary>The player's record; read and change it only while no request is running.</summary>
 		public PlayerRecord Player = new PlayerRecord();
+		/// <summary>The reward of each quest id, from the quest table (LoadQuestTable) or seeded.</summary>
+		public Dictionary<int, RewardRecord> QuestRewards = new Dictionary<int, RewardRecord>();
 		/// <summary>User ids the connected-user list answers.</summary>
 		public List<string> ConnectedUsers = new List<string>();
 		public int Port { get; private set; }
@@ -63,6 +68,28 @@ namespace GameServerStub
 					client.Close();
 				}
 				m_clients.Clear();
+			}
+		}
+
+		/// <summary>
+		/// Reads the server's copy of the quest table (CSV with a header row): itemCategory 1 pays
+		/// itemCount coins, 2 cash, 3 itemCount cards of the skill itemIndex.
+		/// </summary>
+		public void LoadQuestTable(string path)
+		{
+			string[] lines = File.ReadAllLines(path);
+			List<string> head = new List<string>(lines[0].Split(','));
+			for (int i = 1; i < lines.Length; i++)
+			{
+				string[] row = lines[i].Split(',');
+				if (row.Length < head.Count)
+					continue;
+				int category = int.Parse(row[head.IndexOf("itemCategory")]), count = int.Parse(row[head.IndexOf("itemCount")]);
+				RewardRecord reward = new RewardRecord();
+				if (category == ItemCoin) reward.Coin = count;
+				if (category == ItemCash) reward.Cash = count;
+				if (category == ItemSkill) reward.Cards.Add(new CardRecord { SkillId = int.Parse(row[head.IndexOf("itemIndex")]), Count = count });
+				QuestRewards[int.Parse(row[head.IndexOf("key")])] = reward;
 			}
 		}
 
@@ -258,11 +285,10 @@ namespace GameServerStub
 				// param01: quest index, param02: quest id, param03: the quest's date.
 				QuestRecord quest;
 				if (!Player.Quests.TryGetValue(param01, out quest) || quest.QuestId != param02 || quest.Date != param03
-					|| !quest.Completed || quest.Claimed)
+					|| !quest.Completed || quest.Claimed || !QuestRewards.TryGetValue(quest.QuestId, out reward))
 					return w.Put1(ErrQuerySave).ToArray();
 
 				quest.Claimed = true;
-				reward = quest.Reward;
 				head.Put1(param01).Put1(quest.QuestId).Put4(quest.Date);
 			}
 			else

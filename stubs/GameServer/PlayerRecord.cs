@@ -16,7 +16,7 @@ namespace GameServerStub
 		public Dictionary<int, PackRecord> Packs = new Dictionary<int, PackRecord>();
 		public List<int> RewardedChapters = new List<int>();
 		public AttendRecord Attend = new AttendRecord();
-		/// <summary>Today's quests, by the client's quest index.</summary>
+		/// <summary>Today's quests, by the client's quest index; the web server keeps the same record.</summary>
 		public Dictionary<int, QuestRecord> Quests = new Dictionary<int, QuestRecord>();
 		public int Elo;
 		public int WinStreak;
@@ -75,10 +75,10 @@ namespace GameServerStub
 	public class QuestRecord
 	{
 		public int QuestId;
+		public int Count;
 		public int Date;
 		public bool Completed;
 		public bool Claimed;
-		public RewardRecord Reward = new RewardRecord();
 	}
 
 	public class MatchRecord

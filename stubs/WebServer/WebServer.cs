@@ -2,7 +2,8 @@
 // Listens on loopback (HttpListener), takes the client's form posts (ProtocolManager / Post) and
 // answers the XML the client reads: <response><code>0</code><data>...</data></response>.
 //   user/save   nid, timestamp, quest, questcount, q_idx[i], q_id[i], q_cnt[i], q_cntmax[i],
-//               q_date[i], q_rewarded[i]  -> keeps the quest slots of that user
+//               q_date[i], q_rewarded[i]  -> keeps the quest slots of that user (the game server's
+//               player's own record when started with it: the real servers share one database)
 //   user/load   nid -> data/quest_list, data/attend_list, data/friend_list, data/request_list
 //   friend/list nid -> data/friend_list, data/request_list
 // A post without nid, or with a quest block that does not add up, is answered with a nonzero code.
@@ -16,15 +17,10 @@ using System.Net.Sockets;
 using System.Security;
 using System.Text;
 using System.Threading;
+using GameServerStub;
 
 namespace WebServerStub
 {
-	public class WebQuest
-	{
-		public int Id, Count, CountMax, Date;
-		public bool Rewarded;
-	}
-
 	public class WebFriend
 	{
 		public int Nid, EloNum;
@@ -42,7 +38,7 @@ namespace WebServerStub
 	{
 		public int Timestamp;
 		/// <summary>Quest slots by the client's slot index.</summary>
-		public SortedDictionary<int, WebQuest> Quests = new SortedDictionary<int, WebQuest>();
+		public Dictionary<int, QuestRecord> Quests = new Dictionary<int, QuestRecord>();
 		/// <summary>Null: the user has no attendance event.</summary>
 		public WebAttend Attend;
 		public List<WebFriend> Friends = new List<WebFriend>();
@@ -56,23 +52,22 @@ namespace WebServerStub
 		readonly object m_lock = new object();
 		readonly Dictionary<int, WebUser> m_users = new Dictionary<int, WebUser>();
 		HttpListener m_listener;
+		PlayerRecord m_player;
 
 		public int Port { get; private set; }
 		/// <summary>The base URL clients use, e.g. http://127.0.0.1:19180/.</summary>
 		public string Url { get { return string.Format("http://127.0.0.1:{0}/", Port); } }
-		/// <summary>
-		/// Called (on the server's thread, under Lock) for each quest slot a save keeps: user id,
-		/// slot index, the slot. The real web and game servers share one database; a host running
-		/// both stand-ins can pass the quests on to the game server's record with it.
-		/// </summary>
-		public event Action<int, int, WebQuest> QuestSaved;
 		/// <summary>Number of posts answered so far.</summary>
 		public int PostCount { get; private set; }
 
-		/// <summary>A server listening on 127.0.0.1:port (see FreePort for a free one).</summary>
-		public static WebServer Start(int port)
+		/// <summary>
+		/// A server listening on 127.0.0.1:port (see FreePort for a free one); given the game
+		/// server's player, its users keep their quests in that player's record.
+		/// </summary>
+		public static WebServer Start(int port, PlayerRecord player = null)
 		{
 			WebServer server = new WebServer();
+			server.m_player = player;
 			server.Listen(port);
 			return server;
 		}
@@ -116,6 +111,7 @@ namespace WebServerStub
 				if (!m_users.TryGetValue(nid, out user))
 				{
 					user = new WebUser();
+					if (m_player != null) user.Quests = m_player.Quests;
 					m_users.Add(nid, user);
 				}
 				return user;
@@ -205,7 +201,7 @@ namespace WebServerStub
 			switch (command)
 			{
 				case "user/save":
-					return Save(nid, user, form);
+					return Save(user, form);
 				case "user/load":
 					WriteQuests(user, data);
 					WriteAttend(user, data);
@@ -222,7 +218,7 @@ namespace WebServerStub
 		/// <summary>
 		/// The whole quest block is checked before any slot is kept, so a bad post changes nothing.
 		/// </summary>
-		int Save(int nid, WebUser user, NameValueCollection form)
+		static int Save(WebUser user, NameValueCollection form)
 		{
 			int timestamp, quest;
 			if (TryInt(form, "timestamp", out timestamp))
@@ -234,7 +230,7 @@ namespace WebServerStub
 			if (!TryInt(form, "questcount", out count) || count < 0)
 				return CodeBadQuest;
 
-			List<KeyValuePair<int, WebQuest>> slots = new List<KeyValuePair<int, WebQuest>>();
+			List<KeyValuePair<int, QuestRecord>> slots = new List<KeyValuePair<int, QuestRecord>>();
 			for (int i = 0; i < count; ++i)
 			{
 				int idx, id, cnt, cntMax, date, rewarded;
@@ -246,13 +242,12 @@ namespace WebServerStub
 					!TryInt(form, string.Format("q_rewarded[{0}]", i), out rewarded))
 					return CodeBadQuest;
 
-				WebQuest q = new WebQuest { Id = id, Count = cnt, CountMax = cntMax, Date = date, Rewarded = rewarded == 1 };
-				slots.Add(new KeyValuePair<int, WebQuest>(idx, q));
+				QuestRecord q = new QuestRecord { QuestId = id, Count = cnt, Date = date, Completed = cnt >= cntMax, Claimed = rewarded == 1 };
+				slots.Add(new KeyValuePair<int, QuestRecord>(idx, q));
 			}
-			foreach (KeyValuePair<int, WebQuest> slot in slots)
+			foreach (KeyValuePair<int, QuestRecord> slot in slots)
 			{
 				user.Quests[slot.Key] = slot.Value;
-				if (QuestSaved != null) QuestSaved(nid, slot.Key, slot.Value);
 			}
 			return CodeOk;
 		}
@@ -268,9 +263,9 @@ namespace WebServerStub
 			foreach (int idx in user.Quests.Keys) last = Math.Max(last, idx);
 			for (int idx = 0; idx <= last; ++idx)
 			{
-				WebQuest q;
-				if (!user.Quests.TryGetValue(idx, out q)) q = new WebQuest();
-				data.AppendFormat("<quest idx=\"{0}\" id=\"{1}\" cnt=\"{2}\" date=\"{3}\" reward=\"{4}\"/>", idx, q.Id, q.Count, q.Date, q.Rewarded ? 1 : 0);
+				QuestRecord q;
+				if (!user.Quests.TryGetValue(idx, out q)) q = new QuestRecord();
+				data.AppendFormat("<quest idx=\"{0}\" id=\"{1}\" cnt=\"{2}\" date=\"{3}\" reward=\"{4}\"/>", idx, q.QuestId, q.Count, q.Date, q.Claimed ? 1 : 0);
 			}
 			data.Append("</quest_list>");
 		}
