@@ -12,12 +12,14 @@ using Xunit;
 // on a free loopback port; then the error codes.
 public class ServerTests : IDisposable
 {
-	readonly GameServer m_server = new GameServer();
+	readonly GameServer m_server;
+	readonly WebServerStub.WebServer m_web;
 	readonly string m_prefs = Path.Combine(Path.GetTempPath(), "servertests-" + Guid.NewGuid().ToString("N") + ".prefs");
 	int m_sceneLoads = 0;
 
 	public ServerTests()
 	{
+		Example.Program.StartServers(out m_server, out m_web);
 		EngineHost.Reset();
 		Application.isEditor = true;
 		PlayerPrefs.FilePath = m_prefs;
@@ -27,16 +29,13 @@ public class ServerTests : IDisposable
 		EngineHost.Run(3f);
 		Pump(() => StageManager.Inst.currStage == StageManager.StageType.Lobby);
 		SceneManager.RegisterScene(0, () => m_sceneLoads++);
-
-		m_server.Start(0);
-		GameServerManager.serverInfo = new SocketServerInfo("127.0.0.1", m_server.Port, ServerType.GameServer);
 	}
 
 	public void Dispose()
 	{
 		EngineHost.Reset();
 		m_server.Stop();
-		GameServerManager.serverInfo = null;
+		m_web.Stop();
 		File.Delete(m_prefs);
 	}
 

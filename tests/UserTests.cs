@@ -11,7 +11,7 @@ using Xunit;
 
 // Jobs U1–U6 on data each test makes (table rows are added for the test and taken out after),
 // then the rules: quest progress per type, claimable, the day roll, attendance, friends, and the
-// web round trip against the web server stand-in on a free loopback port. Only the "UserData"
+// web round trip against the web server stand-in on the settings' port. Only the "UserData"
 // object is built: these jobs need no other part of the scene.
 public class UserTests : IDisposable
 {
@@ -21,6 +21,7 @@ public class UserTests : IDisposable
 	readonly List<CSVAchievementInfo> m_savedAchi;
 	readonly List<int> m_addedQuests = new List<int>();
 	WebServer m_web = null;
+	GameServer m_game = null;
 
 	public UserTests()
 	{
@@ -44,8 +45,7 @@ public class UserTests : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
-		if (m_web != null) m_web.Stop();
-		NetworkManager.webUrl = null;
+		if (m_web != null) { m_web.Stop(); m_game.Stop(); }
 		CSVManager csv = CSVManager.Inst;
 		for (int i = 0; i < 6; ++i) csv.questInfoGroup[i] = m_savedGroups[i];
 		foreach (int key in m_addedQuests) csv.questInfo.Remove(key);
@@ -94,8 +94,7 @@ public class UserTests : IDisposable
 
 	void StartWeb()
 	{
-		m_web = WebServer.Start(WebServer.FreePort());
-		NetworkManager.webUrl = m_web.Url;
+		Example.Program.StartServers(out m_game, out m_web);
 		User.account.memberNo = 77;
 	}
 
@@ -392,7 +391,7 @@ public class UserTests : IDisposable
 	[Fact]
 	public void Web_FailedSave_KeepsQuestsModifiedForTheNextSave()
 	{
-		NetworkManager.webUrl = "http://127.0.0.1:" + WebServer.FreePort() + "/";
+		// No web server runs at the settings' address.
 		Roll(g => Quest(g, Const.QuestType.StageClear, 3), g => Quest(g, Const.QuestType.Login, 1),
 			g => Quest(g, Const.QuestType.ShowAd, 1), g => Quest(g, Const.QuestType.ShowAd, 2),
 			g => Quest(g, Const.QuestType.ShowAd, 3), g => Quest(g, Const.QuestType.ShowAd, 4));
