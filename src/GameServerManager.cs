@@ -196,7 +196,7 @@ public class GameServerManager : MonoBehaviour
 		{
 			// The slot byte is read here; the slot reads the receive index, then GameData the rest.
 			int slotIdx = packet.Decode1();
-			GameStage.Inst.gameSlots[slotIdx].AddReceivePacket(packet);
+			GameStage.Inst.AddReceivePacket(slotIdx, packet);
 			return;
 		}
 

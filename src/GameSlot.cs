@@ -806,7 +806,7 @@ public class GameSlot : MonoBehaviour, IGamePlayInput
 	/// <summary>
 	/// Turn counts of the skills and the blackout go down at each turn end.
 	/// </summary>
-	void UpdateTurnCount()
+	protected void UpdateTurnCount()
 	{
 		if (m_mirrorTurn > 0)
 		{

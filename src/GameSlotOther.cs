@@ -1541,6 +1541,7 @@ public class GameSlotOther : GameSlot
 
 			m_blockList.DestroyUsedBlockAI();
 			m_blockList.ReleaseBlockByPosYAI();
+			UpdateTurnCount();
 			yield return new WaitForSeconds(1.0f);
 		}
 	}

@@ -247,6 +247,8 @@ public class GameStage : MonoBehaviour
 		other.SetUserId(user.userId, user.countryCode);
 		other.InitGameFrame(m_slotType, isTeamMySelf);
 		if (user.isEmpty) {
+			// The frame init reset the shutter: the empty seat shows its Empty shutter again.
+			other.SetState(GameSlot.State.Empty, 0);
 			return;
 		}
 

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using GameServerStub;
 using UnityEngine;
+using WebServerStub;
 using Xunit;
 
 /// <summary>
-/// Matches (jobs G1-G3): the opponent's events, the replay of its board, the computer opponent.
-/// Events are laid out as the game server sends them (PacketWriter).
+/// Matches (jobs G1-G4): the opponent's events, the replay of its board, the computer opponent,
+/// the boards' HUD. Events are laid out as the game server sends them (PacketWriter).
 /// </summary>
 public class MatchTests
 {
@@ -17,13 +18,21 @@ public class MatchTests
 	}
 
 	/// <summary>
-	/// An opponent packet as GameServerManager hands it to the slot: receive index, then the event.
+	/// An opponent event as the game server sends it for a slot: receive index, then the event.
 	/// </summary>
-	static ReceivePacket Packet(int receiveIdx, PacketWriter ev)
+	static byte[] Event(int receiveIdx, PacketWriter ev)
 	{
 		List<byte> data = new List<byte>(new PacketWriter().Put2(receiveIdx).ToArray());
 		data.AddRange(ev.ToArray());
-		return new ReceivePacket(enGeneralServerPacket.ksGameData, data.ToArray());
+		return data.ToArray();
+	}
+
+	/// <summary>
+	/// An opponent packet as GameServerManager hands it to the slot.
+	/// </summary>
+	static ReceivePacket Packet(int receiveIdx, PacketWriter ev)
+	{
+		return new ReceivePacket(enGeneralServerPacket.ksGameData, Event(receiveIdx, ev));
 	}
 
 	static T Decode<T>(PacketWriter ev) where T : GameData
@@ -110,6 +119,18 @@ public class MatchTests
 		RunUntil(() => GameStage.Inst.gameSlots[1] != null && GameStage.Inst.gameSlots[1].isPlaying, 10f);
 		Assert.Equal(Const.GameMode.PVPUser, GameStage.Inst.gameMode);
 		return (GameSlotOther)GameStage.Inst.gameSlots[1];
+	}
+
+	/// <summary>
+	/// A training match against the computer, clicked in the training popup.
+	/// </summary>
+	static GameStage StartTraining(System.Action<TrainingModePopup> click)
+	{
+		CoreTests.StartGame();
+		PopupManager.Inst.AddPopup(new PopupParam(PopupManager.PopupType.TrainingMode));
+		click((TrainingModePopup)PopupManager.Inst.GetPopup(PopupManager.PopupType.TrainingMode));
+		RunUntil(() => StageManager.Inst.currStage == StageManager.StageType.Game && GameStage.Inst.gameSlotMySelf.isPlaying, 10f);
+		return GameStage.Inst;
 	}
 
 	static bool IsLoading(GameSlotOther other)
@@ -284,6 +305,32 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void G2_ServerEventForAnUnknownSeatIsLoggedAndTheMatchGoesOn()
+	{
+		GameServer server;
+		WebServer web;
+		Example.Program.StartServers(out server, out web);
+		try
+		{
+			GameSlotOther other = StartUserMatch();
+			bool? connected = null;
+			GameServerManager.Inst.OnReqConnectedUserList(ok => connected = ok);
+			RunUntil(() => connected == true, 5f);
+
+			server.SendGameData(7, new[] { Event(0, Map(0, 0, 0)) });
+			server.SendGameData(1, new[] { Event(0, Map(0, 0, 0, 1, 0)) });
+			RunUntil(() => Row(other, 0) == "##.....", 5f);
+			Assert.Equal(new[] { "[GameStage] AddReceivePacket Invalid SlotIdx : 7" }, EngineHost.Errors);
+		}
+		finally
+		{
+			web.Stop();
+			server.Stop();
+			GameServerManager.serverInfo = null;
+		}
+	}
+
+	[Fact]
 	public void G2_InteractiveTurnCountCountsTheSkillIconDown()
 	{
 		GameSlotOther other = StartUserMatch();
@@ -312,12 +359,7 @@ public class MatchTests
 	[Fact]
 	public void G3_TrainingFFA2PlaysTheComputerUntilItLoses()
 	{
-		CoreTests.StartGame();
-		PopupManager.Inst.AddPopup(new PopupParam(PopupManager.PopupType.TrainingMode));
-		((TrainingModePopup)PopupManager.Inst.GetPopup(PopupManager.PopupType.TrainingMode)).OnClickedFFA2();
-		RunUntil(() => StageManager.Inst.currStage == StageManager.StageType.Game && GameStage.Inst.gameSlotMySelf.isPlaying, 10f);
-
-		GameStage stage = GameStage.Inst;
+		GameStage stage = StartTraining(p => p.OnClickedFFA2());
 		Assert.Equal(Const.GameMode.PVPAI, stage.gameMode);
 		Assert.Equal(GameSlotType.SlotType.FFA2, stage.slotType);
 		GameSlotOther ai = (GameSlotOther)stage.gameSlots[1];
@@ -350,5 +392,41 @@ public class MatchTests
 		RunUntil(() => !balls.IsPlayingShowPreBall(), 1f);
 		Assert.Equal(new List<int> { 0, 1 }, balls.preBallCollision);
 		Assert.Equal(Vector2.up, balls.GetForceByShowPreBallCollisionMax(2, 100));
+	}
+
+	[Fact]
+	public void G3_ComputerTurnEndsCountItsSkillLockAndBlackOutDown()
+	{
+		GameSlotOther ai = (GameSlotOther)StartTraining(p => p.OnClickedFFA2()).gameSlots[1];
+		// Another board's attack skills of 3 turn ends each reach the computer at its start.
+		SkillData skillLock = new SkillData(), blackOut = new SkillData();
+		skillLock.Init((int)Const.SkillType.SkillLock, 1, 2);
+		blackOut.Init((int)Const.SkillType.BlackOut, 1, 2);
+		ai.ReceiveSkillAttack(skillLock);
+		ai.ReceiveSkillAttack(blackOut);
+		Assert.True(ai.m_goGameSkillList.isLocked && ai.isBlackOut);
+
+		RunUntil(() => ai.state == GameSlot.State.Lose, 600f);
+		Assert.False(ai.m_goGameSkillList.isLocked);
+		Assert.False(ai.isBlackOut);
+	}
+
+	[Fact]
+	public void G4_EmptySeatsShowTheEmptyShutter()
+	{
+		GameStage stage = StartTraining(p => p.OnClickedFFA2());
+		Assert.Equal(GameCloseShutter.ShutterState.Empty, ((GameSlotUIOther)stage.gameSlots[2].m_gameSlotUI).GetShutterState());
+		Assert.Equal(GameCloseShutter.ShutterState.Empty, ((GameSlotUIOther)stage.gameSlots[3].m_gameSlotUI).GetShutterState());
+	}
+
+	[Fact]
+	public void G4_EachComputerOpponentShowsItsFlag()
+	{
+		GameStage stage = StartTraining(p => p.OnClickedFFA4());
+		for (int i = 1; i < GameStage.MaxSlotCount; i++)
+		{
+			Texture flag = ((GameSlotUIOther)stage.gameSlots[i].m_gameSlotUI).m_goUserFlag.mainTexture;
+			Assert.Equal(stage.gameStrategy.gameUserInfo.GetSlotUser(i).countryCode, flag != null ? flag.name : null);
+		}
 	}
 }
