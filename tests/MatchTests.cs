@@ -326,7 +326,6 @@ public class MatchTests
 		{
 			web.Stop();
 			server.Stop();
-			GameServerManager.serverInfo = null;
 		}
 	}
 
