@@ -638,6 +638,17 @@ namespace Example
 			combo.m_goImageCharParent = Child(combo.m_comboPivot.gameObject, "ImageChar");
 			combo.m_goImageLabel = Add<UIImageLabel>(combo.m_goImageCharParent, "ImageLabel");
 			combo.m_goImageLabel.m_label = combo.m_goImageLabel.gameObject.AddComponent<UILabel>();
+			// Start pops the counter in (End plays it backwards); each new combo bumps the number.
+			combo.m_goTweenComboStart = combo.gameObject.AddComponent<TweenScale>();
+			combo.m_goTweenComboStart.from = Vector3.zero;
+			combo.m_goTweenComboStart.duration = 0.2f;
+			combo.m_goTweenComboStart.enabled = false;
+			combo.m_goTweenComboCount = combo.m_goImageCharParent.AddComponent<TweenScale>();
+			combo.m_goTweenComboCount.from = new Vector3(1.3f, 1.3f, 1f);
+			combo.m_goTweenComboCount.duration = 0.2f;
+			combo.m_goTweenComboCount.enabled = false;
+			combo.m_goTweenCombo = combo.gameObject.AddComponent<TweenController>();
+			combo.m_goTweenCombo.tweenOpenAnim = new TweenAnimList() { tweenScaleList = new TweenScale[] { combo.m_goTweenComboStart } };
 			return combo;
 		}
 
@@ -721,8 +732,12 @@ namespace Example
 			BlockBoxAttacked attacked = BlockBoxPrefab<BlockBoxAttacked>("BlockBoxAttacked");
 			attacked.m_goAniFace = Add<Animator>(attacked.gameObject, "Face");
 			BlockBoxPrefab<BlockBoxAngel>("BlockBoxAngel");
-			BlockBoxPrefab<BlockBoxBomb>("BlockBoxBomb").m_effectTypeDefault = BlockBoxBomb.EffectType.Bomb;
-			BlockBoxPrefab<BlockBoxBomb>("BlockBoxNavalMine").m_effectTypeDefault = BlockBoxBomb.EffectType.NavalMine;
+			BlockBoxBomb bomb = BlockBoxPrefab<BlockBoxBomb>("BlockBoxBomb");
+			bomb.m_effectTypeDefault = BlockBoxBomb.EffectType.Bomb;
+			bomb.m_effectParentDefault = bomb.gameObject;
+			BlockBoxBomb mine = BlockBoxPrefab<BlockBoxBomb>("BlockBoxNavalMine");
+			mine.m_effectTypeDefault = BlockBoxBomb.EffectType.NavalMine;
+			mine.m_effectParentDefault = mine.gameObject;
 			BlockBoxPrefab<BlockBoxCandyJelly>("BlockBoxCandyJelly");
 			BlockBoxHive hive = BlockBoxPrefab<BlockBoxHive>("BlockBoxHive");
 			hive.m_goHideUI = Child(hive.gameObject, "Hide");

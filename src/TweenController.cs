@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays a group of NGUI tweens as one open animation and another as the close animation. A
-/// controller without close tweens closes by playing the open tweens backwards.
+/// controller without close tweens closes by playing the open tweens backwards. Opening stops the
+/// close tweens.
 /// </summary>
 public class TweenController : MonoBehaviour
 {
@@ -22,6 +23,12 @@ public class TweenController : MonoBehaviour
 
 	public void PlayTweenOpenAnim()
 	{
+		List<UITweener> close = GetCloseList();
+		for (int i = 0; i < close.Count; ++i)
+		{
+			close[i].enabled = false;
+		}
+
 		List<UITweener> list = GetOpenList();
 		for (int i = 0; i < list.Count; ++i)
 		{

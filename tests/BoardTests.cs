@@ -4,7 +4,8 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// The board (jobs B1-B5) on the shipped BlockInfo rows, with the block prefabs a scene would hold.
+// The board (jobs B1-B5) on the shipped BlockInfo rows, with the scene's block prefabs and HUD; the combo (B4)
+// on the scene's own stage 1.
 public class BoardTests
 {
 	GameSlotMySelf m_slot;
@@ -22,22 +23,6 @@ public class BoardTests
 		GameObject go = EngineHost.AsPrefab(new GameObject(name));
 		EngineHost.RegisterResource("Prefabs/" + name, go);
 		return go.AddComponent<T>();
-	}
-
-	static GameCombo BuildCombo(GameObject parent)
-	{
-		GameCombo c = Child(parent, "Combo").AddComponent<GameCombo>();
-		c.m_comboPivot = Child(c.gameObject, "Pivot").AddComponent<UIComboPivotCenter>();
-		c.m_goImageLabel = Child(c.m_comboPivot.gameObject, "Label").AddComponent<UIImageLabel>();
-		c.m_goImageCharParent = Child(c.gameObject, "Chars");
-		c.m_goTweenComboStart = c.gameObject.AddComponent<TweenScale>();
-		c.m_goTweenComboStart.from = Vector3.zero;
-		c.m_goTweenComboStart.to = new Vector3(1.2f, 1.2f, 1f);
-		c.m_goTweenComboStart.duration = 0.2f;
-		c.m_goTweenComboCount = c.m_goImageCharParent.AddComponent<TweenScale>();
-		c.m_goTweenCombo = c.gameObject.AddComponent<TweenController>();
-		c.m_goTweenCombo.tweenOpenAnim = new TweenAnimList { tweenScaleList = new TweenScale[] { c.m_goTweenComboStart } };
-		return c;
 	}
 
 	static string AssetsPath([CallerFilePath] string file = "")
@@ -64,19 +49,7 @@ public class BoardTests
 		m_slot.m_goUserBall.m_prefabBall = Prefab<Ball>("Ball").gameObject;
 		m_slot.m_goUserBall.m_parentBall = m_slot.m_parentBlock;
 		m_slot.m_goGamePlayInput = Child(root, "Input").AddComponent<GamePlayInput>();
-
-		GameSlotUI ui = Child(root, "UI").AddComponent<GameSlotUI>();
-		ui.m_effectDepthUI = Child(ui.gameObject, "Depth");
-		ui.m_parentComboBlockEffect = Child(ui.gameObject, "ComboEffect");
-		ui.m_goAttackedBlockListCenter = Child(ui.gameObject, "AttackedCenter");
-		ui.m_goAttackedBlockList = Child(ui.gameObject, "Attacked").AddComponent<AttackedBlockList>();
-		ui.m_goAttackedBlockList.m_goBlock = new GameObject[0];
-		ui.m_goAttackedBlockList.m_goCount = Child(ui.gameObject, "Count").AddComponent<UILabel>();
-		ui.m_goEffectAttackedByOther = ui.gameObject.AddComponent<TweenPosition>();
-		ui.m_parentGameCloseShutter = Child(ui.gameObject, "Shutter");
-		ui.m_prefabGameCloseShuter = EngineHost.AsPrefab(new GameObject("ShutterPrefab"));
-		ui.m_goComboUI = BuildCombo(ui.gameObject);
-		m_slot.m_gameSlotUI = ui;
+		m_slot.m_gameSlotUI = Example.Scene.BuildGameSlotUIMySelf(root);
 
 		root.SetActive(true);
 		m_slot.Init();
@@ -230,6 +203,10 @@ public class BoardTests
 			Assert.Equal(before, frozen.duration);
 		}
 		Assert.False(((BlockBoxNormal)L.GetBlockBox(3, 3)).IsStateIce());
+
+		// Bomb and naval mine show their idle effect on the box.
+		Assert.NotNull(Put(11, 0, 6, 3).transform.Find("EffectBoxBombDefault"));
+		Assert.NotNull(Put(12, 1, 6, 3).transform.Find("EffectBoxNavalMineDefault"));
 	}
 
 	[Fact]
@@ -265,27 +242,48 @@ public class BoardTests
 	[Fact]
 	public void B4_ComboTiersStatesAndEffects()
 	{
-		EngineHost.Reset();
-		GameObject root = new GameObject("Root");
-		root.SetActive(false);
-		GameCombo combo = BuildCombo(root);
-		root.SetActive(true);
+		CoreTests.StartGame();
+		m_slot = CoreTests.PlayStage1();
+		GameCombo combo = m_slot.m_gameSlotUI.goComboUI;
+		Transform pop = combo.m_goTweenComboStart.transform;
+		Touch("OnPress", new Vector2(423.5f, -500), true);
+		EngineHost.Step(1 / 30f);
+		Touch("OnDrag", new Vector2(823.5f, -949.5f), Vector2.zero);   // flat: a long turn
+		EngineHost.Step(1 / 30f);
+		Touch("OnPress", Vector2.zero, false);
+		EngineHost.Run(0.3f);
+		Ball ball = m_slot.m_parentBlock.GetComponentInChildren<Ball>();
 
-		combo.SetCombo(15);
+		Hit(ball, L.GetBlockBox(1, 2));     // Start: the combo pops in
+		Assert.Equal(Vector3.zero, pop.localScale);
+		EngineHost.Run(0.6f);               // -> Continue
+		Assert.Equal(Vector3.one, pop.localScale);
+		Hit(ball, L.GetBlockBox(5, 2));     // each box bumps the count and holds Continue another second
+		Assert.True(combo.m_goTweenComboCount.enabled);
+		EngineHost.Run(0.3f);
+		Assert.False(combo.m_goTweenComboCount.enabled);
+		Hit(ball, L.GetBlockBox(0, 3));
+		Assert.True(combo.m_goTweenComboCount.enabled);
+		EngineHost.Run(0.8f);
+		Assert.Equal(Vector3.one, pop.localScale);
+		EngineHost.Run(0.5f);               // -> End: the pop-in backwards, the balls still out
+		Assert.Equal(Vector3.zero, pop.localScale);
+		Assert.Equal(GameSlot.TurnStep.Shot, m_slot.turnStep);
+		EndShot(3f);
+		Assert.Equal(GameSlot.TurnStep.Aim, m_slot.turnStep);
+		Assert.Equal(3, m_slot.boxDestroyCount);
+		Assert.False(combo.gameObject.activeSelf);
+
+		m_slot.m_gameSlotUI.SetCombo(true, 15);
 		Assert.Equal(1.1f, combo.m_comboPivot.scale);
 		Assert.Equal(ColorManager.Inst.comboStepColor[2], combo.m_comboPivot.color);
 		Assert.Equal("15", combo.m_goImageLabel.text);
 		Assert.Equal(new Vector3(0, 8, 0), combo.m_goImageCharParent.transform.localPosition);
 		combo.SetCombo(40);
 		Assert.Equal(1.6f, combo.m_comboPivot.scale);
-
-		EngineHost.Run(0.6f);   // Start -> Continue
-		combo.SetCombo(41);
-		EngineHost.Run(0.8f);   // a new combo holds Continue another second
-		Assert.True(combo.m_goTweenComboCount.enabled);
-		EngineHost.Run(0.3f);   // -> End (close tween)
-		combo.m_goTweenComboStart.transform.localScale = new Vector3(0.6f, 0.6f, 1f);
-		combo.SetCombo(42);     // End -> Start again, from where the scale is: half the way left
+		EngineHost.Run(1.6f);               // Start, Continue -> End
+		pop.localScale = new Vector3(0.5f, 0.5f, 1f);
+		combo.SetCombo(42);                 // End -> Start again, from where the scale is: half the way left
 		Assert.Equal(0.1f, combo.m_goTweenComboStart.duration, 3);
 
 		GameObject fx = new GameObject("EffectUI");

@@ -31,6 +31,18 @@ public class CoreTests
 		Assert.True(done(), "condition not reached in " + maxSeconds + " s; errors: " + string.Join(" | ", EngineHost.Errors));
 	}
 
+	/// <summary>
+	/// Stage 1 from its info popup's Play, then frames until the player's board waits for its shot.
+	/// </summary>
+	public static GameSlotMySelf PlayStage1()
+	{
+		PopupManager.Inst.AddPopup(new StageInfoParam(PopupManager.PopupType.StageInfo, 1, 1, 0, 0));
+		PopupManager.Inst.GetComponentInChildren<StageInfoPopup>().OnClickedPlay();
+		RunUntil(() => StageManager.Inst.currStage == StageManager.StageType.Game && GameStage.Inst.gameSlotMySelf.IsEnableShot(), 10f);
+		UICamera.currentCamera = Camera.main;
+		return GameStage.Inst.gameSlotMySelf;
+	}
+
 	static bool FadeCleared()
 	{
 		return !FadeInOutManager.Inst.m_goFade.activeSelf;

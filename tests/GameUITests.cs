@@ -174,30 +174,29 @@ public class GameUITests : IDisposable
 	[Fact]
 	public void G5_SkillCardsFanFollowTheDragAndUseAboveTheLine()
 	{
-		GameSlotMySelf slot = null;
-		GameSkillList list = Build(h =>
+		// BlackOut is aimed at others: locked in a stage.
+		Const.SkillType[] hand = { Const.SkillType.Electric, Const.SkillType.CopySkill, Const.SkillType.BlackOut };
+		for (int i = 0; i < hand.Length; i++)
 		{
-			GameSkillList l = Example.Scene.BuildGameSkillList(h);
-			slot = h.AddComponent<GameSlotMySelf>();
-			slot.m_goGameSkillList = l;
-			return l;
-		});
-		SkillData electric = Skill(Const.SkillType.Electric);
-		SkillData blackOut = Skill(Const.SkillType.BlackOut);        // aimed at others: locked in a stage
-		list.Init(slot, new[] { electric, Skill(Const.SkillType.CopySkill), blackOut }, new[] { true, true, false });
-		slot.SetState(GameSlot.State.Play, 0);
+			SkillData skill = Skill(hand[i]);
+			UserData.Inst.PurchaseSkillByServer(skill.csv, 1);
+			UserData.Inst.inven.SetSlotSkill(i, skill.skillId);
+		}
+		GameSlotMySelf slot = CoreTests.PlayStage1();
+		GameSkillList list = slot.m_goGameSkillList;
 		Assert.True(slot.IsEnableUseSkill());
+		SkillData electric = list.m_goGameSkillSlot[0].currSkillData;
+		GameObject card0 = list.m_goGameSkillSlot[0].gameObject, card1 = list.m_goGameSkillSlot[1].gameObject;
+		Vector3 origin = list.transform.position;
+		UICamera.currentTouch = new UICamera.MouseOrTouch { pos = origin + new Vector3(0, 1200, 0) };
 
-		GameObject card0 = list.m_goGameSkillSlot[0].gameObject;
 		card0.SendMessage("OnPress", true);                          // first press opens the fan
 		Assert.True(list.isGameSkillOn);
 		Run(0.2f);
+		card0.SendMessage("OnPress", false);
 		Assert.Equal(1.3f, card0.transform.localScale.x, 3);
 		Assert.Equal(9.5f, list.m_goGameSkillSlot[0].transform.localRotation.eulerAngles.z, 2);
 
-		UICamera.currentCamera = Camera.main;
-		Vector3 origin = list.transform.position;
-		UICamera.currentTouch = new UICamera.MouseOrTouch { pos = origin + new Vector3(0, 1200, 0) };
 		card0.SendMessage("OnPress", true);                          // picks the card
 		Assert.True(list.m_goPressedMove.activeSelf);
 		Assert.False(list.m_goGameSkillSlot[0].m_skillCard.gameObject.activeSelf);
@@ -219,19 +218,26 @@ public class GameUITests : IDisposable
 		Assert.False(list.isGameSkillOn);
 
 		// A locked card in Stage mode: its tooltip, arrow at its place among the cards left.
-		list.SetPressSkillCard(1, origin);
-		list.SetPressSkillCard(2, origin);
+		card1.SendMessage("OnPress", true);
+		card1.SendMessage("OnPress", false);
+		EngineHost.Step(1 / 30f);
+		list.m_goGameSkillSlot[2].gameObject.SendMessage("OnPress", true);
 		Assert.True(list.m_goTooltipDisableSkillSpecial.activeSelf);
 		Assert.Equal(1, Active(list.m_goTooltipDisableSkillSpecialArrow));
 		Run(2.1f);
 		Assert.False(list.m_goTooltipDisableSkillSpecial.activeSelf);
 
-		// Released below the line: the card goes back into the hand.
-		list.SetPressSkillCard(1, origin + new Vector3(0, 1200, 0));
-		list.SetNoPressSkillCard(1);
+		// Released below the line after a used card: the card goes back into the hand.
+		UICamera.currentTouch.pos = origin + new Vector3(0, 1200, 0);
+		card1.SendMessage("OnPress", true);
+		EngineHost.Step(1 / 30f);
+		card1.SendMessage("OnDrag", Vector2.zero);
+		EngineHost.Step(1 / 30f);
+		card1.SendMessage("OnPress", false);
 		Assert.False(list.m_goPressedMove.activeSelf);
 		Assert.True(list.m_goGameSkillSlot[1].m_skillCard.gameObject.activeSelf);
-		Run(0.3f);
+		Run(1f);
+		Assert.True(card1.activeSelf);
 		Assert.Equal(Vector3.zero, list.m_goGameSkillSlot[1].m_skillCard.transform.localPosition);
 		Assert.Same(electric, slot.lastUseSkillData);
 	}
