@@ -67,7 +67,6 @@ namespace Example
 			gameServer = new GameServer();
 			gameServer.LoadQuestTable(System.IO.Path.Combine(Application.dataPath, "DevResources/Excels/QuestInfo.csv"));
 			gameServer.Start(gamePort);
-			// The real servers share one database: the web server keeps its quests in the game server's record.
 			webServer = WebServer.Start(webPort, gameServer.Player);
 		}
 	}

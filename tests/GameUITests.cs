@@ -34,8 +34,6 @@ public class GameUITests : IDisposable
 		EngineHost.Reset();
 		if (m_server != null) m_server.Stop();
 		if (m_web != null) m_web.Stop();
-		GameServerManager.serverInfo = null;
-		NetworkManager.webUrl = null;
 		UICamera.currentTouch = null;
 		File.Delete(m_prefs);
 	}
@@ -265,10 +263,8 @@ public class GameUITests : IDisposable
 		Assert.True(PageSelected(LobbyStage.Page.Stage));
 
 		// PVPUser: the lose screen waits for the game server's exit result, then the result.
-		m_server = new GameServer();
-		m_server.Start(0);
+		Example.Program.StartServers(out m_server, out m_web);
 		m_server.Player.Match = new MatchRecord { Rank = 2, EloChange = 10 };
-		GameServerManager.serverInfo = new SocketServerInfo("127.0.0.1", m_server.Port, ServerType.GameServer);
 		ui.SetShowGameOver(true, true);
 		GameStage.Inst.SetPVPGame(Const.GameMode.PVPUser, GameSlotType.SlotType.FFA2, null);
 		ui.OnClickedExit();
@@ -453,17 +449,13 @@ public class GameUITests : IDisposable
 	[Fact]
 	public void P13_TeamMatch_RandomTeam4_OrFriendlyAfterFriendsAndConnectedUsers()
 	{
-		m_web = WebServer.Start(WebServer.FreePort());
-		NetworkManager.webUrl = m_web.Url;
+		Example.Program.StartServers(out m_server, out m_web);
 		UserData.Inst.account.memberNo = 77;
 		lock (m_web.Lock)
 		{
 			m_web.User(77).Friends.Add(new WebFriend { Nid = 11, EloNum = 1200, NickName = "alice" });
 		}
-		m_server = new GameServer();
-		m_server.Start(0);
 		m_server.ConnectedUsers.Add("11");
-		GameServerManager.serverInfo = new SocketServerInfo("127.0.0.1", m_server.Port, ServerType.GameServer);
 
 		TeamMatchPopup p = (TeamMatchPopup)Open(new PopupParam(PopupManager.PopupType.TeamMatch, null));
 		p.OnClickedTeam4Friendly();

@@ -2,8 +2,8 @@
 // Listens on loopback (HttpListener), takes the client's form posts (ProtocolManager / Post) and
 // answers the XML the client reads: <response><code>0</code><data>...</data></response>.
 //   user/save   nid, timestamp, quest, questcount, q_idx[i], q_id[i], q_cnt[i], q_cntmax[i],
-//               q_date[i], q_rewarded[i]  -> keeps the quest slots of that user (the game server's
-//               player's own record when started with it: the real servers share one database)
+//               q_date[i], q_rewarded[i]  -> keeps the quest slots of that user (in the game
+//               server's player record: the real servers share one database)
 //   user/load   nid -> data/quest_list, data/attend_list, data/friend_list, data/request_list
 //   friend/list nid -> data/friend_list, data/request_list
 // A post without nid, or with a quest block that does not add up, is answered with a nonzero code.
@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Security;
 using System.Text;
 using System.Threading;
@@ -37,8 +36,8 @@ namespace WebServerStub
 	public class WebUser
 	{
 		public int Timestamp;
-		/// <summary>Quest slots by the client's slot index.</summary>
-		public Dictionary<int, QuestRecord> Quests = new Dictionary<int, QuestRecord>();
+		/// <summary>Quest slots by the client's slot index: the game server's player's.</summary>
+		public Dictionary<int, QuestRecord> Quests;
 		/// <summary>Null: the user has no attendance event.</summary>
 		public WebAttend Attend;
 		public List<WebFriend> Friends = new List<WebFriend>();
@@ -61,25 +60,15 @@ namespace WebServerStub
 		public int PostCount { get; private set; }
 
 		/// <summary>
-		/// A server listening on 127.0.0.1:port (see FreePort for a free one); given the game
-		/// server's player, its users keep their quests in that player's record.
+		/// A server listening on 127.0.0.1:port; its users keep their quests in the game server's
+		/// player record (the real servers share one database).
 		/// </summary>
-		public static WebServer Start(int port, PlayerRecord player = null)
+		public static WebServer Start(int port, PlayerRecord player)
 		{
 			WebServer server = new WebServer();
 			server.m_player = player;
 			server.Listen(port);
 			return server;
-		}
-
-		/// <summary>A loopback port nothing listens on right now.</summary>
-		public static int FreePort()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return port;
 		}
 
 		void Listen(int port)
@@ -111,7 +100,7 @@ namespace WebServerStub
 				if (!m_users.TryGetValue(nid, out user))
 				{
 					user = new WebUser();
-					if (m_player != null) user.Quests = m_player.Quests;
+					user.Quests = m_player.Quests;
 					m_users.Add(nid, user);
 				}
 				return user;
