@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Jobs R1–R4: each job sent from its start through GameServerManager to the game server stand-in
-// on a free loopback port; then the error codes.
+// on the settings' port; then the error codes.
 public class ServerTests : IDisposable
 {
 	readonly GameServer m_server;
