@@ -77,7 +77,7 @@ public class BlockBoxAngel : BlockBoxSpecial
             {
                 Const.ItemType currItem = itemArray[i];
 
-                // If an item type has no CSV entry, its slot stays null.
+                // If an item type has no CSV entry, its slot stays null and no angel carries it.
                 for (int j = 0; j < itemGroup.Count; j++)
                 {
                     if (currItem == (Const.ItemType)itemGroup[j].blockIndex)
@@ -103,6 +103,9 @@ public class BlockBoxAngel : BlockBoxSpecial
             // the board is full.
             for (int i = 0; i < Mathf.Min(csvList.Length, blockList.Count); i++)
             {
+                if (csvList[i] == null)
+                    continue;
+
                 int x = (int)blockList[i].x;
                 int y = (int)blockList[i].y;
 

@@ -293,7 +293,7 @@ public class BlockBoxHole : BlockBoxSpecial
 
             // The pair gets this hole's durations.
             Block block = m_blockList.ChangeBlock(x, y, targetCSVBlockInfo, m_initDuration, m_duration, true);
-            m_pairHole = (BlockBoxHole)block;
+            m_pairHole = block as BlockBoxHole;
 
             if (m_pairHole == null)
             {

@@ -43,10 +43,10 @@ public class GameServerExitResultGame : GameServerJob
                         int beforeUserGrade = (int)packet.Decode4();
                         int afterUserGrade = (int)packet.Decode4();
                         int winStreakCount = (int)packet.Decode4();
-                        // The state is set before the result, and both calls use the same level
-                        // value.
-                        GameStage.Inst.gameSlotMySelf.SetState(state, level);
-                        GameStage.Inst.gameSlotMySelf.SetGameResult(level, levelScore, beforeUserGrade, afterUserGrade, winStreakCount);
+                        // The state is set before the result, and both calls take the game result
+                        // as the rank.
+                        GameStage.Inst.gameSlotMySelf.SetState(state, gameResult);
+                        GameStage.Inst.gameSlotMySelf.SetGameResult(gameResult, levelScore, beforeUserGrade, afterUserGrade, winStreakCount);
                     }
                     SetSuccess(ack);
                 }

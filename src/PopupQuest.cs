@@ -205,10 +205,10 @@ public class QuestItem : UnityEngine.MonoBehaviour
 			// are only logged and no reward icon is switched on.
 			case Const.ItemCategory.PremiumPack:
 			case Const.ItemCategory.Package:
-				Debug.LogError(string.Format("[AttendItem] Invalid Reward ItemCategory CSVAttendInfo Key(%d), ItemCategory(%d)", m_csv.key, m_csv.itemCategory));
+				Debug.LogError(string.Format("[AttendItem] Invalid Reward ItemCategory CSVAttendInfo Key({0}), ItemCategory({1})", m_csv.key, m_csv.itemCategory));
 				break;
 			default:
-				Debug.LogError(string.Format("[AttendItem] Invalid Reward ItemCategory CSVAttendInfo Key(%d), ItemCategory(%d)", m_csv.key, m_csv.itemCategory));
+				Debug.LogError(string.Format("[AttendItem] Invalid Reward ItemCategory CSVAttendInfo Key({0}), ItemCategory({1})", m_csv.key, m_csv.itemCategory));
 				break;
 		}
 	}

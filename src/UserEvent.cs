@@ -273,7 +273,7 @@ public class UserEvent
                 message.AddField(string.Format("q_idx[{0}]", i), listIndex[i]);
                 message.AddField(string.Format("q_id[{0}]", i), listSave[i].questId);
                 message.AddField(string.Format("q_cnt[{0}]", i), listSave[i].count);
-                message.AddField(string.Format("q_cntmax[{0}]", i), listSave[i].csvQuestInfo.count);
+                message.AddField(string.Format("q_cntmax[{0}]", i), listSave[i].csvQuestInfo != null ? listSave[i].csvQuestInfo.count : 0);
                 message.AddField(string.Format("q_date[{0}]", i), listSave[i].date);
                 message.AddField(string.Format("q_rewarded[{0}]", i), listSave[i].isRewarded ? 1 : 0);
             }
@@ -529,9 +529,10 @@ public class UserEvent
                     list2.Add(list1[j]);
                 }
 
-                // Weighted pick among the enabled entries of the group, excluding yesterday's id.
+                // Weighted pick among the enabled entries of the group, excluding yesterday's id;
+                // with none left, the group's first entry is used as for a single-entry group.
                 int index = Help.GetRandomProbIndex(probList.ToArray());                
-                csvQuestInfo = list2[index];
+                csvQuestInfo = list2.Count > 0 ? list2[index] : list1[0];
             }
 
             if(csvQuestInfo == null)

@@ -188,8 +188,8 @@ public class UserFriend
                 string nickName = friendNode.GetAttrValue("nickName");
                 string countryCode = friendNode.GetAttrValue("country");
 
-                // A duplicate nid inside friend_list makes Dictionary.Add throw.
-                friend_list.Add(nid, new FriendInfo(nid, eloNum, nickName, countryCode, true));
+                // A duplicate nid inside friend_list keeps the later entry.
+                friend_list[nid] = new FriendInfo(nid, eloNum, nickName, countryCode, true);
             }
 
             foreach (KeyValuePair<int, FriendInfo> info in friend_list)

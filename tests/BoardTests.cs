@@ -354,6 +354,17 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void AngelWithoutALineItemRowStillEndsTheTurn()
+	{
+		Build();
+		CSVManager.Inst.blockGroup[Const.BlockType.Item].RemoveAll(c => c.blockIndex == (int)Const.ItemType.Line_UD);
+		m_slot.InitBlockMap(GameSlotType.SlotType.FFA1, 1);
+		m_slot.Shot();
+		EndShot(3f);
+		Assert.Equal(GameSlot.TurnStep.Aim, m_slot.turnStep);
+	}
+
+	[Fact]
 	public void BoxReachingTheBottomRowLosesTheGame()
 	{
 		Build();

@@ -191,10 +191,13 @@ public class PopupTests
 		AudioSource bgm = GameObject.Find("AudioBgm").GetComponent<AudioSource>();
 		sm.PlayBgm(Const.SoundType.BgmGameMain);
 		Assert.True(bgm.isPlaying && bgm.loop);
+		int loopSfx = sm.PlaySfx(Const.SoundType.BgmLobbyMain);
 		sm.SetPause(true);
 		Assert.False(bgm.isPlaying);
+		Assert.False(sm.IsPlayingSfx(loopSfx));
 		sm.SetPause(false);
 		Assert.True(bgm.isPlaying);
+		Assert.True(sm.IsPlayingSfx(loopSfx));
 		sm.PlayBgm(Const.SoundType.None);
 		Assert.False(bgm.isPlaying);
 		// BGM off: the clip is set for a later SetEnableBgm(true), but nothing plays.

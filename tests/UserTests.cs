@@ -202,6 +202,7 @@ public class UserTests : IDisposable
 		StartWeb();
 		lock (m_web.Lock)
 		{
+			m_web.User(77).Friends.Add(new WebFriend { Nid = 11, EloNum = 1100 });
 			m_web.User(77).Friends.Add(new WebFriend { Nid = 11, EloNum = 1200 });
 			m_web.User(77).Friends.Add(new WebFriend { Nid = 12, EloNum = 1300, NickName = "Kim & Lee", Country = "kr" });
 			m_web.User(77).Requests.Add(new WebFriend { Nid = 21, EloNum = 900, Country = "us" });
@@ -215,6 +216,7 @@ public class UserTests : IDisposable
 		UserFriend friend = User.friend;
 		Assert.Equal(ProtocolState.Ok, (ProtocolState)ret);
 		Assert.Equal("Guest11", friend.friendList[11].nickName);
+		Assert.Equal(1200, friend.friendList[11].eloNum);
 		Assert.Equal("none", friend.friendList[11].countryCode);
 		Assert.True(friend.friendList[11].isNew);
 		Assert.Equal("Kim & Lee", friend.friendList[12].nickName);
@@ -329,6 +331,11 @@ public class UserTests : IDisposable
 		Assert.Equal(first == a.key ? b.key : a.key, rolled.questId);
 		Assert.All(Event.questData, q => Assert.Equal(Today, q.date));
 		Assert.Equal(1, Count(1));                           // the new day's login counted again
+
+		// The only enabled entry was yesterday's: the group's first entry is drawn.
+		(rolled.questId == a.key ? b : a).isEnable = false;
+		Event.questData[0].date = Date(-1);
+		Assert.Equal(a.key, Event.GetQuest(0).questId);
 	}
 
 	[Fact]
