@@ -349,10 +349,11 @@ namespace GameServerStub
 			int beforeGrade = Player.Elo / 100;
 			Player.Elo = Math.Max(0, Player.Elo + (win ? match.EloChange : -match.EloChange));
 			Player.WinStreak = win ? Player.WinStreak + 1 : 0;
+			int afterGrade = Player.Elo / 100;
 			// The client reads: ack, state, game result (the rank), level (the grade after),
 			// level score, grade before and after, win streak.
-			return w.Put1(1).Put1(win ? StateWin : StateLose).Put1(match.Rank).Put1(Player.Elo / 100)
-				.Put4(Player.Elo).Put4(beforeGrade).Put4(Player.Elo / 100).Put4(Player.WinStreak).ToArray();
+			return w.Put1(1).Put1(win ? StateWin : StateLose).Put1(match.Rank).Put1(afterGrade)
+				.Put4(Player.Elo).Put4(beforeGrade).Put4(afterGrade).Put4(Player.WinStreak).ToArray();
 		}
 
 		static void Write(TcpClient client, int type, byte[] body)
