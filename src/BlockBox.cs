@@ -53,16 +53,16 @@ public class BlockBox : Block
 
 		if (m_goBg != null)
 		{
-			m_ballHitTween = m_goBg.gameObject.GetComponent<TweenController>();
+			m_ballHitTween = m_goBg.GetComponent<TweenController>();
 			if (m_ballHitTween == null)
 			{
-				TweenScale tweenScaleStart = m_goBg.gameObject.AddComponent<TweenScale>();
+				TweenScale tweenScaleStart = m_goBg.AddComponent<TweenScale>();
 				tweenScaleStart.duration = m_hitStartDuration;
                 tweenScaleStart.from = new Vector3(1f, 1f, 1f);
                 tweenScaleStart.to = new Vector3(m_hitScale, m_hitScale, m_hitScale);
 				tweenScaleStart.enabled = false;
 
-				TweenScale tweenScaleEnd = m_goBg.gameObject.AddComponent<TweenScale>();
+				TweenScale tweenScaleEnd = m_goBg.AddComponent<TweenScale>();
 				// The delay equals the first tween's duration, so the shrink starts only once the
 				// grow has finished.
 				tweenScaleEnd.delay = m_hitStartDuration;
@@ -71,7 +71,7 @@ public class BlockBox : Block
                 tweenScaleEnd.to = new Vector3(1f, 1f, 1f);
 				tweenScaleEnd.enabled = false;
 
-				m_ballHitTween = m_goBg.gameObject.AddComponent<TweenController>();
+				m_ballHitTween = m_goBg.AddComponent<TweenController>();
 				m_ballHitTween.tweenOpenAnim = new TweenAnimList();
 				m_ballHitTween.tweenOpenAnim.tweenScaleList = new TweenScale[2];
 				m_ballHitTween.tweenOpenAnim.tweenScaleList[0] = tweenScaleStart;

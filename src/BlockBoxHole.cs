@@ -164,7 +164,7 @@ public class BlockBoxHole : BlockBoxSpecial
 
         yield return new WaitForSeconds(0.5f);
 
-        m_goShowUI.gameObject.SetActive(true);
+        m_goShowUI.SetActive(true);
 
         m_goEffectDefault.gameObject.SetActive(true);
         m_goEffectDefault.Play();

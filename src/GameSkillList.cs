@@ -100,7 +100,7 @@ public class GameSkillList : MonoBehaviour {
 		}
 		if (m_goPressedMove != null) {
 			m_transParentPressedMove	= m_goPressedMove.transform;
-			m_goPressedMove.gameObject.SetActive(false);
+			m_goPressedMove.SetActive(false);
 			m_transParentPressedMove.localRotation	= Quaternion.identity;
 		}
 		m_goPressedSkillCardTween.Reset();
@@ -141,16 +141,16 @@ public class GameSkillList : MonoBehaviour {
 			// Crossing the threshold y swaps the disabled and enabled indicators. Play is called
 			// every frame while the card is held above the threshold.
 			if (m_goPressedSkillCardMovePos.transform.localPosition.y >= PressedSkillCardEnablePosY) {
-				m_goPressedSkillCardUseDisable.gameObject.SetActive(false);
-				m_goPressedSkillCardUseEnable.gameObject.SetActive(true);
+				m_goPressedSkillCardUseDisable.SetActive(false);
+				m_goPressedSkillCardUseEnable.SetActive(true);
 				m_goPressedSkillCardUseEnableEffect.gameObject.SetActive(true);
 				m_goPressedSkillCardUseEnableEffect.Play();
 			}
 			else {
 				m_goPressedSkillCardUseEnableEffect.Stop();
 				m_goPressedSkillCardUseEnableEffect.gameObject.SetActive(false);
-				m_goPressedSkillCardUseDisable.gameObject.SetActive(true);
-				m_goPressedSkillCardUseEnable.gameObject.SetActive(false);
+				m_goPressedSkillCardUseDisable.SetActive(true);
+				m_goPressedSkillCardUseEnable.SetActive(false);
 			}
 		}
 		
@@ -161,7 +161,7 @@ public class GameSkillList : MonoBehaviour {
 	}
 
 	public void ResetPressSkillCard() {
-		m_goPressedMove.gameObject.SetActive(false);
+		m_goPressedMove.SetActive(false);
 		if (m_pressedSkillCardIndex != -1) {
 			m_goGameSkillSlot[m_pressedSkillCardIndex].CancelAndMoveBack(m_goPressedSkillCardMovePos.transform.position);
 			m_pressedSkillCardIndex = -1;
@@ -181,7 +181,7 @@ public class GameSkillList : MonoBehaviour {
 					StartCoroutine("UpdateUseSkill", m_pressedSkillCardIndex);
 				}
 				else {
-					m_goPressedMove.gameObject.SetActive(false);
+					m_goPressedMove.SetActive(false);
 					m_goGameSkillSlot[m_pressedSkillCardIndex].CancelAndMoveBack(m_goPressedSkillCardMovePos.transform.position);
 					StopCoroutine("CoShowTutorialSkillUsing");
 					StartCoroutine("CoShowTutorialSkillUsing", 0.2f);
@@ -254,7 +254,7 @@ public class GameSkillList : MonoBehaviour {
 			
 			// PressedSkillCard의 위치를 설정
 			if (m_goPressedSkillCardMovePos != null) {
-				m_goPressedMove.gameObject.SetActive(true);
+				m_goPressedMove.SetActive(true);
 				m_pressedSkillCard.Init(GetSkillData(index), SkillCard.State.GameSkillSlot, true, IsByCopySkill(index), 0, GetSkillData(index).csv.iconAtlasIdx);
 
 				m_goPressedSkillCardTween.PlayTweenOpenAnim();
@@ -370,7 +370,7 @@ public class GameSkillList : MonoBehaviour {
 		
 		m_goEffectPressedSkillCardUsing.Stop();
 		m_goEffectPressedSkillCardUsing.gameObject.SetActive(false);
-		m_goPressedMove.gameObject.SetActive(false);
+		m_goPressedMove.SetActive(false);
 	}
 	/// <summary>
 	/// Each axis is clamped independently to the min/max box.
@@ -465,7 +465,7 @@ public class GameSkillList : MonoBehaviour {
 	/// </summary>
 	private void ShowTooltipInStageMode(int index) {	// 주의 인덱스가 스킬카드가 아닌 인덱스
 		if (m_goTooltipDisableSkillSpecial != null) {
-			m_goTooltipDisableSkillSpecial.gameObject.SetActive(true);
+			m_goTooltipDisableSkillSpecial.SetActive(true);
 			for (int i = 0; i < m_goTooltipDisableSkillSpecialArrow.Length; ++i) {
 				m_goTooltipDisableSkillSpecialArrow[i].SetActive(index == i);
 			}
@@ -474,7 +474,7 @@ public class GameSkillList : MonoBehaviour {
 	}
 	private void ResetTooltipInStageMode() {
 		if (m_goTooltipDisableSkillSpecial != null) {
-			m_goTooltipDisableSkillSpecial.gameObject.SetActive(false);
+			m_goTooltipDisableSkillSpecial.SetActive(false);
 			m_tooltipDisableSkillSpecialTime					= 0f;
 		}
 	}

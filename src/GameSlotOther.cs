@@ -190,17 +190,17 @@ public class GameSlotOther : GameSlot
 		m_aiSkillList.Clear();
 		if (includeSkillInteractive) {
 			BaseShuffle.ShuffleList(csv.skillList);
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < GameSkillSlot.MAX_SLOT_COUNT; i++) {
 				m_aiSkillList.Add(csv.skillList[i]);
 			}
 		} else {
 			BaseShuffle.ShuffleList(csv.skillListNoInteractive);
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < GameSkillSlot.MAX_SLOT_COUNT; i++) {
 				m_aiSkillList.Add(csv.skillListNoInteractive[i]);
 			}
 		}
 		
-		SkillData[] skillData = new SkillData[3];
+		SkillData[] skillData = new SkillData[GameSkillSlot.MAX_SLOT_COUNT];
 		for (int i = 0; i < m_aiSkillList.Count; i++) {
 			skillData[i] = new SkillData();
 			// A null skill entry still gets an empty SkillData, so the array never holds null.
@@ -227,7 +227,7 @@ public class GameSlotOther : GameSlot
 	{
 		base.PreloadBlock();
 
-		m_blockList.PreloadBlock(csvBlockBoxSpecialOther, 63);
+		m_blockList.PreloadBlock(csvBlockBoxSpecialOther, GameValue.BBTAN_BLOCK_COUNT_X * GameValue.BBTAN_BLOCK_COUNT_Y);
 	}
 
 	void Update()
@@ -245,7 +245,7 @@ public class GameSlotOther : GameSlot
 		// i lights only when that row is 6 + i, e.g. a box in row 7 shows warning 1. With no
 		// boxes, warningLine stays 0 and no warning lights.
 		int warningLine = 0;
-		for (int y = 8; y >= 0; y--) {
+		for (int y = GameValue.BBTAN_BLOCK_COUNT_Y - 1; y >= 0; y--) {
 			if (m_blockList.IsExistEnableBox(y)) {
 				warningLine = y;
 				break;
@@ -261,15 +261,15 @@ public class GameSlotOther : GameSlot
 		base.UseSkillList();
 		m_gameSlotUIOther.UseSkill(m_useSkillData);
 
-		if(lastUseSkillData.csv.specialType == 2) {
+		if(lastUseSkillData.csv.specialType == (int)Const.SKILL_SPECIALTYPE.ATTACK_OTHER) {
 			StartCoroutine("CoShowSkillAttackArrow", lastUseSkillData);
-		} else if (lastUseSkillData.csv.specialType == 3) {
+		} else if (lastUseSkillData.csv.specialType == (int)Const.SKILL_SPECIALTYPE.ATTACK_OTHER_AREA) {
 			StartCoroutine("CoShowSkillAttackArrow", lastUseSkillData);
-		} else if (lastUseSkillData.csv.specialType == 6) {
+		} else if (lastUseSkillData.csv.specialType == (int)Const.SKILL_SPECIALTYPE.PASSIVE_OTHER) {
 			StartCoroutine("CoShowSkillPassiveArrow", lastUseSkillData);
 		}
 
-		if(lastUseSkillData != null && lastUseSkillData.csv.specialType == 4) {
+		if(lastUseSkillData != null && lastUseSkillData.csv.specialType == (int)Const.SKILL_SPECIALTYPE.RESET_SKILL) {
 			ResetSkillInfo();
 		}
 	}
@@ -300,7 +300,7 @@ public class GameSlotOther : GameSlot
 		base.SetState(state, rank);
 		m_gameSlotUIOther.SetState(state, rank);
 
-		m_goBallShotCannonUI.gameObject.SetActive(state != State.Empty);
+		m_goBallShotCannonUI.SetActive(state != State.Empty);
 		m_goGameSkillList.gameObject.SetActive(state != State.Empty);
 		
 		switch (state) {
@@ -372,11 +372,10 @@ public class GameSlotOther : GameSlot
 				ResetCombo();
 				ResetSkillInfo();
 
-				int combo = recvGameData.combo;
-				SetCombo(combo);
+				SetCombo(recvGameData.combo);
 
-				for (int y = 0; y < 9; y++) {
-					for (int x = 0; x < 7; x++) {
+				for (int y = 0; y < GameValue.BBTAN_BLOCK_COUNT_Y; y++) {
+					for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
 						m_blockList.list[y, x].Release();
 					}
 				}
@@ -437,8 +436,7 @@ public class GameSlotOther : GameSlot
 			{
 				GameDataBlockDestroy recvGameData = (GameDataBlockDestroy)gameData;
 
-				int combo = recvGameData.combo;
-				SetCombo(combo);
+				SetCombo(recvGameData.combo);
 
 				int posCount = recvGameData.pos.Count;
 				for(int i = 0; i < posCount; i++) {
@@ -461,8 +459,7 @@ public class GameSlotOther : GameSlot
 			{
 				GameDataBlockDurationZero recvGameData = (GameDataBlockDurationZero)gameData;
 
-				int combo = recvGameData.combo;
-				SetCombo(combo);
+				SetCombo(recvGameData.combo);
 
 				int posCount = recvGameData.pos.Count;
 				for(int i = 0; i < posCount; i++) {
@@ -491,8 +488,6 @@ public class GameSlotOther : GameSlot
 				int combo = recvGameData.combo;
 				int attackAllCount = recvGameData.attackAllCount;
 				int attackedCount = recvGameData.attackedCount;
-				int discountAttackedCount = recvGameData.discountAttackedCount;
-				int attackCount = recvGameData.attackCount;
 				List<bool> isMirror = recvGameData.isMirror;
 
 				// The attack runs as a coroutine that sets m_isAttacking, which holds back further
@@ -512,16 +507,14 @@ public class GameSlotOther : GameSlot
 			break;
 		case GameDataType.GameDataType_UseSkill:
 			{
-				GameDataUseSkill GameDataUseSkill = (GameDataUseSkill)gameData;
+				GameDataUseSkill recvGameData = (GameDataUseSkill)gameData;
 
-				int skillIndex = GameDataUseSkill.skillIndex;
-				int skillId = GameDataUseSkill.skillId;
-				int mirrorTime = GameDataUseSkill.mirrorTime;
+				int skillIndex = recvGameData.skillIndex;
 
 				SkillData skillData = m_goGameSkillList.GetSkillData(skillIndex);
 				// Skills with specialType 4 are ignored here. UseSkillList resets skill info for
 				// this type instead of queuing it.
-				if (skillData.csv.specialType == 4) {
+				if (skillData.csv.specialType == (int)Const.SKILL_SPECIALTYPE.RESET_SKILL) {
 					break;
 				}
 				AddUseSkillList(skillIndex, skillData);
@@ -574,7 +567,7 @@ public class GameSlotOther : GameSlot
 	}
 	private bool IsInBlockList(int x, int y)
 	{
-		return x >= 0 && x < 7 && y >= 0 && y < 9;
+		return x >= 0 && x < GameValue.BBTAN_BLOCK_COUNT_X && y >= 0 && y < GameValue.BBTAN_BLOCK_COUNT_Y;
 	}
 
 	protected override void MoveBlock(Vector2 from, Vector2 to, Block block)
@@ -590,13 +583,11 @@ public class GameSlotOther : GameSlot
 		BlockBoxSpecialOther blockBoxSpecialOther = (BlockBoxSpecialOther)block;
 		if(blockBoxSpecialOther != null) {
 			CSVBlockInfo csvBlockInfo = blockBoxSpecialOther.targetCSV;
-			int initDuration = InitDuration;
-			int duration = InitDuration;
 
 			if (!Const.Inst.IsBlockBlank(m_blockList.list[(int)from.y, (int)from.x].blockType)) {
 				m_blockList.list[(int)from.y, (int)from.x].Release();
 			}
-			ChangeBlock(cx, cy, csvBlockInfo, initDuration, duration, false);
+			ChangeBlock(cx, cy, csvBlockInfo, InitDuration, InitDuration, false);
 		}
 	}
 
@@ -711,11 +702,11 @@ public class GameSlotOther : GameSlot
 						// Decode2 advances the read offset. It is restored so the packet can still
 						// be decoded in full once it is processed.
 						int offset = packet.offset;
-						ushort packetType = packet.Decode2();
+						GameDataType packetType = (GameDataType)packet.Decode2();
 						packet.offset = offset;
 
 						// The lowest such index: the list does not enumerate in index order.
-						if ((packetType == 3 || packetType == 7 || packetType == 8) && (skipIdx == -1 || pair.Key < skipIdx)) {
+						if ((packetType == GameDataType.GameDataType_Map || packetType == GameDataType.GameDataType_ComboAttack || packetType == GameDataType.GameDataType_AttackDiscountByCreateBlock) && (skipIdx == -1 || pair.Key < skipIdx)) {
 							skipIdx = pair.Key;
 						}
 					}
@@ -810,7 +801,7 @@ public class GameSlotOther : GameSlot
 
 		int idx = 0;
 		m_comboBlockAttackArrow[idx].gameObject.SetActive(true);
-		m_comboBlockAttackArrow[idx].Init(this, this, from, to, 0.5f, sendIdx, 0, GameValue.GetComoboGaugeStep(attackAllCount), false);
+		m_comboBlockAttackArrow[idx].Init(this, this, from, to, 0.5f, sendIdx, 0, GameValue.GetComboGaugeStep(attackAllCount), false);
 		idx++;
 		yield return new WaitForSeconds(0.5f);
 
@@ -828,7 +819,7 @@ public class GameSlotOther : GameSlot
 			// Up to four slots are scanned, but only three arrows exist (LoadComboAttack), so at
 			// most three enemy targets can be drawn. Mirrored targets get an arrow carrying 0
 			// blocks, because their share comes back below.
-			for (int i = 0; i < 4; i++) {
+			for (int i = 0; i < GameStage.MaxSlotCount; i++) {
 				GameSlot gameSlot = GameStage.Inst.gameSlots[i];
 				if (gameSlot != null && m_teamIdx != gameSlot.teamIdx) {
 					if (gameSlot.isPlaying) {
@@ -836,9 +827,9 @@ public class GameSlotOther : GameSlot
 						m_comboBlockAttackArrow[idx].gameObject.SetActive(true);
 
 						if (isMirror[gameSlot.slotIdx]) {
-							m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, 0, GameValue.GetComoboGaugeStep(leftCount), false);
+							m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, 0, GameValue.GetComboGaugeStep(leftCount), false);
 						} else {
-							m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, leftCount, GameValue.GetComoboGaugeStep(leftCount), false);
+							m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, leftCount, GameValue.GetComboGaugeStep(leftCount), false);
 						}
 						idx++;
 					}
@@ -852,7 +843,7 @@ public class GameSlotOther : GameSlot
 			// Second pass: each mirroring enemy bounces the attack back. An arrow flies from its
 			// board to this one carrying the full count, with the final flag set.
 			idx = 0;
-			for (int i = 0; i < 4; i++) {
+			for (int i = 0; i < GameStage.MaxSlotCount; i++) {
 				GameSlot gameSlot = GameStage.Inst.gameSlots[i];
 				if (gameSlot != null && m_teamIdx != gameSlot.teamIdx) {
 					if (gameSlot.isPlaying && isMirror[gameSlot.slotIdx]) {
@@ -861,7 +852,7 @@ public class GameSlotOther : GameSlot
 						from = m_gameSlotUI.GetComboBlockEffectFromWorldPosToLocalPos(gameSlot.goAttackedBlockListCenter.transform.position);
 						to = m_gameSlotUI.GetComboBlockEffectFromWorldPosToLocalPos(goAttackedBlockListCenter.transform.position);
 						m_comboBlockAttackArrow[idx].gameObject.SetActive(true);
-						m_comboBlockAttackArrow[idx].Init(this, this, from, to, 0.5f, sendIdx, leftCount, GameValue.GetComoboGaugeStep(leftCount), true);
+						m_comboBlockAttackArrow[idx].Init(this, this, from, to, 0.5f, sendIdx, leftCount, GameValue.GetComboGaugeStep(leftCount), true);
 						idx++;
 					}
 				}
@@ -878,7 +869,7 @@ public class GameSlotOther : GameSlot
 
 		Vector3 from = m_gameSlotUI.GetComboBlockEffectFromWorldPosToLocalPos(m_gameSlotUI.worldPosAttackedBlockListCenter);
 		int idx = 0;
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < GameStage.MaxSlotCount; i++) {
 			GameSlot gameSlot = GameStage.Inst.gameSlots[i];
 			if (gameSlot != null && m_teamIdx != gameSlot.teamIdx) {
 				if (gameSlot.isPlaying) {
@@ -886,9 +877,9 @@ public class GameSlotOther : GameSlot
 					m_comboBlockAttackArrow[idx].gameObject.SetActive(true);
 
 					if (isMirror[gameSlot.slotIdx]) {
-						m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, 0, GameValue.GetComoboGaugeStep(attackCount), false);
+						m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, 0, GameValue.GetComboGaugeStep(attackCount), false);
 					} else {
-						m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, attackCount, GameValue.GetComoboGaugeStep(attackCount), false);
+						m_comboBlockAttackArrow[idx].Init(this, gameSlot, from, to, 0.5f, sendIdx, attackCount, GameValue.GetComboGaugeStep(attackCount), false);
 					}
 					idx++;
 				}
@@ -900,7 +891,7 @@ public class GameSlotOther : GameSlot
 		}
 
 		idx = 0;
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < GameStage.MaxSlotCount; i++) {
 			GameSlot gameSlot = GameStage.Inst.gameSlots[i];
 			if (gameSlot != null && m_teamIdx != gameSlot.teamIdx) {
 				if (gameSlot.isPlaying && isMirror[gameSlot.slotIdx]) {
@@ -909,7 +900,7 @@ public class GameSlotOther : GameSlot
 					from = m_gameSlotUI.GetComboBlockEffectFromWorldPosToLocalPos(gameSlot.goAttackedBlockListCenter.transform.position);
 					Vector3 to = m_gameSlotUI.GetComboBlockEffectFromWorldPosToLocalPos(goAttackedBlockListCenter.transform.position);
 					m_comboBlockAttackArrow[idx].gameObject.SetActive(true);
-					m_comboBlockAttackArrow[idx].Init(this, this, from, to, 0.5f, sendIdx, attackCount, GameValue.GetComoboGaugeStep(attackCount), true);
+					m_comboBlockAttackArrow[idx].Init(this, this, from, to, 0.5f, sendIdx, attackCount, GameValue.GetComboGaugeStep(attackCount), true);
 					idx++;
 				}
 			}
@@ -956,10 +947,10 @@ public class GameSlotOther : GameSlot
 				if (blockMapLineIdx >= blockMap.Count) {
 					blockMapCreator.AddBlockMap(blockMap);
 				}
-				BlockInfo[] blockInfo = blockMap[blockMapLineIdx];
+				BlockInfo[] line = blockMap[blockMapLineIdx];
 
-				for (int x = 0; x < 7; x++) {
-					if (Const.Inst.IsBlockBlank(blockInfo[x].blockType)) {
+				for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
+					if (Const.Inst.IsBlockBlank(line[x].blockType)) {
 						continue;
 					}
 
@@ -969,10 +960,10 @@ public class GameSlotOther : GameSlot
 					MapData mapData = new MapData();
 					mapData.x = x;
 					mapData.y = y;
-					mapData.blockInfoKey = blockInfo[x].csvBlockInfo.key;
+					mapData.blockInfoKey = line[x].csvBlockInfo.key;
 					
-					BlockInfo csvBlockInfo = blockInfo[x];
-					if(Const.Inst.IsEnableBoxCount(csvBlockInfo.csvBlockInfo, csvBlockInfo.block)) {
+					BlockInfo blockInfo = line[x];
+					if(Const.Inst.IsEnableBoxCount(blockInfo.csvBlockInfo, blockInfo.block)) {
 						int duration = GetInitDuration();
 
 						mapData.duration = duration;
@@ -1028,8 +1019,8 @@ public class GameSlotOther : GameSlot
 					mapData.x = gameEventBlockData.x;
 					mapData.y = gameEventBlockData.y;
 					mapData.blockInfoKey = gameEventBlockData.csv.key;
-					mapData.duration = 5;
-					mapData.initDuration = 5;
+					mapData.duration = InitDuration;
+					mapData.initDuration = InitDuration;
 
 					gameData.mapData.Add(mapData);
 				}
@@ -1090,23 +1081,23 @@ public class GameSlotOther : GameSlot
 
 					if (skillId == 32) {
 						GameDataBlockCreate gameData = new GameDataBlockCreate();
-						int x = 0;
-						int y = 6;
-						int width = 1;
-						int height = 7;
-						int param = m_attackSkillIcon[idx].skillData.GetParam(1);
+						int minX = 0;
+						int maxX = 6;
+						int minY = 1;
+						int maxY = 7;
+						int blockInfoKey = m_attackSkillIcon[idx].skillData.GetParam(1);
 
-						List<Vector2> posList = m_blockList.GetBlockBlankPosList(x, y, width, height);
+						List<Vector2> posList = m_blockList.GetBlockBlankPosList(minX, maxX, minY, maxY);
 						BaseShuffle.ShuffleList(posList);
-						// Skill 32 fills up to count random blank cells in column 0, rows 6 to 8,
-						// with block key param. It is capped by how many blanks exist.
+						// Skill 32 fills up to count random blank cells in columns 0 to 6, rows 1 to 7,
+						// with block key blockInfoKey. It is capped by how many blanks exist.
 						for (int j = 0; j < Mathf.Min(count, posList.Count); j++) {
 							MapData mapData = new MapData();
 							mapData.x = (int)posList[j].x;
 							mapData.y = (int)posList[j].y;
-							mapData.blockInfoKey = param;
-							mapData.duration = 5;
-							mapData.initDuration = 5;
+							mapData.blockInfoKey = blockInfoKey;
+							mapData.duration = InitDuration;
+							mapData.initDuration = InitDuration;
 
 							gameData.mapData.Add(mapData);
 						}
@@ -1152,12 +1143,12 @@ public class GameSlotOther : GameSlot
 				// blockLine is the deepest first-blank row over all seven columns. The unused slot
 				// chosen is the one with the highest lineY that blockLine has reached, so the
 				// strongest trigger wins.
-				for (int x = 0; x < 7; x++) {
+				for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
 					int y = m_blockList.GetBlockListTopBlankPos(x);
 					blockLine = Mathf.Max(blockLine, y);
 				}
 				int skillLine = 0;
-				for (int i = 0; i < 3; i++) {
+				for (int i = 0; i < GameSkillSlot.MAX_SLOT_COUNT; i++) {
 					if (m_goGameSkillList.IsUsedGameSkillSlot(i)) {
 						continue;
 					}
@@ -1222,7 +1213,7 @@ public class GameSlotOther : GameSlot
 						case Const.SkillType.DestroyLineUD:
 							{
 								List<int> posXList = new List<int>();
-								for (int x = 0; x < 7; x++) {
+								for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
 									posXList.Add(x);
 								}
 								BaseShuffle.ShuffleList(posXList);
@@ -1231,7 +1222,7 @@ public class GameSlotOther : GameSlot
 								int count = skillData.GetParam(1);
 								// Hits count shuffled columns on every row from 8 up to 0, pausing
 								// 0.1 s per row. count must not exceed 7.
-								for(int y = 8; y >= 0; y--) {
+								for(int y = GameValue.BBTAN_BLOCK_COUNT_Y - 1; y >= 0; y--) {
 									for (int i = 0; i < count; i++) {
 										int posX = posXList[i];
 										m_blockList.SetBlockDiscountPercent(posX, y, percent, false);
@@ -1248,7 +1239,7 @@ public class GameSlotOther : GameSlot
 								// row y to take row y + 1, resets row 8, and moves each shifted
 								// block up 122 local units to match its new row.
 								for (int i = 0; i < moveCount; i++) {
-									for (int x = 0; x < 7; x++) {
+									for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
 										BlockInfo bi = m_blockList.list[1, x];
 										if (Const.Inst.IsEnableBoxCount(bi.csvBlockInfo, bi.block)) {
 											AddGamePointEvent(GameStage.GamePointEvent.BoxDestroy);
@@ -1256,16 +1247,16 @@ public class GameSlotOther : GameSlot
 										m_blockList.list[1, x].Release();
 									}
 
-									for (int y = 0; y < 9; y++) {
-										for (int x = 0; x < 7; x++) {
-											if (y == 8) {
+									for (int y = 0; y < GameValue.BBTAN_BLOCK_COUNT_Y; y++) {
+										for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
+											if (y == GameValue.BBTAN_BLOCK_COUNT_Y - 1) {
 												m_blockList.list[y, x].Reset();
 											} else {
 												m_blockList.list[y, x] = m_blockList.list[y + 1, x];
 												if (m_blockList.list[y, x].block != null) {
 													m_blockList.list[y, x].block.SetPosInBlockList(x, y);
 													Vector3 pos = m_blockList.list[y, x].block.transform.localPosition;
-													pos.y += 122;
+													pos.y += GameValue.BBTAN_BLOCK_HEIGHT;
 													m_blockList.list[y, x].block.transform.localPosition = pos;
 												}
 											}
@@ -1279,7 +1270,7 @@ public class GameSlotOther : GameSlot
 								int targetBlockPercent = skillData.GetParam(0);
 								int targetPercent = 100;
 
-								List<BlockInfo> blockInfoList = m_blockList.GetBlockBoxEnableList(0, 6, 0, 8);
+								List<BlockInfo> blockInfoList = m_blockList.GetBlockBoxEnableList(0, GameValue.BBTAN_BLOCK_COUNT_X - 1, 0, GameValue.BBTAN_BLOCK_COUNT_Y - 1);
 								// Rounds up, e.g. 10 enabled boxes at 25 % gives ceil(2.5) = 3
 								// targets.
 								int targetCount = Mathf.CeilToInt(blockInfoList.Count * targetBlockPercent / 100.0f);
@@ -1300,21 +1291,16 @@ public class GameSlotOther : GameSlot
 
 								// Clears lines from row 7 upward, centre column 3 first and then
 								// pairs outward (2/4, 1/5, 0/6).
-								int[] posX = new int[] { 3, 2, 4, 1, 5, 0, 6 };
 								for (int i = 0; i < destroyLineCount; i++) {
 									int y = 7 - i;
 
-									int x = 0;
-
 									int centerX = 3;
-
-									x = centerX;
-									m_blockList.SetBlockDiscountPercent(x, y, percent, true);
+									m_blockList.SetBlockDiscountPercent(centerX, y, percent, true);
 									yield return new WaitForSeconds(0.2f);
 
-									for (int temp = 0; temp < 3; temp++) {
-										int leftX = centerX - (temp + 1);
-										int rightX = centerX + (temp + 1);
+									for (int offset = 0; offset < 3; offset++) {
+										int leftX = centerX - (offset + 1);
+										int rightX = centerX + (offset + 1);
 										m_blockList.SetBlockDiscountPercent(leftX, y, percent, true);
 										m_blockList.SetBlockDiscountPercent(rightX, y, percent, true);
 										yield return new WaitForSeconds(0.1f);
@@ -1332,15 +1318,13 @@ public class GameSlotOther : GameSlot
 								// The integer Range gives a column from 0 to 6. It is then clamped
 								// so the strip of sizeX columns fits, e.g. sizeX 3 with centre 6
 								// gives start min(5, 4) = 4, covering columns 4 to 6.
-								float centerXRandom = UnityEngine.Random.Range(0, 7);
-								int startX = 0;
-								startX = Mathf.Max((int)centerXRandom - sizeX / 2, 0);
-								startX = Mathf.Min(startX, 7 - sizeX);
-								centerXRandom = startX + (sizeX - 1) / 2.0f;
+								float centerXRandom = UnityEngine.Random.Range(0, GameValue.BBTAN_BLOCK_COUNT_X);
+								int startX = Mathf.Max((int)centerXRandom - sizeX / 2, 0);
+								startX = Mathf.Min(startX, GameValue.BBTAN_BLOCK_COUNT_X - sizeX);
 
 								for (int i = 0; i < sizeX; i++) {
 									int x = startX + i;
-									for (int y = 0; y < 9; y++) {
+									for (int y = 0; y < GameValue.BBTAN_BLOCK_COUNT_Y; y++) {
 										m_blockList.SetBlockDiscountPercent(x, y, percent, true);
 									}
 								}
@@ -1357,9 +1341,9 @@ public class GameSlotOther : GameSlot
 								int startY = 1 - sizeY / 2;
 
 								for (int y = 0; y < sizeY; y++) {
-									for (int x = 0; x < 7; x++) {
+									for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
 										int posY = startY + y + x;
-										if (posY < 0 || posY >= 9) {
+										if (posY < 0 || posY >= GameValue.BBTAN_BLOCK_COUNT_Y) {
 											continue;
 										}
 										m_blockList.SetBlockDiscountPercent(x, posY, percent, false);
@@ -1372,15 +1356,12 @@ public class GameSlotOther : GameSlot
 								int attackCount = skillData.GetParam(0);
 								int lastPercent = skillData.GetParam(1);
 
-								int[] count = new int[7];
-								for (int x = 0; x < 7; x++) {
-									count[x] = 0;
-								}
+								int[] count = new int[GameValue.BBTAN_BLOCK_COUNT_X];
 								// Per column, hits up to attackCount enabled boxes from row 8
 								// upward, one row per 0.1 s. The last hit in a column uses
 								// lastPercent and the earlier ones use 100.
-								for (int y = 8; y >= 0; y--) {
-									for (int x = 0; x < 7; x++) {
+								for (int y = GameValue.BBTAN_BLOCK_COUNT_Y - 1; y >= 0; y--) {
+									for (int x = 0; x < GameValue.BBTAN_BLOCK_COUNT_X; x++) {
 										if (count[x] >= attackCount) {
 											continue;
 										}
@@ -1416,16 +1397,16 @@ public class GameSlotOther : GameSlot
 			SetUserBallNextPos();
 
 			List<Vector2> shotForce = new List<Vector2>();
-			float MIN = CSVManager.Inst.GetSystemValue(CSVSystemValue.Key.DragAngleMin) + UnityEngine.Random.Range(0.0f, 5.0f);
+			float angleMin = CSVManager.Inst.GetSystemValue(CSVSystemValue.Key.DragAngleMin) + UnityEngine.Random.Range(0.0f, 5.0f);
 
 			List<Vector2> force = new List<Vector2>();
-			bool right = UnityEngine.Random.Range(0, 2) == 1 ? true : false;
+			bool right = UnityEngine.Random.Range(0, 2) == 1;
 			for (int i = 0; i < ballCount; i++) {
-				// Fans 15 aim directions from MIN up toward 90 degrees, e.g. with MIN 10, i = 0
+				// Fans 15 aim directions from angleMin up toward 90 degrees, e.g. with angleMin 10, i = 0
 				// gives 10 and i = 14 gives about 84.7 degrees. right mirrors them to 180 minus
 				// the angle. These only feed the preview, and the shot uses the force picked after
 				// it.
-				float angle = MIN + (90.0f - MIN) / 15.0f * i;
+				float angle = angleMin + (90.0f - angleMin) / 15.0f * i;
 				if (right) {
 					angle = 180 - angle;
 				}
@@ -1507,7 +1488,7 @@ public class GameSlotOther : GameSlot
 						gameData.discountAttackedCount = comboAttackedDiscount;
 						gameData.attackCount = leftCount;
 						List<bool> isMirror = new List<bool>();
-						for (int i = 0; i < 4; i++) {
+						for (int i = 0; i < GameStage.MaxSlotCount; i++) {
 							isMirror.Add(GameStage.Inst.gameSlots[i].isMirror);
 						}
 						gameData.isMirror = isMirror;
@@ -1525,7 +1506,7 @@ public class GameSlotOther : GameSlot
 						gameData.discountAttackedCount = 0;
 						gameData.attackCount = attackCount;
 						List<bool> isMirror = new List<bool>();
-						for (int i = 0; i < 4; i++) {
+						for (int i = 0; i < GameStage.MaxSlotCount; i++) {
 							isMirror.Add(GameStage.Inst.gameSlots[i].isMirror);
 						}
 						gameData.isMirror = isMirror;
@@ -1552,8 +1533,7 @@ public class GameSlotOther : GameSlot
 
 		// Destroy Box 하는 순간에 Attacked Block Count를 붙여서 AttackedBlock을 표시할 수 있다
 		if(m_isAI) {
-			int comboCount = m_comboCount + 1;
-			SetCombo(comboCount);
+			SetCombo(m_comboCount + 1);
 		}
 	}
 
@@ -1585,8 +1565,7 @@ public class GameSlotOther : GameSlot
 
 	public override int GetInitDuration()
 	{
-		int duration = InitDuration;
-		return duration;
+		return InitDuration;
 	}
 	protected override void ChangeBlock(int x, int y, CSVBlockInfo csvBlockInfo, int initDuration, int duration, bool showCreateEffect)
 	{

@@ -61,15 +61,15 @@ public class GameSlotType {
     /// </summary>
     public int[] GetGameOtherSlotIdx(GameSlotType.SlotType slotType, int mySelfTeamIdx) {
         switch(slotType) {
-            case global::GameSlotType.SlotType.FFA1:
+            case SlotType.FFA1:
                 return GameOtherSlotIdx_FFA1;
-            case global::GameSlotType.SlotType.FFA2:
+            case SlotType.FFA2:
                 return GameOtherSlotIdx_FFA2;
-            case global::GameSlotType.SlotType.FFA3:
+            case SlotType.FFA3:
                 return GameOtherSlotIdx_FFA3;
-            case global::GameSlotType.SlotType.FFA4:
+            case SlotType.FFA4:
                 return GameOtherSlotIdx_FFA4;
-            case global::GameSlotType.SlotType.Team4: {
+            case SlotType.Team4: {
                     // Any team index other than 0 gets the team-1 order.
                     if(mySelfTeamIdx == 0) return GameOtherSlotIdx_Team4_MyTeamIdx_0;
                     return GameOtherSlotIdx_Team4_MyTeamIdx_1;
@@ -80,26 +80,22 @@ public class GameSlotType {
     }
 
     // Shot 후 AttackedBlockList Ball 출발 시간 100분률. 
-    int[] m_attackedBlockInitDurationPercent = new int[5];
+    int[] m_attackedBlockInitDurationPercent = new int[(int)SlotType.Max];
 
     // 파괴한 AttackedCount 의 ( 2 / 20 ) 할인
-    int[] m_destroyAttackedBlockMulti = new int[5];
+    int[] m_destroyAttackedBlockMulti = new int[(int)SlotType.Max];
 
     private void LoadSettingValue() {
         // palette 에 slot 별로 스테이지 값을 넣지 않을 거라면 어느 값을 가져와도 괜찮다. 
-        for(int i = 0; i < 5; ++i) {
+        for(int i = 0; i < (int)SlotType.Max; ++i) {
             // Keys 700..704 map to slot types 0..4. The second loop maps keys 710..714 the same
             // way.
-            int systemValueKey = 700 + i;
-            int value = (int)CSVManager.Inst.GetSystemValue((CSVSystemValue.Key)systemValueKey);
-            m_attackedBlockInitDurationPercent[i] = value;
+            m_attackedBlockInitDurationPercent[i] = (int)CSVManager.Inst.GetSystemValue(CSVSystemValue.Key.PvpBoxAttackedDurationPercent_FFA1 + i);
         }
 
         // palette 에 slot 별로 스테이지 값을 넣지 않을 거라면 어느 값을 가져와도 괜찮다. 
-        for(int i = 0; i < 5; ++i) {
-            int systemValueKey = 710 + i;
-            int value = (int)CSVManager.Inst.GetSystemValue((CSVSystemValue.Key)systemValueKey);
-            m_destroyAttackedBlockMulti[i] = value;
+        for(int i = 0; i < (int)SlotType.Max; ++i) {
+            m_destroyAttackedBlockMulti[i] = (int)CSVManager.Inst.GetSystemValue(CSVSystemValue.Key.PvpDestroyAttackedBlockMulti_FFA1 + i);
         }
     }
 

@@ -244,7 +244,7 @@ public class GameSlotUIMySelf : GameSlotUI
     public override void Init(bool isMySelf, Const.EffectType attackedDiscount, Const.EffectType attackedDiscountByCreateBlock)
     {
         base.Init(isMySelf, attackedDiscount, attackedDiscountByCreateBlock);
-        m_goFrameOpen.gameObject.SetActive(false);
+        m_goFrameOpen.SetActive(false);
         SetShowShutter(GameCloseShutter.ShutterState.None, 0);
         SetShowGameOver(false, true);
     }
@@ -343,8 +343,8 @@ public class GameSlotUIMySelf : GameSlotUI
                 m_goGameLoseUI.SetActive(false);
                 // In Team4 against AI the local rank is always recorded as 2; Elo is passed
                 // unchanged as both before and after, and coins as zero.
-                int rank1 = GameStage.Inst.slotType == GameSlotType.SlotType.Team4 ? 2 : GameStage.Inst.gameSlotMySelf.gamePlayRankByServer;
-                GameStage.Inst.gameSlotMySelf.SetGameResult(rank1, UserData.Inst.eloNum, UserData.Inst.eloNum, 0, 0);
+                int rank = GameStage.Inst.slotType == GameSlotType.SlotType.Team4 ? GameValue.GameTeamLoseRank : GameStage.Inst.gameSlotMySelf.gamePlayRankByServer;
+                GameStage.Inst.gameSlotMySelf.SetGameResult(rank, UserData.Inst.eloNum, UserData.Inst.eloNum, 0, 0);
                 GameStage.Inst.gameStrategy.SetGameResult();
                 break;
             case Const.GameMode.PVPUser:
@@ -496,7 +496,7 @@ public class GameSlotUIOther : GameSlotUI
         m_goTweenBallShot.gameObject.SetActive(false);
         for (int i = 0; i < m_goTweenWarning.Length; ++i)
             m_goTweenWarning[i].gameObject.SetActive(false);
-        m_goFrameOpen.gameObject.SetActive(false);
+        m_goFrameOpen.SetActive(false);
         m_gameCloseShutter.SetState(GameCloseShutter.ShutterState.Empty, 0);
 
         ResetLastLoseUI();
@@ -504,8 +504,8 @@ public class GameSlotUIOther : GameSlotUI
 
     public void InitUserInfo(string userId, string countryCode)
     {
-        // The literal "Empty" as an id marks a seat without a player and hides both name and flag.
-        if (userId == "Empty")
+        // GameUserInfo.EmptyUserId as an id marks a seat without a player and hides both name and flag.
+        if (userId == GameUserInfo.EmptyUserId)
         {
             m_goUserId.gameObject.SetActive(false);
             m_goUserFlag.gameObject.SetActive(false);
@@ -537,16 +537,16 @@ public class GameSlotUIOther : GameSlotUI
 
         if (state == GameSlot.State.Empty)
         {
-            m_goFrameOpen.gameObject.SetActive(false);
+            m_goFrameOpen.SetActive(false);
             m_gameCloseShutter.SetState(GameCloseShutter.ShutterState.Empty, 0);
         }
         else if(state == GameSlot.State.Win)
         {
-            m_goFrameOpen.gameObject.SetActive(false);
+            m_goFrameOpen.SetActive(false);
         }
         else if (state == GameSlot.State.Lose)
         {
-            m_goFrameOpen.gameObject.SetActive(false);
+            m_goFrameOpen.SetActive(false);
             // A Win or Lose shutter already shown is left alone; otherwise the rank shutter is
             // shown.
             if (m_gameCloseShutter.state != GameCloseShutter.ShutterState.Win && m_gameCloseShutter.state != GameCloseShutter.ShutterState.Lose)
@@ -556,14 +556,14 @@ public class GameSlotUIOther : GameSlotUI
         }
         else
         {
-            m_goFrameOpen.gameObject.SetActive(true);
+            m_goFrameOpen.SetActive(true);
             m_gameCloseShutter.SetState(GameCloseShutter.ShutterState.None, 0);
         }
             
 
         // Team icon and user info are hidden only for an empty seat.
-        m_goGameTeamParent.gameObject.SetActive(!(state == GameSlot.State.Empty));
-        m_goUserInfo.gameObject.SetActive(!(state == GameSlot.State.Empty));
+        m_goGameTeamParent.SetActive(state != GameSlot.State.Empty);
+        m_goUserInfo.SetActive(state != GameSlot.State.Empty);
     }
 
     public void UseSkill(List<SkillData> skillDataList)
@@ -572,13 +572,13 @@ public class GameSlotUIOther : GameSlotUI
         {
             // A copy is taken so the coroutine does not depend on the caller's list if it changes
             // later.
-            List<SkillData> temp = new List<SkillData>();
+            List<SkillData> copy = new List<SkillData>();
             for (int i = 0; i < skillDataList.Count; ++i)
-                temp.Add(skillDataList[i]);
+                copy.Add(skillDataList[i]);
 
             // Restarting drops the sequence in progress, so only the latest list is shown.
             StopCoroutine("UpdateUseSkill");
-            StartCoroutine("UpdateUseSkill", temp);
+            StartCoroutine("UpdateUseSkill", copy);
         }
         else
         {
@@ -639,29 +639,29 @@ public class GameSlotUIOther : GameSlotUI
         // Team icon colours for opponent slots: a one- or two-slot FFA is always red; in three- or
         // four-slot FFA the opponent index picks violet, red, then yellow for every index from 2
         // up.
-        TeamIcon tt = TeamIcon.Blue;
+        TeamIcon teamIcon = TeamIcon.Blue;
         switch (slotType)
         {
             case GameSlotType.SlotType.FFA1:
             case GameSlotType.SlotType.FFA2:
-                tt = TeamIcon.Red;
+                teamIcon = TeamIcon.Red;
                 break;
             case GameSlotType.SlotType.FFA3:
             case GameSlotType.SlotType.FFA4:
                 if (gameSlotOtherIdx == 0)
-                    tt = TeamIcon.Violet;
+                    teamIcon = TeamIcon.Violet;
                 else if (gameSlotOtherIdx == 1)
-                    tt = TeamIcon.Red;
+                    teamIcon = TeamIcon.Red;
                 else
-                    tt = TeamIcon.Yellow;
+                    teamIcon = TeamIcon.Yellow;
                 break;
             case GameSlotType.SlotType.Team4:
-                tt = isTeamMySelf ? TeamIcon.Blue : TeamIcon.Red;
+                teamIcon = isTeamMySelf ? TeamIcon.Blue : TeamIcon.Red;
                 break;
         }
 
         for (int i = 0; i < (int)TeamIcon.Max; ++i)
-            m_goGameTeam[i].SetActive(i == (int)tt);
+            m_goGameTeam[i].SetActive(i == (int)teamIcon);
     }
 
 

@@ -140,11 +140,11 @@ public class GameStrategy
 	/// <summary>
 	/// Leaves the match: the lobby comes back (the game stage is rebuilt) on the given page.
 	/// </summary>
-	public void GotoLobby(LobbyStage.Page page, bool flag)
+	public void GotoLobby(LobbyStage.Page page, bool showTransition)
 	{
 		m_isGameEnd = true;
 		m_gameStage.StopGame();
 		StageManager.Inst.ChangeStage(StageManager.StageType.Lobby);
-		LobbyStage.Inst.SetPage(page, flag);
+		LobbyStage.Inst.SetPage(page, showTransition);
 	}
 }

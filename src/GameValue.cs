@@ -38,7 +38,7 @@ public class GameValue {
     }
 
     // 현 combo 가 몇 step 인지 찾아 리턴한다.
-    public static int GetComoboGaugeStep(int count) {
+    public static int GetComboGaugeStep(int count) {
         // Returns the first step whose bound is at least count. For example, 0 gives 0, 1..10 give
         // 1, 11..20 give 2, and anything above 20 gives 3 (ComboGaugeStepMax).
         for(int i = 0;i < ComboGaugeStepMax; ++i) {

@@ -62,7 +62,7 @@ public class QuestItem : UnityEngine.MonoBehaviour
 			int bgIndex = index % m_goBg.Length;
 			for (int i = 0; i < m_goBg.Length; ++i)
 			{
-				m_goBg[i].gameObject.SetActive(i == bgIndex);
+				m_goBg[i].SetActive(i == bgIndex);
 			}
 		}
 
@@ -153,30 +153,30 @@ public class QuestItem : UnityEngine.MonoBehaviour
 		switch ((Const.ItemCategory)m_csv.itemCategory)
 		{
 			case Const.ItemCategory.Coin:
-				m_goItemCoin.gameObject.SetActive(true);
-				m_goItemCash.gameObject.SetActive(false);
-				m_goItemSkill.gameObject.SetActive(false);
-				m_goItemCardPack.gameObject.SetActive(false);
+				m_goItemCoin.SetActive(true);
+				m_goItemCash.SetActive(false);
+				m_goItemSkill.SetActive(false);
+				m_goItemCardPack.SetActive(false);
 
 				m_goIconCoin.spriteName = m_csv.iconName;
 				m_goItemName.SetKey(Const.StringKey(m_csv.nameKey));
 				m_goItemName.SetParam(m_csv.itemCount);
 				break;
 			case Const.ItemCategory.Cash:
-				m_goItemCoin.gameObject.SetActive(false);
-				m_goItemCash.gameObject.SetActive(true);
-				m_goItemSkill.gameObject.SetActive(false);
-				m_goItemCardPack.gameObject.SetActive(false);
+				m_goItemCoin.SetActive(false);
+				m_goItemCash.SetActive(true);
+				m_goItemSkill.SetActive(false);
+				m_goItemCardPack.SetActive(false);
 
 				m_goIconCash.spriteName = m_csv.iconName;
 				m_goItemName.SetKey(Const.StringKey(m_csv.nameKey));
 				m_goItemName.SetParam(m_csv.itemCount);
 				break;
 			case Const.ItemCategory.Skill:
-				m_goItemCoin.gameObject.SetActive(false);
-				m_goItemCash.gameObject.SetActive(false);
-				m_goItemSkill.gameObject.SetActive(true);
-				m_goItemCardPack.gameObject.SetActive(false);
+				m_goItemCoin.SetActive(false);
+				m_goItemCash.SetActive(false);
+				m_goItemSkill.SetActive(true);
+				m_goItemCardPack.SetActive(false);
 
 				CSVSkillInfo csv;
 				if (CSVManager.Inst.skillInfo.TryGetValue(m_csv.itemIndex, out csv) == false)
@@ -192,10 +192,10 @@ public class QuestItem : UnityEngine.MonoBehaviour
 				}
 				break;
 			case Const.ItemCategory.CardPack:
-				m_goItemCoin.gameObject.SetActive(false);
-				m_goItemCash.gameObject.SetActive(false);
-				m_goItemSkill.gameObject.SetActive(false);
-				m_goItemCardPack.gameObject.SetActive(true);
+				m_goItemCoin.SetActive(false);
+				m_goItemCash.SetActive(false);
+				m_goItemSkill.SetActive(false);
+				m_goItemCardPack.SetActive(true);
 
 				m_goIconCardPack.spriteName = m_csv.iconName;
 				m_goItemName.SetKey(Const.StringKey(m_csv.nameKey));
