@@ -103,9 +103,9 @@ public class BaseCSVHelper
 		Debug.Log("[debug] encData File Size [" + csvPath + "] : " + _csvData.bytes.Length);
 		// The resource bytes are decrypted first and then read as UTF-8 text.
 		byte[] data = SecurityPlayerPrefs.Decrypt(_csvData.bytes);
-		string decSFXData = System.Text.Encoding.UTF8.GetString(data);
+		string decText = System.Text.Encoding.UTF8.GetString(data);
 		CSVFile _file = new CSVFile();
-		_file.Load(decSFXData);
+		_file.Load(decText);
 		return _file;
 	}
 }

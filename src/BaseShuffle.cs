@@ -16,10 +16,10 @@ public static class BaseShuffle
 	{
 		for (int i = 0; i < list.Count; ++i)
 		{
-			int num = m_random.Next(i, list.Count);
+			int swapIdx = m_random.Next(i, list.Count);
 
-			T value = list[num];
-			list[num] = list[i];
+			T value = list[swapIdx];
+			list[swapIdx] = list[i];
 			list[i] = value;
 		}
 	}
@@ -28,10 +28,10 @@ public static class BaseShuffle
 	{
 		for (int i = 0; i < list.Length; ++i)
 		{
-			int num = m_random.Next(i, list.Length);
+			int swapIdx = m_random.Next(i, list.Length);
 
-			T value = list[num];
-			list[num] = list[i];
+			T value = list[swapIdx];
+			list[swapIdx] = list[i];
 			list[i] = value;
 		}
 	}

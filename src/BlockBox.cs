@@ -32,7 +32,7 @@ public class BlockBox : Block
 	protected const float m_hitStartDuration = 0.01f;
 	protected const float m_hitEndDuration = 0.01f;
 	private EffectParticle m_effectElectricHit;
-	private EffectParticle m_effectElectricShork;
+	private EffectParticle m_effectElectricShock;
 	public bool testShowHit = false;
 	protected Const.SoundType m_ballHitSound = Const.SoundType.BoxHit;
 	#endregion
@@ -153,10 +153,10 @@ public class BlockBox : Block
 			m_effectElectricHit.gameObject.SetActive(false);
 		}
 
-		if (m_effectElectricShork != null)
+		if (m_effectElectricShock != null)
 		{
-			m_effectElectricShork.Stop();
-			m_effectElectricShork.gameObject.SetActive(false);
+			m_effectElectricShock.Stop();
+			m_effectElectricShock.gameObject.SetActive(false);
 		}
 
 		m_blockList.DestroyBox(this);
@@ -249,10 +249,10 @@ public class BlockBox : Block
 			SetStatus(Status.DurationZero);
 		}
 
-		if (electric == true && m_effectElectricShork != null)
+		if (electric == true && m_effectElectricShock != null)
 		{
-			m_effectElectricShork.gameObject.SetActive(true);
-			m_effectElectricShork.Play();
+			m_effectElectricShock.gameObject.SetActive(true);
+			m_effectElectricShock.Play();
 		}
 	}
 	#endregion
@@ -288,7 +288,7 @@ public class BlockBox : Block
 	{
 		base.SaveToParam(param);
 
-		param[m_paramIdx] = (int)m_duration;
+		param[m_paramIdx] = m_duration;
 		m_paramIdx++;
 	}
 
@@ -390,10 +390,10 @@ public class BlockBox : Block
 			}
 			ball.gameObject.SetActive(false);
 			int ballPower = ball.power;
-			Vector3 startPosInBlockList = ball.trans.position;
+			Vector3 startWorldPos = ball.trans.position;
 			int skillBallCount = m_blockList.GetInitBallCount() * ball.currSkillData.GetParam(0) / 100;
 			int ballMoveRange = ball.currSkillData.GetParam(2);
-			m_blockList.CollideClaymoreBall(startPosInBlockList, ballMoveRange, skillBallCount, ballPower);
+			m_blockList.CollideClaymoreBall(startWorldPos, ballMoveRange, skillBallCount, ballPower);
 		}
 	}
 
@@ -434,9 +434,9 @@ public class BlockBox : Block
 		{
 			Const.Inst.LoadEffect(Const.EffectType.BoxElectricHit, m_effectParent, m_blockList.effectDepth, out m_effectElectricHit);
 		}
-		if (m_effectElectricShork == null)
+		if (m_effectElectricShock == null)
 		{
-			Const.Inst.LoadEffect(Const.EffectType.BoxElectricShock, m_effectParent, m_blockList.effectDepth, out m_effectElectricShork);
+			Const.Inst.LoadEffect(Const.EffectType.BoxElectricShock, m_effectParent, m_blockList.effectDepth, out m_effectElectricShock);
 		}
 	}
 

@@ -25,7 +25,7 @@ public class BlockBoxAngel : BlockBoxSpecial
 
 	#region Load Save Functions
 	/// <summary>
-	/// The destroy effect type must be set before base.Init, which is assumed to load the destroy
+	/// The destroy effect type must be set before base.Init, which loads the destroy
 	/// effect.
 	/// </summary>
 	public override void Init(BlockList blockList, int x, int y, CSVBlockInfo csv, int initDuration, bool showCreateEffect)
@@ -63,7 +63,6 @@ public class BlockBoxAngel : BlockBoxSpecial
     {
         yield return new WaitForSeconds(0.33f);
 
-        int count = m_csvBlockInfo.param[0].Data;
         int minY = m_csvBlockInfo.param[1].Data;
         int maxY = m_csvBlockInfo.param[2].Data;
 
@@ -95,22 +94,22 @@ public class BlockBoxAngel : BlockBoxSpecial
 
         if (csvList != null)
         {
-            List<Vector2> blockList = m_blockList.GetBlockBlankPosList(0, 6, minY, maxY);
-            BaseShuffle.ShuffleList<Vector2>(blockList);
+            List<Vector2> blankPosList = m_blockList.GetBlockBlankPosList(0, 6, minY, maxY);
+            BaseShuffle.ShuffleList<Vector2>(blankPosList);
 
             Vector3 startLocalPos = transform.localPosition;
             // The spawn count is capped by the number of blank cells, so fewer angels appear when
             // the board is full.
-            for (int i = 0; i < Mathf.Min(csvList.Length, blockList.Count); i++)
+            for (int i = 0; i < Mathf.Min(csvList.Length, blankPosList.Count); i++)
             {
                 if (csvList[i] == null)
                     continue;
 
-                int x = (int)blockList[i].x;
-                int y = (int)blockList[i].y;
+                int x = (int)blankPosList[i].x;
+                int y = (int)blankPosList[i].y;
 
                 // Cell to local position uses a 122-unit grid with y growing downward.
-                Vector3 targetLocalPos = new Vector3(x * 122, -y * 122, 0);
+                Vector3 targetLocalPos = new Vector3(x * GameValue.BBTAN_BLOCK_WIDTH, -y * GameValue.BBTAN_BLOCK_HEIGHT, 0);
 
                 m_blockList.ShowMiniAngel(startLocalPos, targetLocalPos, new Vector2(x, y), csvList[i].key);
             }
@@ -161,8 +160,7 @@ public class BlockBoxAngel : BlockBoxSpecial
 
     public int GetMiniAngelCount()
     {
-        int count = m_csvBlockInfo.param[0].Data;
-        return count;
+        return m_csvBlockInfo.param[0].Data;
     }
 	#endregion
 }

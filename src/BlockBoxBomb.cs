@@ -75,10 +75,10 @@ public class BlockBoxBomb : BlockBoxSpecial
             m_goEffectDefault.gameObject.SetActive(false);
         }
 
-		SetBombExplore();
+		SetBombExplode();
 	}
 
-	private void SetBombExplore()
+	private void SetBombExplode()
 	{
 		int range = m_paramBlockRange;
 		int percent = m_paramDiscountPercent;

@@ -87,8 +87,7 @@ public class BlockBoxHive : BlockBoxSpecial
     public int GetHiveBeeCount(out List<BlockInfo> blockInfoList)
     {
        blockInfoList = m_blockList.GetBlockBoxNormalEnableList(0,6, 0,8);
-        int count = Mathf.CeilToInt(blockInfoList.Count * m_paramTargetBlockPercent / 100.0f);
-        return count;
+        return Mathf.CeilToInt(blockInfoList.Count * m_paramTargetBlockPercent / 100.0f);
     }
 
     IEnumerator DiscountBlockByHive()
@@ -120,7 +119,7 @@ public class BlockBoxHive : BlockBoxSpecial
             int y = (int)targetPosInBlockList[targetIdx].y;
 
            // Grid cells are 122 units apart, with y growing downward in local space.
-           Vector3 targetPos = new Vector3(x * 122, -y * 122, 0);
+           Vector3 targetPos = new Vector3(x * GameValue.BBTAN_BLOCK_WIDTH, -y * GameValue.BBTAN_BLOCK_HEIGHT, 0);
             m_blockList.ShowBee(from, targetPos, new Vector2(x, y), m_paramDiscountPercent);
 
             ++targetIdx;

@@ -84,15 +84,15 @@ public class BlockBoxIce : BlockBoxSpecial
                 m_effectStartAttack.Play();
                 SoundManager.Inst.PlaySfx(Const.SoundType.BoxIceDestroy);
 
-                List<Vector2> posInBlockInfo;
-                GetIceFlowerCount(out posInBlockInfo);
+                List<Vector2> targetPosList;
+                GetIceFlowerCount(out targetPosList);
 
                 Vector3 from = this.transform.localPosition;
-                for (int i = 0; i < posInBlockInfo.Count; ++i)
+                for (int i = 0; i < targetPosList.Count; ++i)
                 {
-                    int x = (int)posInBlockInfo[i].x;
-                    int y = (int)posInBlockInfo[i].y;
-                    Vector3 target = new Vector3(x * 122, -y * 122, 0);
+                    int x = (int)targetPosList[i].x;
+                    int y = (int)targetPosList[i].y;
+                    Vector3 target = new Vector3(x * GameValue.BBTAN_BLOCK_WIDTH, -y * GameValue.BBTAN_BLOCK_HEIGHT, 0);
 
                     m_blockList.ShowIceFlower(from, target, new Vector2(x, y), m_paramIceTurnMax);
                 }
@@ -127,9 +127,9 @@ public class BlockBoxIce : BlockBoxSpecial
     /// m_paramBlockRange, clamped to columns 0..6 and rows 0..8. At (1,1) with range 2 it scans x
     /// 0..3 and y 0..3.
     /// </summary>
-    public int GetIceFlowerCount(out List<Vector2> posInBlockInfo)
+    public int GetIceFlowerCount(out List<Vector2> targetPosList)
     {
-        posInBlockInfo = new List<Vector2>();
+        targetPosList = new List<Vector2>();
 
         int x = (int)m_posInBlockList.x;
         int y = (int)m_posInBlockList.y;
@@ -145,7 +145,7 @@ public class BlockBoxIce : BlockBoxSpecial
         for (int i = 0; i < blockInfoList.Count; ++i)
         {
             BlockBoxNormal block = (BlockBoxNormal)(blockInfoList[i].block);
-            // Skips entries whose block is not a BlockBoxNormal, along with empty ones.
+            // Skips empty entries.
             if (block == null) continue;
 
             if (block.IsStateIce() == true) continue;
@@ -157,10 +157,10 @@ public class BlockBoxIce : BlockBoxSpecial
 
         for (int i = 0, count = Mathf.Min(m_paramTargetBlockCount, list.Count); i < count; ++i)
         {
-            posInBlockInfo.Add(list[i].posInBlockList);
+            targetPosList.Add(list[i].posInBlockList);
         }
 
-        return posInBlockInfo.Count;
+        return targetPosList.Count;
     }
 
 }

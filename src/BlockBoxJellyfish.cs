@@ -36,7 +36,7 @@ public class BlockBoxJellyfish : BlockBoxSpecial
 
     public override void Init(BlockList blockList, int x, int y, CSVBlockInfo csv, int initDuration, bool showCreateEffect)
     {
-        // Set before base.Init, which probably loads the destroy effect from this type.
+        // Set before base.Init, which loads the destroy effect of this type.
         m_effectDestroyType = Const.EffectType.BoxJellyfishStartAttack;
 
         base.Init(blockList, x, y, csv, initDuration, showCreateEffect);
