@@ -312,7 +312,7 @@ public class CSVManager
 		LoadEffectInfo();
 		LoadGamePointMultiTable();
 		LoadSoundInfo();
-		LoadAchievenmentInfo();
+		LoadAchievementInfo();
 		LoadInGameContinueInfo();
 		LoadCountItemInfo();
 		LoadComboBlockInfo();
@@ -470,7 +470,7 @@ public class CSVManager
 			idx++;
 
 			// Flag columns are true only for exactly 1. Any other number means false.
-			questInfo.isEnable = int.Parse(context[idx]) == 1 ? true : false;
+			questInfo.isEnable = int.Parse(context[idx]) == 1;
 			idx++;
 
 			// Add throws on a repeated quest key, unlike the tables that log duplicates and skip
@@ -692,7 +692,7 @@ public class CSVManager
 		}
 	}
 
-	void LoadAchievenmentInfo() 
+	void LoadAchievementInfo() 
 	{ 
 		m_achiInfo.Clear();
 
@@ -855,10 +855,10 @@ public class CSVManager
 			soundInfo.name = context[idx];
 			idx++;
 
-			soundInfo.volumn = float.Parse(context[idx]);
+			soundInfo.volume = float.Parse(context[idx]);
 			idx++;
 
-			soundInfo.loop = int.Parse(context[idx]) == 1 ? true : false;
+			soundInfo.loop = int.Parse(context[idx]) == 1;
 			idx++;
 
 			soundInfo.maxCount = int.Parse(context[idx]);
@@ -1068,7 +1068,7 @@ public class CSVManager
 
 			// Each AI skill takes three columns in order: id, level and lineY. Const.AISkillNum of
 			// these blocks must come before the enable column.
-			for (int j = 0; j < (int)Const.AISkillNum; ++j)
+			for (int j = 0; j < Const.AISkillNum; ++j)
 			{
 				AISkillInfo aiSkill = new AISkillInfo();
 				aiSkill.skillId = int.Parse(context[idx]);
@@ -1101,7 +1101,7 @@ public class CSVManager
 				}
 			}
 
-			aiLevelInfo.enable = int.Parse(context[idx]) == 1 ? true : false;
+			aiLevelInfo.enable = int.Parse(context[idx]) == 1;
 			idx++;
 
 
@@ -1224,7 +1224,7 @@ public class CSVManager
 			inAppPurchaseInfo.salePlusPercent = int.Parse(context[idx]);
 			idx++;
 
-			inAppPurchaseInfo.showShop = int.Parse(context[idx]) == 1 ? true : false;
+			inAppPurchaseInfo.showShop = int.Parse(context[idx]) == 1;
 			idx++;
 
 			inAppPurchaseInfo.priceWon = int.Parse(context[idx]);
@@ -1304,7 +1304,7 @@ public class CSVManager
 			countItemInfo.count = int.Parse(context[idx]);
 			idx++;
 
-			countItemInfo.showShop = int.Parse(context[idx]) == 1 ? true : false;
+			countItemInfo.showShop = int.Parse(context[idx]) == 1;
 			idx++;
 
 			countItemInfo.priceCash = int.Parse(context[idx]);
@@ -1500,7 +1500,7 @@ public class CSVManager
 
 			// Each special block takes three columns: key, duration and count, repeated
 			// GAME_BLOCK_SPECIAL_ARRAY_SIZE times.
-			for (int gi = 0; gi < (int)Const.GAME_BLOCK_SPECIAL_ARRAY_SIZE; gi++)
+			for (int gi = 0; gi < Const.GAME_BLOCK_SPECIAL_ARRAY_SIZE; gi++)
 			{
 				stageTable.block_special[gi].blockKey = int.Parse(context[idx]);
 				idx++;
@@ -1531,7 +1531,7 @@ public class CSVManager
 			blockCountTot += stageTable.boxDoublepointfive;
 			blockCountTot += stageTable.boxHalf;
 
-			for(int gi = 0; gi < (int)Const.GAME_BLOCK_SPECIAL_ARRAY_SIZE; gi++)
+			for(int gi = 0; gi < Const.GAME_BLOCK_SPECIAL_ARRAY_SIZE; gi++)
             {
 				// A special slot with blockKey 0 is treated as empty and adds nothing to the
 				// total.
@@ -1625,7 +1625,7 @@ public class CSVManager
 
 			// PVP special blocks use 3 pairs of key and count, with no duration column, unlike
 			// StageTable.
-			for (int j = 0; j < 3; j++)
+			for (int j = 0; j < CSVStagePVPTable.BlockSpecialSize; j++)
 			{
 				stagePVPTable.block_special[j].blockKey = int.Parse(context[idx]);
 				idx++;
@@ -1802,24 +1802,24 @@ public class CSVManager
 
 	void CheckCSV()
 	{
-		var iter2 = m_aiLevelInfo.GetEnumerator();
-		while (iter2.MoveNext())
+		var aiLevelIter = m_aiLevelInfo.GetEnumerator();
+		while (aiLevelIter.MoveNext())
 		{
-			CSVAILevelInfo aiLevel = iter2.Current.Value;
-			for (int i = 0; i < (int)Const.AISkillNum; ++i)
+			CSVAILevelInfo aiLevel = aiLevelIter.Current.Value;
+			for (int i = 0; i < Const.AISkillNum; ++i)
 			{
 				int skillId = aiLevel.skillList[i].skillId;
 				if (CSVManager.Inst.skillInfo.ContainsKey(skillId) == false)
 				{
-					Debug.LogError(string.Format("[CSVAISkillInfo] Key:{0} Inalid Skill, SkillList[{1}], SkillId:{2}", iter2.Current.Key, i, skillId));
+					Debug.LogError(string.Format("[CSVAISkillInfo] Key:{0} Inalid Skill, SkillList[{1}], SkillId:{2}", aiLevelIter.Current.Key, i, skillId));
 				}
 			}
 		}
 
-		var iter = m_skillInfo.GetEnumerator();
-		while (iter.MoveNext())
+		var skillIter = m_skillInfo.GetEnumerator();
+		while (skillIter.MoveNext())
 		{
-			CSVSkillInfo skillInfo = iter.Current.Value;
+			CSVSkillInfo skillInfo = skillIter.Current.Value;
 			// Skills whose icon atlas index is outside AtlasManager.skillIcons are logged. Their
 			// level check is then skipped.
 			if (skillInfo.iconAtlasIdx < 0 ||
@@ -1829,9 +1829,9 @@ public class CSVManager
 				continue;
 			}
 
-			CSVSkillLevelInfo csvSKillLevelInfoMin;
+			CSVSkillLevelInfo csvSkillLevelInfoMin;
 			int key = CSVSkillLevelInfo.GetKey(skillInfo.skillType, 1);
-			if (CSVManager.Inst.skillLevelInfo.TryGetValue(key, out csvSKillLevelInfoMin) == false)
+			if (CSVManager.Inst.skillLevelInfo.TryGetValue(key, out csvSkillLevelInfoMin) == false)
 			{
 				Debug.LogError(string.Format("[CSV] Invalid CSVSkillLevelInfo key:{0} (SkillType:{1} Level:{2})", key, skillInfo.skillType, 1));
 				continue;
@@ -1839,14 +1839,13 @@ public class CSVManager
 
 			// Every level from 1 to the levelMax stored on the level-1 row must exist for the
 			// skill's type. A gap is logged for each missing level.
-			for (int level = 0; level < csvSKillLevelInfoMin.levelMax; ++level)
+			for (int level = 0; level < csvSkillLevelInfoMin.levelMax; ++level)
 			{
 				int levelTemp = level + 1;
 				int keyTemp = CSVSkillLevelInfo.GetKey(skillInfo.skillType, levelTemp);
 				if (CSVManager.Inst.skillLevelInfo.ContainsKey(keyTemp) == false)
 				{
 					Debug.LogError(string.Format("[CSV] Invalid CSVSkillLevelInfo key:{0} (SkillType:{1} Level:{2})", keyTemp, skillInfo.skillType, levelTemp));
-					continue;
 				}
 			}
 		}
@@ -1873,19 +1872,19 @@ public class CSVManager
 			}
 		}
 
-		var iter3 = m_stageFixedTable.GetEnumerator();
-		while (iter3.MoveNext())
+		var fixedTableIter = m_stageFixedTable.GetEnumerator();
+		while (fixedTableIter.MoveNext())
 		{
-			CSVStageFixedTable csvStageFixedTable = iter3.Current.Value;
+			CSVStageFixedTable csvStageFixedTable = fixedTableIter.Current.Value;
 			if (csvStageFixedTable == null)
 			{
-				Debug.LogError("[StageFixedTable] Invalid CSV : " + iter3.Current.Key);
+				Debug.LogError("[StageFixedTable] Invalid CSV : " + fixedTableIter.Current.Key);
 				continue;
 			}
 
 			if (csvStageFixedTable.rows == null)
 			{
-				Debug.LogError("[StageFixedTable] Invalid CSV.m_rows : " + iter3.Current.Key);
+				Debug.LogError("[StageFixedTable] Invalid CSV.m_rows : " + fixedTableIter.Current.Key);
 				continue;
 			}
 
@@ -1899,23 +1898,23 @@ public class CSVManager
 			}
 
 			int rowIdxMax = 0;
-			int rowIdxTemp = 0;
+			int expectedRowIdx = 0;
 
 			// This expects row indices 0, 1, 2 and so on, in enumeration order. Any index that
 			// breaks the sequence is logged.
-			var iter8 = csvStageFixedTable.rows.GetEnumerator();
-			while (iter8.MoveNext())
+			var rowIter = csvStageFixedTable.rows.GetEnumerator();
+			while (rowIter.MoveNext())
 			{
-				int rowIdx = iter8.Current.Key;
-				if (rowIdxTemp != rowIdx)
+				int rowIdx = rowIter.Current.Key;
+				if (expectedRowIdx != rowIdx)
 				{
-					Debug.LogError("[StageFixedTable] Invalid CSV.rows[" + rowIdxTemp + "] Index Error : " + rowIdx);
+					Debug.LogError("[StageFixedTable] Invalid CSV.rows[" + expectedRowIdx + "] Index Error : " + rowIdx);
 				}
 
-				CSVStageFixedTable.StageRow[] stageRowArray = iter8.Current.Value;
+				CSVStageFixedTable.StageRow[] stageRowArray = rowIter.Current.Value;
 				if (stageRowArray == null)
 				{
-					Debug.LogError("[StageFixedTable] Invalid CSV.rows[" + rowIdxTemp + "] : " + iter3.Current.Key);
+					Debug.LogError("[StageFixedTable] Invalid CSV.rows[" + expectedRowIdx + "] : " + fixedTableIter.Current.Key);
 					continue;
 				}
 
@@ -1940,11 +1939,11 @@ public class CSVManager
 
 						// rowIdxMax ends up one past the last row that contains a box with a
 						// positive duration. For a fixed stage it must equal StageTable rowCnt.
-						rowIdxMax = rowIdxTemp + 1;
+						rowIdxMax = expectedRowIdx + 1;
 					}
 				}
 
-				rowIdxTemp++;
+				expectedRowIdx++;
 			}
 
 			// The row count is only compared for stages flagged fixedTable == 1.
@@ -2016,10 +2015,10 @@ public class CSVManager
 	/// </summary>
 	public CSVAILevelInfo GetAILevelInfo(int eloNum)
 	{
-		var enumerater = m_aiLevelInfo.GetEnumerator();
-		while (enumerater.MoveNext())
+		var enumerator = m_aiLevelInfo.GetEnumerator();
+		while (enumerator.MoveNext())
 		{
-			CSVAILevelInfo aiLevelInfo = enumerater.Current.Value;
+			CSVAILevelInfo aiLevelInfo = enumerator.Current.Value;
 			// AI_LV20 and AI_LV21 are never picked by Elo. They can only be fetched by key.
 			if (aiLevelInfo.key == (int)CSVAILevelInfo.Key.AI_LV20 ||
 				aiLevelInfo.key == (int)CSVAILevelInfo.Key.AI_LV21)
@@ -2128,21 +2127,20 @@ public class CSVManager
 	/// </summary>
 	public int GetSkillLevelUpPrice(Const.SkillGrade grade, int currLevel)
 	{
-		int csvSystemValueKey = -1;
-		int enhanceIndex = currLevel;
+		int csvSystemValueKey = Const.Invalid;
 
 		switch (grade)
 		{
 		case Const.SkillGrade.Normal:
-			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Normal + enhanceIndex;
+			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Normal + currLevel;
 			break;
 
 		case Const.SkillGrade.Rare:
-			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Rare + enhanceIndex;
+			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Rare + currLevel;
 			break;
 
 		case Const.SkillGrade.Epic:
-			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Epic + enhanceIndex;
+			csvSystemValueKey = (int)CSVSystemValue.Key.SkillCardLevelUpPrice_ToLv1_Epic + currLevel;
 			break;
 
 		default:
@@ -2151,7 +2149,7 @@ public class CSVManager
 		}
 
 		// For an unhandled grade, the key keeps its initial -1 from the default branch.
-		if (csvSystemValueKey == (int)Const.Invalid)
+		if (csvSystemValueKey == Const.Invalid)
 		{
 			Debug.LogError("[debug] csvSystemValueKey == Const.Invalid");
 			return 0;

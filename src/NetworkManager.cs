@@ -86,7 +86,7 @@ public class NetworkManager
     {
         if (PopupManager.Inst != null)
         {
-            PopupManager.Inst.AddProtocolErroNotice(code, 0, 0);
+            PopupManager.Inst.AddProtocolErrorNotice(code, 0, 0);
         }
         else
         {

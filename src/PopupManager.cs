@@ -412,15 +412,15 @@ public class PopupManager : MonoBehaviour
 		}
 	}
 
-	public void AddProtocolErroNotice(int code, int code02, int code03, Popup.Callback callback = null)
+	public void AddProtocolErrorNotice(int code, int code02, int code03, Popup.Callback callback = null)
 	{
-		string num = string.Format("{0}:{1}:{2}", code, code02, code03);
-		string msg = string.Format(ExLocalization.Instance.GetString(Const.StringKey(500)), num);
+		string codes = string.Format("{0}:{1}:{2}", code, code02, code03);
+		string msg = string.Format(ExLocalization.Instance.GetString(Const.StringKey(500)), codes);
 		Inst.AddNoticeSimpleText(Notice.Type.Ok, msg, callback);
 		Debug.LogError("[debug] Network Failed " + msg);
 	}
 
-	public void AddShowAdErrorNotice(string errMsg, Popup.Callback fun)
+	public void AddShowAdErrorNotice(string errMsg, Popup.Callback func)
 	{
 		string message = string.Empty;
 		// An empty message uses the generic string, "Loading Error" has its own string, and any
@@ -438,6 +438,6 @@ public class PopupManager : MonoBehaviour
 			message = string.Format("{0}\n({1})", ExLocalization.Instance.GetString(Const.StringKey(80)), errMsg);
 		}
 
-		Inst.AddNoticeSimpleText(Notice.Type.Ok, message, fun);
+		Inst.AddNoticeSimpleText(Notice.Type.Ok, message, func);
 	}
 }

@@ -7,19 +7,19 @@ using System.Collections.Generic;
 /// </summary>
 public class BlockHitSoundOption
 {
-    public float volumn = 1.0f;
-    public float volumnSum;
+    public float volume = 1.0f;
+    public float volumeSum;
     public float lastPlayTime;
     public int playingCount;
     public int checkHitPlayingCount;
     /// <summary>
     /// Floor for the reduced hit volume.
     /// </summary>
-    public float checkVolumnMin = 0.5f;
+    public float checkVolumeMin = 0.5f;
     /// <summary>
     /// Volume drop in percent per full group of checkHitPlayingCount overlapping hits.
     /// </summary>
-    public int checkVolumnPercent;
+    public int checkVolumePercent;
     public float checkIgnoreTime;
     public SoundManager.SoundHitType checkType = SoundManager.SoundHitType.Ver1_00;
 }
@@ -159,8 +159,8 @@ public class SoundManager : MonoBehaviour
     {
         if (!UserData.Inst.userStuff.sfxOn) return -1;
 
-        CSVSoundInfo siType;
-        if (!CSVManager.Inst.soundInfo.TryGetValue((int)type, out siType ))
+        CSVSoundInfo soundInfo;
+        if (!CSVManager.Inst.soundInfo.TryGetValue((int)type, out soundInfo ))
         {
             Debug.LogError("[Sound] invalid SoundType : " + type);
             return -1;
@@ -200,11 +200,11 @@ public class SoundManager : MonoBehaviour
         // 플레이 최대 숫자 체크
         List<int> listPlaying;
         // A maxCount of 0 or less means unlimited, and such sounds are never tracked.
-        if (siType.maxCount > 0)
+        if (soundInfo.maxCount > 0)
         {
-            if (m_checkCountList.TryGetValue(siType.key, out listPlaying))
+            if (m_checkCountList.TryGetValue(soundInfo.key, out listPlaying))
             {
-                if (listPlaying.Count >= siType.maxCount)
+                if (listPlaying.Count >= soundInfo.maxCount)
                 {
                     return -1;
                 }
@@ -235,15 +235,15 @@ public class SoundManager : MonoBehaviour
         m_audioSfxIdx = indexNext;
 
 		m_audioSfx[m_audioSfxIdx].Stop();
-        m_audioSfx[m_audioSfxIdx].clip = siType.clip;
-        m_audioSfx[m_audioSfxIdx].volume = siType.volumn;
-        m_audioSfx[m_audioSfxIdx].loop = siType.loop;
+        m_audioSfx[m_audioSfxIdx].clip = soundInfo.clip;
+        m_audioSfx[m_audioSfxIdx].volume = soundInfo.volume;
+        m_audioSfx[m_audioSfxIdx].loop = soundInfo.loop;
         m_audioSfx[m_audioSfxIdx].Play();
 
         // 플레이 확인 리스트에 추가
-        if (siType.maxCount > 0)
+        if (soundInfo.maxCount > 0)
         {
-            if (m_checkCountList.TryGetValue(siType.key, out listPlaying))
+            if (m_checkCountList.TryGetValue(soundInfo.key, out listPlaying))
             {
                 listPlaying.Add(m_audioSfxIdx);
             }
@@ -251,7 +251,7 @@ public class SoundManager : MonoBehaviour
             {
                 listPlaying = new List<int>();
                 listPlaying.Add(m_audioSfxIdx);
-                m_checkCountList.Add(siType.key, listPlaying);
+                m_checkCountList.Add(soundInfo.key, listPlaying);
             }
         }
         // Taken before the cursor advances, so callers get the source actually used.
@@ -271,8 +271,8 @@ public class SoundManager : MonoBehaviour
         m_audioBgm.Stop();
         if (type == Const.SoundType.None) return;
 
-        CSVSoundInfo siType;
-        if (!CSVManager.Inst.soundInfo.TryGetValue((int)type, out siType ))
+        CSVSoundInfo soundInfo;
+        if (!CSVManager.Inst.soundInfo.TryGetValue((int)type, out soundInfo ))
         {
             Debug.LogError("[Sound] invalid SoundType : " + type);
             return;
@@ -280,9 +280,9 @@ public class SoundManager : MonoBehaviour
 
         // The clip is assigned even with BGM off, so a later SetEnableBgm(true) plays the right
         // track.
-        m_audioBgm.clip = siType.clip;
-        m_audioBgm.volume = siType.volumn;
-        m_audioBgm.loop = siType.loop;
+        m_audioBgm.clip = soundInfo.clip;
+        m_audioBgm.volume = soundInfo.volume;
+        m_audioBgm.loop = soundInfo.loop;
 
         if (!UserData.Inst.userStuff.bgmOn) return;
         m_audioBgm.Play();
@@ -329,10 +329,7 @@ public class SoundManager : MonoBehaviour
 
     public void SetEnableSfx(bool enable)
     {
-        if (enable)
-        {
-        }
-        else
+        if (!enable)
         {
             for (int i = 0; i < m_audioSfx.Count; ++i)
             {
@@ -364,8 +361,8 @@ public class SoundManager : MonoBehaviour
 	}
 	void PlayAudioClipHit(AudioClip clip)
     {
-		// Volume drops by checkVolumnPercent per full group of overlapping hits, floored at
-		// checkVolumnMin. With a group of 4, 10 percent and 9 playing: 9/4 = 2 groups, 100 - 20 =
+		// Volume drops by checkVolumePercent per full group of overlapping hits, floored at
+		// checkVolumeMin. With a group of 4, 10 percent and 9 playing: 9/4 = 2 groups, 100 - 20 =
 		// 80, so 0.8. With checkHitPlayingCount 0, the last volume is kept.
 		if( m_hitOption.checkHitPlayingCount > 0 )
 		{
@@ -374,26 +371,26 @@ public class SoundManager : MonoBehaviour
 			{
 				periodCount = m_hitOption.playingCount / m_hitOption.checkHitPlayingCount;
 			}
-			float checkVol = (100f-1f*m_hitOption.checkVolumnPercent*periodCount)/100f;
-			float targetValue = Mathf.Max( m_hitOption.checkVolumnMin, checkVol );
+			float checkVol = (100f-1f*m_hitOption.checkVolumePercent*periodCount)/100f;
+			float targetValue = Mathf.Max( m_hitOption.checkVolumeMin, checkVol );
 			
-			if( targetValue != m_hitOption.volumn )
+			if( targetValue != m_hitOption.volume )
 			{
-				m_hitOption.volumn = targetValue;
+				m_hitOption.volume = targetValue;
 			}
 		}
 
         // Plain round-robin with no idle check: the next hit source in turn is cut off and reused.
         m_audioHit[m_audioHitIdx].Stop();
         m_audioHit[m_audioHitIdx].clip = clip;
-        m_audioHit[m_audioHitIdx].volume = m_hitOption.volumn;
+        m_audioHit[m_audioHitIdx].volume = m_hitOption.volume;
         m_audioHit[m_audioHitIdx].Play();
 
 		m_hitOption.playingCount++;
-		hitOption.volumnSum += m_hitOption.volumn;
-        // The same volume goes to the end callback, so volumnSum later subtracts exactly what was
+		hitOption.volumeSum += m_hitOption.volume;
+        // The same volume goes to the end callback, so volumeSum later subtracts exactly what was
         // added here.
-        m_audioHitCallback[m_audioHitIdx].SetCallback(clip.length, m_hitOption.volumn, OnCallbackHitSoundEnd);
+        m_audioHitCallback[m_audioHitIdx].SetCallback(clip.length, m_hitOption.volume, OnCallbackHitSoundEnd);
 
         m_audioHitIdx++;
         if (m_audioHitIdx >= m_audioHit.Count)
@@ -406,16 +403,16 @@ public class SoundManager : MonoBehaviour
     /// Static, so it reaches state through Inst. It undoes the count and the sum added in
     /// PlayAudioClipHit.
     /// </summary>
-    public static void OnCallbackHitSoundEnd(float volumn)
+    public static void OnCallbackHitSoundEnd(float volume)
 	{
 		Inst.hitOption.playingCount--;
-		Inst.hitOption.volumnSum -= volumn;
+		Inst.hitOption.volumeSum -= volume;
 	}
 
     public void PlaySfxLogo()
 	{
 		// Reads the stored setting directly; sound is on when nothing is saved.
-		bool on = SecurityPlayerPrefs.GetInt("StuffSfxOn", 1) == 1 ? true : false;
+		bool on = SecurityPlayerPrefs.GetInt("StuffSfxOn", 1) == 1;
 		if( on )
 		{
 	        m_audioSfx[m_audioSfxIdx].Stop();

@@ -132,7 +132,7 @@ public class PopupTests
 	{
 		CoreTests.StartGame();
 		int got = -1;
-		PM.AddProtocolErroNotice(1, 2, 3, ret => got = ret);
+		PM.AddProtocolErrorNotice(1, 2, 3, ret => got = ret);
 		Notice n = (Notice)Find(PopupManager.PopupType.NoticeSimple);
 		Assert.True(n.m_goButton[(int)Notice.Type.Ok].activeSelf);
 		n.OnClickedOk();
@@ -209,7 +209,7 @@ public class PopupTests
 		BlockHitSoundOption o = sm.hitOption;
 		o.checkIgnoreTime = 0.05f;
 		o.checkHitPlayingCount = 2;
-		o.checkVolumnPercent = 20;
+		o.checkVolumePercent = 20;
 		sm.PlaySoundBlockHit();
 		sm.PlaySoundBlockHit();
 		Assert.Equal(1, o.playingCount);
@@ -219,11 +219,11 @@ public class PopupTests
 			sm.PlaySoundBlockHit();
 		}
 		// 3 hits overlapping before the 4th: one full group of 2 -> 80 %.
-		Assert.Equal(0.8f, o.volumn, 3);
+		Assert.Equal(0.8f, o.volume, 3);
 		Assert.Equal(4, o.playingCount);
 
 		EngineHost.Run(10f);
 		Assert.Equal(0, o.playingCount);
-		Assert.Equal(0f, o.volumnSum, 3);
+		Assert.Equal(0f, o.volumeSum, 3);
 	}
 }
