@@ -53,19 +53,19 @@ public class Notice : Popup
 		m_return = (int)ReturnNotice.None;
 
 		// The cast throws if param is not a NoticeParam.
-		NoticeParam noitceParam = (NoticeParam)param;
+		NoticeParam noticeParam = (NoticeParam)param;
 
-		m_type = noitceParam.type;
+		m_type = noticeParam.type;
 
 		for (int i = 0; i < (int)Notice.Type.Max; ++i)
 		{
 			// m_goButton is indexed by Type value, so its order must match the Type enum; only the
 			// layout for this type stays active.
-			m_goButton[i].SetActive((int)noitceParam.type == i);
+			m_goButton[i].SetActive((int)noticeParam.type == i);
 		}
 
-		m_goMessage.SetKey(noitceParam.msgKey.ToString());
-		m_goMessage.SetParam(noitceParam.msgParam);
+		m_goMessage.SetKey(noticeParam.msgKey.ToString());
+		m_goMessage.SetParam(noticeParam.msgParam);
 	}
 
 	public override void OnClickedOk()

@@ -12,7 +12,7 @@ public class PageMenu : MonoBehaviour
 	{
 		// Assumes at least six buttons, ordered so that button index equals the page's enum value.
 		// Only pages in showPageList get an enabled button.
-		for( int i = 0; i < 6; i++ ) {
+		for( int i = 0; i < (int)LobbyPageList.PageIndex.Max; i++ ) {
 			bool show = false;
 			LobbyStage.Page page = (LobbyStage.Page)i;
 			for( int j = 0; j < LobbyStage.showPageList.Count; j++ )
@@ -28,7 +28,7 @@ public class PageMenu : MonoBehaviour
 		// Zero means nothing is pending. The timer is cleared so the panel is marked dirty only
 		// once per page change.
 		if( m_setPageTime > 0 && m_setPageTime < RealTime.time ) {
-			if( !!m_goPanel ) m_goPanel.SetDirty();
+			if( m_goPanel ) m_goPanel.SetDirty();
 			m_setPageTime = 0;
 		}
 	}
@@ -122,9 +122,9 @@ public class PageMenu : MonoBehaviour
 		case Const.TutorialStep.Complete:
 			{
 				for( int i = 0; i < m_goButton.Length; i++) {
-					// After the tutorial, the button at index 5 is hidden and all the others are
+					// After the tutorial, the Tutorial button is hidden and all the others are
 					// enabled.
-					if( i == 5 ) {
+					if( i == (int)LobbyStage.Page.Tutorial ) {
 						m_goButton[i].gameObject.SetActive(false);
 					} else {
 						m_goButton[i].SetEnable(true);

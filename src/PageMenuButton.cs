@@ -31,9 +31,9 @@ public class PageMenuButton : MonoBehaviour
 		m_goIconDisable.SetActive( !m_selected );
 	}
 
-	public void SetEnable( bool show )
+	public void SetEnable( bool enable )
 	{
-		m_goBtDisable.isEnabled = show;
+		m_goBtDisable.isEnabled = enable;
 	}
 
 	public void SetShowEffect( bool show )
@@ -53,9 +53,9 @@ public class PageMenuButton : MonoBehaviour
 	{
 		bool showNew = false;
 		if( !UserData.Inst.dynamic.isTutorial ) {
-			// The button for page index 0 marks remaining card pack coins, and the Skill button
+			// The Shop button marks remaining card pack coins, and the Skill button
 			// marks new skills.
-			if((int)m_page == 0) {
+			if( m_page == LobbyStage.Page.Shop ) {
 				showNew = UserData.Inst.dynamic.cardPackCoinLeftCount > 0;
 			} else if( m_page == LobbyStage.Page.Skill ) {
 				showNew = UserData.Inst.userStuff.isNewSkill;

@@ -45,13 +45,13 @@ public class PagePVP : MonoBehaviour
 			}
 
 			int slotCount = GameSlotType.SlotCount[(int)slotType];
-			CSVAIName[] aiName = CSVManager.Inst.GetAINameRandom(slotCount - 1);
+			CSVAIName[] aiNames = CSVManager.Inst.GetAINameRandom(slotCount - 1);
 			int nameIdx = 0;
 			for (int slotIdx = 0; slotIdx < slotCount; slotIdx++) {
 				if (slotIdx == userInfo.mySlotIdx) {
 					continue;
 				}
-				CSVAIName name = aiName[nameIdx];
+				CSVAIName name = aiNames[nameIdx];
 				nameIdx++;
 				userInfo.SetSlotUser(slotIdx, ExLocalization.Instance.GetString(Const.StringKey(name.nickNameKey)), name.countryCode, UserData.Inst.eloNum, true);
 			}

@@ -15,8 +15,8 @@ class PremiumPackageResultParam : PopupParam
 
 public class PremiumPackageResultPopup : Popup
 {
-	public UnityEngine.GameObject m_goBeginner;
-	public UnityEngine.GameObject m_goExpert;
+	public GameObject m_goBeginner;
+	public GameObject m_goExpert;
 	public PackageResultUI m_goPackageBeginner;
 	public PackageResultUI m_goPackageExpert;
 

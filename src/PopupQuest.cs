@@ -4,22 +4,22 @@ using System.Collections.Generic;
 /// <summary>
 /// One row of the daily quest list: mission text, progress gauge, reward item and claim state.
 /// </summary>
-public class QuestItem : UnityEngine.MonoBehaviour
+public class QuestItem : MonoBehaviour
 {
 	QuestPopup m_parent;
 
 	int m_index;
 	CSVQuestInfo m_csv;
 
-	public UnityEngine.GameObject[  ] m_goBg;
+	public GameObject[] m_goBg;
 	public UILabel m_goMission;
 	public UISprite m_goCountGauge;
 	public UILabel m_goCountNum;
 
-	public UnityEngine.GameObject m_goItemCoin;
-	public UnityEngine.GameObject m_goItemCash;
-	public UnityEngine.GameObject m_goItemSkill;
-	public UnityEngine.GameObject m_goItemCardPack;
+	public GameObject m_goItemCoin;
+	public GameObject m_goItemCash;
+	public GameObject m_goItemSkill;
+	public GameObject m_goItemCardPack;
 
 	public UISprite m_goIconCoin;
 	public UISprite m_goIconCash;
@@ -28,10 +28,10 @@ public class QuestItem : UnityEngine.MonoBehaviour
 
 	public UILabel m_goItemName;
 
-	public UnityEngine.GameObject m_goRewardEnable;
-	public UnityEngine.GameObject m_goRewarded;
+	public GameObject m_goRewardEnable;
+	public GameObject m_goRewarded;
 
-	public UnityEngine.GameObject[] m_goRewardedBg;
+	public GameObject[] m_goRewardedBg;
 	public TweenController m_goRewardEnableTween;
 	enum State
 	{
@@ -81,7 +81,7 @@ public class QuestItem : UnityEngine.MonoBehaviour
 			count = questCount;
 		}
 
-		string csvName = string.Empty;
+		string skillName = string.Empty;
 		// Only skill-use quests resolve param00 as a skill key for the mission text; -1 means no
 		// specific skill.
 		if ((Const.UserStatisticsType)m_csv.questType == Const.UserStatisticsType.UseSkill 
@@ -91,14 +91,14 @@ public class QuestItem : UnityEngine.MonoBehaviour
 			int param = m_csv.param00;
 			if (param != -1 && CSVManager.Inst.skillInfo.TryGetValue(param, out csvSkillInfo))
 			{
-				csvName = ExLocalization.Instance.GetString(Const.StringKey(csvSkillInfo.nameKey));
+				skillName = ExLocalization.Instance.GetString(Const.StringKey(csvSkillInfo.nameKey));
 			}
 		}
 
 		m_goMission.SetKey(m_csv.textKey.ToString());
-		m_goMission.SetParam(m_csv.count, m_csv.param00, m_csv.param01, m_csv.param02, m_csv.param03, csvName);
+		m_goMission.SetParam(m_csv.count, m_csv.param00, m_csv.param01, m_csv.param02, m_csv.param03, skillName);
 		// Gauge is count over target, capped at 1, e.g. 3 of 4 gives 0.75.
-		m_goCountGauge.fillAmount = UnityEngine.Mathf.Min(1.0f, questCount > 0 ? (1.0f * count) / questCount : 1.0f);
+		m_goCountGauge.fillAmount = Mathf.Min(1.0f, questCount > 0 ? (1.0f * count) / questCount : 1.0f);
 		m_goCountNum.SetParam(count, questCount);
 
 		// A claimed quest stays Rewarded even if its count is below the target.
@@ -221,8 +221,8 @@ public class QuestItem : UnityEngine.MonoBehaviour
 public class QuestPopup : Popup
 {
 	public UILabel m_goLeftTime;
-	public UnityEngine.GameObject m_parent;
-	public UnityEngine.GameObject m_prefabQuestItem;
+	public GameObject m_parent;
+	public GameObject m_prefabQuestItem;
 	public UIGrid m_goGrid;
 
 	private int m_currDate;
@@ -271,12 +271,12 @@ public class QuestPopup : Popup
 
 	void UpdateLeftTime()
 	{
-		int s = Help.GetTomorrowLeftTimeUtc();
+		int leftSeconds = Help.GetTomorrowLeftTimeUtc();
 
 		// Seconds are split for display, e.g. 3725 gives 1:02:05.
-		int hour = s / 60 / 60;
-		int minute = (s / 60) % 60;
-		int sec = s % 60;
+		int hour = leftSeconds / 60 / 60;
+		int minute = (leftSeconds / 60) % 60;
+		int sec = leftSeconds % 60;
 		m_goLeftTime.SetParam(hour, minute, sec);
 
 		// When the UTC day changes while the popup is open, the quest rows are reloaded for the
@@ -298,8 +298,7 @@ public class QuestPopup : Popup
 		}
 
 		var q = UserData.Inst.userEvent.GetQuest(index);
-		bool reward = q.isRewarded;
-		if (reward == true)
+		if (q.isRewarded)
 		{
 			Debug.LogError(string.Format("[QuestPopup] Error Already Reward {0}", index));
 			return;
@@ -325,10 +324,10 @@ public class QuestPopup : Popup
 	{
 		if (success == true)
 		{
-			var local = UserData.Inst.userEvent.GetQuest(m_rewardIndex);
-			if (local != null)
+			var quest = UserData.Inst.userEvent.GetQuest(m_rewardIndex);
+			if (quest != null)
 			{
-				m_questItem[m_rewardIndex].Init(m_rewardIndex, local.csvQuestInfo, local.count, local.isRewarded, this);
+				m_questItem[m_rewardIndex].Init(m_rewardIndex, quest.csvQuestInfo, quest.count, quest.isRewarded, this);
 			}
 			else
 			{

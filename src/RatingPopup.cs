@@ -8,9 +8,7 @@ public class RatingPopup : Popup
 	/// </summary>
 	void LateUpdate()
 	{
-		var isRatingIgnore = true;
-
-		m_goChecked.SetActive(UserData.Inst.userStuff.showRatingIgnore == isRatingIgnore);
+		m_goChecked.SetActive(UserData.Inst.userStuff.showRatingIgnore);
 	}
 
 	public void OnClickedYes()

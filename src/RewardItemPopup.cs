@@ -73,7 +73,7 @@ public class RewardItemPopup : Popup
 	/// </summary>
 	string[] glowBox = new string[] { "reward_glow_box_ruby", "reward_glow_box_coin" };
 	string[] glowGrade = new string[] { "grade_up3_glow", "grade_up2_glow" };
-	string[] glowStart = new string[] { "reward_glow_star_ruby", "reward_glow_star_coin" };
+	string[] glowStar = new string[] { "reward_glow_star_ruby", "reward_glow_star_coin" };
 		
 	public override void Awake()
 	{
@@ -102,7 +102,7 @@ public class RewardItemPopup : Popup
 
 		for (int i = 0; i < m_glowStarList.Count; i++)
 		{
-			m_glowStarList[i].spriteName = glowStart[(int)item];
+			m_glowStarList[i].spriteName = glowStar[(int)item];
 		}
 	}
 
@@ -119,13 +119,13 @@ public class RewardItemPopup : Popup
 		{
 			m_goItemGet.SetKey(Const.StringKey(Const.StringKeySys.DAILY_REWARDS_CASH_GET));
 			InitListItem(Item.cash);
-			m_glowGrade.spriteName = glowGrade[0];
+			m_glowGrade.spriteName = glowGrade[(int)Item.cash];
 		}
 		else
 		{
 			m_goItemGet.SetKey(Const.StringKey(Const.StringKeySys.DAILY_REWARDS_COIN_GET));
 			InitListItem(Item.coin);
-			m_glowGrade.spriteName = glowGrade[1];
+			m_glowGrade.spriteName = glowGrade[(int)Item.coin];
 		}
 		SoundManager.Inst.PlaySfx(Const.SoundType.DailyRewardsCoin);
 		// Started by name so StopCoroutine by name can cancel it.

@@ -39,7 +39,7 @@ public class SkillGradeInfo
     {
         // Indexed by the grade number, so this list must follow the same grade order as the key
         // groups.
-        CSVSystemValue.Key[] typeArr = new CSVSystemValue.Key[]
+        CSVSystemValue.Key[] lv1CountKeys = new CSVSystemValue.Key[]
         {
             CSVSystemValue.Key.SkillCount_Lv1_Normal,
             CSVSystemValue.Key.SkillCount_Lv1_Rare,
@@ -67,8 +67,8 @@ public class SkillGradeInfo
         // 1020 through 1023 are read.
         for (int lp = 0; lp < m_skillLvMax.Data; lp++)
         {
-            var type = typeArr[(int)grade] + lp;
-            int count = (int)CSVManager.Inst.GetSystemValue(type);
+            var key = lv1CountKeys[(int)grade] + lp;
+            int count = (int)CSVManager.Inst.GetSystemValue(key);
             m_skillUpgrade[lp].Data = count;
             m_skillCountSum.Data += count;
         }

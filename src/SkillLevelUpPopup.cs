@@ -120,16 +120,16 @@ public class SkillLevelUpPopup : Popup
 		// toFill is stored negative so one linear sweep from fromFill passes through 0: values at
 		// or above 0 draw the current band, negative values draw the next band with the sign
 		// flipped.
-		float toFill = (0 - Mathf.Min(1f, ((nextMax > 0) ? (1f * nextCount / nextMax) : 0f)));
+		float toFill = -Mathf.Min(1f, ((nextMax > 0) ? (1f * nextCount / nextMax) : 0f));
 
 		float startTime = Time.time;
 		// Runs for about 0.5 seconds. It never runs if currCount is already at or below nextCount.
 		while (showCount > toCount)
 		{
-			float diffTime = (Time.time - startTime) / 0.5f;
+			float progress = (Time.time - startTime) / 0.5f;
 
-			showCount = fromCount - (int)((fromCount - toCount) * diffTime);
-			showFill = fromFill - ((fromFill - toFill) * diffTime);
+			showCount = fromCount - (int)((fromCount - toCount) * progress);
+			showFill = fromFill - ((fromFill - toFill) * progress);
 
 
 			if (showFill >= 0)
@@ -138,7 +138,7 @@ public class SkillLevelUpPopup : Popup
 			}
 			else
 			{
-				UpdateGauge(showCount, nextMax, (0 - showFill));
+				UpdateGauge(showCount, nextMax, -showFill);
 			}
 			yield return null;
 		}

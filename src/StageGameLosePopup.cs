@@ -31,16 +31,16 @@ public class StageGameLosePopup : Popup
 	/// Starts true so a disable before Init saves nothing. Init clears it, and the first disable
 	/// after that saves once.
 	/// </summary>
-	bool m_saveToServer = true;
+	bool m_isSaved = true;
 
 	/// <summary>
 	/// Saves locally, then to the server, at most once per Init.
 	/// </summary>
 	void SaveToServer()
 	{
-		if(m_saveToServer == false)
+		if(m_isSaved == false)
 		{
-			m_saveToServer = true;
+			m_isSaved = true;
 			UserData.Inst.Save();
 			UserData.Inst.SaveToServer();
 		}
@@ -55,12 +55,12 @@ public class StageGameLosePopup : Popup
 	{
 		base.Init(panelDepth, param);
 
-		m_saveToServer = false;
+		m_isSaved = false;
 		m_param = param as StageGameLoseParam;
 		m_goStageNum.SetParam(m_param.stageNo);
 		// Assumes m_goStar has at least three entries. A loss always shows zero stars, points and
 		// coins.
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)Const.GamePoint.ENUM_COUNT; i++)
 		{
 			m_goStar[i].SetActive(false);
 		}

@@ -41,13 +41,13 @@ public class StageGameWinPopup : Popup
 	/// <summary>
 	/// Same once-per-Init save guard as the lose popup: Init clears it and OnDisable saves.
 	/// </summary>
-	bool m_saveToServer = true;
+	bool m_isSaved = true;
 
 	void SaveToServer()
 	{
-		if(m_saveToServer == false)
+		if(m_isSaved == false)
 		{
-			m_saveToServer = true;
+			m_isSaved = true;
 			UserData.Inst.Save();
 			UserData.Inst.SaveToServer();
 		}
@@ -62,7 +62,7 @@ public class StageGameWinPopup : Popup
 	{
 		base.Init(panelDepth, param);
 
-		m_saveToServer = false;
+		m_isSaved = false;
 		m_param = param as StageGameWinParam;
 		m_goStageNum.SetParam(m_param.stageNo);
 		m_goGamePoint.SetParam(m_param.gamePoint);
@@ -97,7 +97,7 @@ public class StageGameWinPopup : Popup
 	IEnumerator CoUpdateStar(int count)
 	{
 		// init star
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)Const.GamePoint.ENUM_COUNT; i++)
 		{
 			m_goTweenStar[i].gameObject.SetActive(false);
 		}
