@@ -44,11 +44,11 @@ public class StageInfoPopup : GameEndPopup
 	{
 		base.Awake();
 
-		// The slot loops below use a fixed count of 3, so the locked markers must match.
-		if (m_goSkillLocked.Length != 3)
+		// The slot loops below use Const.SkillSlotMax, so the locked markers must match.
+		if (m_goSkillLocked.Length != Const.SkillSlotMax)
 		{
 			Debug.LogError(string.Format("[StageInfoPopup] Error m_goSkillLocked.Length != Const.SkillSlotMax {0}/{1}",
-				m_goSkillLocked.Length, 3));
+				m_goSkillLocked.Length, Const.SkillSlotMax));
 		}
 	}
 
@@ -84,7 +84,7 @@ public class StageInfoPopup : GameEndPopup
 		// refreshed.
 		if (m_skillCard.Count == 0)
 		{
-			for (int i = 0; i < 3; ++i)
+			for (int i = 0; i < Const.SkillSlotMax; ++i)
 			{
 				GameObject go = NGUITools.AddChild(m_parentSkillCard, m_prefabSkillCard);
 				NGUITools.SetLayer(go, m_parentSkillCard.layer);
@@ -96,7 +96,7 @@ public class StageInfoPopup : GameEndPopup
 		}
 
 		// skill slot init
-		for (int i = 0; i < 3; ++i)
+		for (int i = 0; i < Const.SkillSlotMax; ++i)
 		{
 			SkillData sd = UserData.Inst.GetSkillSlotSkillData(i);
 			// An empty slot shows no card.
@@ -107,11 +107,7 @@ public class StageInfoPopup : GameEndPopup
 				continue;
 			}
 
-			bool isLocked = false;
-			if (sd.csv.isLockedInStageMode)
-			{
-				isLocked = true;
-			}
+			bool isLocked = sd.csv.isLockedInStageMode;
 
 			// A slot that is locked in stage mode is initialised as not usable and gets the lock
 			// overlay.

@@ -13,7 +13,7 @@ public class StageManager : MonoBehaviour
     }
     
     /// <summary>
-    /// None is -1 so it never indexes BlurOption; the other values index it in declaration order.
+    /// None is -1 so it never indexes BlurOptions; the other values index it in declaration order.
     /// </summary>
     public enum BlurType
     {
@@ -26,7 +26,7 @@ public class StageManager : MonoBehaviour
     /// Indexed by (int)BlurType, so entries must stay in the enum's order. Awake logs an error if
     /// the length differs from Max.
     /// </summary>
-    static BlurOption[] BlurOption = new BlurOption[]
+    static BlurOption[] BlurOptions = new BlurOption[]
     {
         new BlurOption(1.0f, 1, 1),     // BlurType.Weak
         new BlurOption(1.0f, 2, 2)      // BlurType.Strong
@@ -91,9 +91,9 @@ public class StageManager : MonoBehaviour
         m_goCameraBlur.enabled = false;
         CreateLoginStage(false);
 
-        if (BlurOption.Length != (int)BlurType.Max)
+        if (BlurOptions.Length != (int)BlurType.Max)
         {
-            Debug.LogError(string.Format("[StageManager] Error BlurOption.Length != (int)BlurType.Max! {0}/{1}", BlurOption.Length, (int)BlurType.Max));
+            Debug.LogError(string.Format("[StageManager] Error BlurOptions.Length != (int)BlurType.Max! {0}/{1}", BlurOptions.Length, (int)BlurType.Max));
         }
     }
 
@@ -232,8 +232,8 @@ public class StageManager : MonoBehaviour
 
         // True for any entry to Lobby, including from Game. Fade-in waits until the lobby reports
         // loading complete, then two more frames.
-        bool loginToLobby = (stage == StageType.Lobby);
-        if (loginToLobby)
+        bool toLobby = (stage == StageType.Lobby);
+        if (toLobby)
         {
             while (!LobbyStage.Inst.IsLoadingComplete())
             {
@@ -262,9 +262,9 @@ public class StageManager : MonoBehaviour
         if (blurType != BlurType.None)
         {
             m_goCameraBlur.enabled = true;
-            m_goCameraBlur.interpolation = BlurOption[(int)blurType].interpolation;
-            m_goCameraBlur.downsample = BlurOption[(int)blurType].downsample;
-            m_goCameraBlur.iterations = BlurOption[(int)blurType].iterations;
+            m_goCameraBlur.interpolation = BlurOptions[(int)blurType].interpolation;
+            m_goCameraBlur.downsample = BlurOptions[(int)blurType].downsample;
+            m_goCameraBlur.iterations = BlurOptions[(int)blurType].iterations;
         }
         else
         {

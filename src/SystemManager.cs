@@ -50,7 +50,7 @@ public class SystemManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Also clears any pending change, so a direct call cancels an earlier SetTimeNoSpeed.
+    /// Also clears any pending change, so a direct call cancels an earlier SetTimeNoSleep.
     /// </summary>
     public void SetNoSleep(bool noSleep)
     {
@@ -70,7 +70,7 @@ public class SystemManager : MonoBehaviour
     /// Schedules SetNoSleep(noSleep) changeTime seconds from now; a later call replaces an earlier
     /// one.
     /// </summary>
-    public void SetTimeNoSpeed(bool noSleep, float changeTime)
+    public void SetTimeNoSleep(bool noSleep, float changeTime)
     {
         m_nextNoSleep = noSleep;
         m_nextNoSleepTime = Time.time + changeTime;

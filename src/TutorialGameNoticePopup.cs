@@ -91,7 +91,7 @@ public class TutorialGameNoticePopup : Popup
 			int y = (int)p.blockInfo.block.posInBlockList.y;
 			// The grid step is 122 local units, and y is negated because rows go downward.
 			// Example: cell (2,1) becomes (244,-122).
-			Vector3 pos = new Vector3( x * 122 , -y * 122, 0);
+			Vector3 pos = new Vector3(x * GameValue.BBTAN_BLOCK_WIDTH, -y * GameValue.BBTAN_BLOCK_HEIGHT, 0);
 			go.transform.localPosition = pos;
 			m_block = go.GetComponent<Block>();
 

@@ -124,6 +124,6 @@ public class UserAccount
         m_androidUniqueID = SecurityPlayerPrefs.GetString("AndroidUniqueID", string.Empty);
         m_facebookUniqueID = SecurityPlayerPrefs.GetString("FacebookUniqueID", string.Empty);
         m_memberNo = SecurityPlayerPrefs.GetInt("MemberNo", 0);
-        m_isLogger = (SecurityPlayerPrefs.GetInt("Logger", 0) == 1) ? true : false;
+        m_isLogger = SecurityPlayerPrefs.GetInt("Logger", 0) == 1;
     }
 }

@@ -73,7 +73,7 @@ public class UserAchievement
                 if (UserData.Inst.pvp.playCount >= csv.param) return true;
                 break;
             case Const.AchievementType.EloGrade:
-                if ((int)UserData.Inst.pvp.eloGrade >= csv.param) return true;
+                if (UserData.Inst.pvp.eloGrade >= csv.param) return true;
                 break;
             case Const.AchievementType.SkillCount:
                 if (UserData.Inst.inven.skillData.Count >= csv.param) return true;

@@ -4,9 +4,9 @@
 public class UserDynamic
 {
     /// <summary>
-    /// Where a new user's tutorial stands. The tutorial's own stages are not among these scripts
-    /// and the login goes straight to the lobby, whose menu accepts only a tutorial step or
-    /// Complete (PageMenu.InitTutorialUI); so a new user starts with the tutorial done.
+    /// Where a new user's tutorial stands. The login goes straight to the lobby, whose menu accepts
+    /// only a tutorial step or Complete (PageMenu.InitTutorialUI); so a new user starts with the
+    /// tutorial done.
     /// </summary>
     public const Const.TutorialStep NewUserTutorialStep = Const.TutorialStep.Complete;
 

@@ -67,17 +67,15 @@ public class UserEvent
     /// </summary>
     public void Save()
     {
-        int i = 0;
         SecurityPlayerPrefs.SetInt("Quest_Count", m_questData.Count);
 
         for (int j = 0; j < m_questData.Count; ++j)
         {
-            SecurityPlayerPrefs.SetInt(string.Format("Quest_Id{0:000}", i), m_questData[j].questId);
-            SecurityPlayerPrefs.SetInt(string.Format("Quest_Count{0:000}", i), m_questData[j].count);
-            SecurityPlayerPrefs.SetInt(string.Format("Quest_Date{0:000}", i), m_questData[j].date);
-            SecurityPlayerPrefs.SetInt(string.Format("Quest_Rewarded{0:000}", i), m_questData[j].isRewarded ? 1 : 0);
-            SecurityPlayerPrefs.SetInt(string.Format("Quest_Modified{0:000}", i), m_questData[j].isModified ? 1 : 0);
-            ++i;
+            SecurityPlayerPrefs.SetInt(string.Format("Quest_Id{0:000}", j), m_questData[j].questId);
+            SecurityPlayerPrefs.SetInt(string.Format("Quest_Count{0:000}", j), m_questData[j].count);
+            SecurityPlayerPrefs.SetInt(string.Format("Quest_Date{0:000}", j), m_questData[j].date);
+            SecurityPlayerPrefs.SetInt(string.Format("Quest_Rewarded{0:000}", j), m_questData[j].isRewarded ? 1 : 0);
+            SecurityPlayerPrefs.SetInt(string.Format("Quest_Modified{0:000}", j), m_questData[j].isModified ? 1 : 0);
         }
 
         SecurityPlayerPrefs.SetInt("Attend_StartDate", m_attendData.startDate);
@@ -93,9 +91,9 @@ public class UserEvent
         {
             int id = SecurityPlayerPrefs.GetInt(string.Format("Quest_Id{0:000}", i), 0);
             int count = SecurityPlayerPrefs.GetInt(string.Format("Quest_Count{0:000}", i), 0);
-            int date = SecurityPlayerPrefs.GetInt(string.Format("Quest_Date{0:000}", i), 0); ;
-            bool isRewarded = SecurityPlayerPrefs.GetInt(string.Format("Quest_Rewarded{0:000}", i), 0) == 1 ? true : false;
-            bool isModified = SecurityPlayerPrefs.GetInt(string.Format("Quest_Modified{0:000}", i), 0) == 1 ? true : false;
+            int date = SecurityPlayerPrefs.GetInt(string.Format("Quest_Date{0:000}", i), 0);
+            bool isRewarded = SecurityPlayerPrefs.GetInt(string.Format("Quest_Rewarded{0:000}", i), 0) == 1;
+            bool isModified = SecurityPlayerPrefs.GetInt(string.Format("Quest_Modified{0:000}", i), 0) == 1;
             // A stored id of 0 still takes up a slot as an empty QuestData. This keeps the slot
             // positions aligned with the indices sent to the server.
             if (id == 0)
@@ -161,9 +159,7 @@ public class UserEvent
             int code = responseNode.GetInnerValue("code").ToInt();
             if (code == 0)
             {
-                XmlNode resultNode = null;
-
-                resultNode = responseNode.SelectSingleNode("data/quest_list");
+                XmlNode resultNode = responseNode.SelectSingleNode("data/quest_list");
                 if (resultNode != null)
                 {
                     m_questData.Clear();
@@ -178,7 +174,7 @@ public class UserEvent
                         int id = questNode.GetAttrValue("id").ToInt();
                         int cnt = questNode.GetAttrValue("cnt").ToInt();
                         int date = questNode.GetAttrValue("date").ToInt();
-                        bool reward = questNode.GetAttrValue("reward").ToInt() == 1 ? true : false;
+                        bool reward = questNode.GetAttrValue("reward").ToInt() == 1;
 
                         QuestData questdata = new QuestData();
                         questdata.questId = id;
@@ -466,7 +462,7 @@ public class UserEvent
                 if (m_questData[i].date != todayDate)
                 {
                     isInitNewQuest = true;
-                    break; ;
+                    break;
                 }
             }
         }
@@ -482,23 +478,23 @@ public class UserEvent
     void InitQuestData(int date)
     {
         //이전걸 기억해두어서
-        List<int> list = new List<int>();
+        List<int> lastQuestIds = new List<int>();
         for (int i = 0; i < 6; ++i)
         {
             if (i >= m_questData.Count)
-                list.Add(0);
+                lastQuestIds.Add(0);
             else
-                list.Add(m_questData[i].questId);
+                lastQuestIds.Add(m_questData[i].questId);
         }
 
         m_questData.Clear();
 
         for (int i = 0; i < 6; ++i)
         {            
-            List<CSVQuestInfo> list1 = CSVManager.Inst.questInfoGroup[i];
+            List<CSVQuestInfo> groupQuests = CSVManager.Inst.questInfoGroup[i];
             // An empty group is skipped, which leaves fewer than 6 slots, so later slot indices
             // shift down by one.
-            if (list1.Count == 0)
+            if (groupQuests.Count == 0)
             {
                 Debug.LogError(string.Format("[UserEvent] InitQuestData QuestInfoGroup[{0}] is Empty!", i));
                 continue;
@@ -506,33 +502,33 @@ public class UserEvent
 
             CSVQuestInfo csvQuestInfo;
             // A group with a single entry is used even if it was yesterday's quest or is disabled.
-            if (list1.Count == 1)
+            if (groupQuests.Count == 1)
             {
-                csvQuestInfo = list1[0];
+                csvQuestInfo = groupQuests[0];
             }
             else
             {
                 List<int> probList = new List<int>();
-                List<CSVQuestInfo> list2 = new List<CSVQuestInfo>();
-                for(int j = 0; j < list1.Count; ++j)
+                List<CSVQuestInfo> candidates = new List<CSVQuestInfo>();
+                for(int j = 0; j < groupQuests.Count; ++j)
                 {
-					if (list1[j].key == list[i])
+					if (groupQuests[j].key == lastQuestIds[i])
 					{
-						Debug.LogWarning(string.Format("[debug] InitQuestData QuestIdx:{0}, Ignore LastQuestId : {1}", i, list[i]));
+						Debug.LogWarning(string.Format("[debug] InitQuestData QuestIdx:{0}, Ignore LastQuestId : {1}", i, lastQuestIds[i]));
 						continue;
 					}
 
-                    if (!list1[j].isEnable)
+                    if (!groupQuests[j].isEnable)
                         continue;
 
-                    probList.Add(list1[j].prob);
-                    list2.Add(list1[j]);
+                    probList.Add(groupQuests[j].prob);
+                    candidates.Add(groupQuests[j]);
                 }
 
                 // Weighted pick among the enabled entries of the group, excluding yesterday's id;
                 // with none left, the group's first entry is used as for a single-entry group.
                 int index = Help.GetRandomProbIndex(probList.ToArray());                
-                csvQuestInfo = list2.Count > 0 ? list2[index] : list1[0];
+                csvQuestInfo = candidates.Count > 0 ? candidates[index] : groupQuests[0];
             }
 
             if(csvQuestInfo == null)

@@ -118,7 +118,7 @@ public class UserFriend
             int eloNum = SecurityPlayerPrefs.GetInt(string.Format("Friend_EloNum{0:000}", i), 0);
             string nickName = SecurityPlayerPrefs.GetString(string.Format("Friend_NickName{0:000}", i), string.Empty);
             string countryCode = SecurityPlayerPrefs.GetString(string.Format("Friend_CountryCode{0:000}", i), string.Empty);
-            bool isnew = SecurityPlayerPrefs.GetInt(string.Format("Friend_New{0:000}", i), 0) == 1 ? true : false;
+            bool isnew = SecurityPlayerPrefs.GetInt(string.Format("Friend_New{0:000}", i), 0) == 1;
 
             // Entries with nid 0 are skipped. A repeated nid overwrites the earlier one instead of
             // adding a second entry.
@@ -179,7 +179,7 @@ public class UserFriend
         XmlNode listNode = node.SelectSingleNode("friend_list");
         if (listNode != null)
         {
-            Dictionary<int, FriendInfo> friend_list = new Dictionary<int, FriendInfo>();
+            Dictionary<int, FriendInfo> newFriendList = new Dictionary<int, FriendInfo>();
             XmlNodeList list = listNode.SelectNodes("friend");
             foreach (XmlNode friendNode in list)
             {
@@ -189,16 +189,16 @@ public class UserFriend
                 string countryCode = friendNode.GetAttrValue("country");
 
                 // A duplicate nid inside friend_list keeps the later entry.
-                friend_list[nid] = new FriendInfo(nid, eloNum, nickName, countryCode, true);
+                newFriendList[nid] = new FriendInfo(nid, eloNum, nickName, countryCode, true);
             }
 
-            foreach (KeyValuePair<int, FriendInfo> info in friend_list)
+            foreach (KeyValuePair<int, FriendInfo> info in newFriendList)
             {
                 if (m_friendList.ContainsKey(info.Key))
                     info.Value.isNew = false;
             }
 
-            m_friendList = friend_list;
+            m_friendList = newFriendList;
         }
 
         XmlNode requestNode = node.SelectSingleNode("request_list");

@@ -128,7 +128,7 @@ public class CoreTests
 		StartGame();
 		SystemManager sys = SystemManager.Inst;
 		sys.SetNoSleep(false);
-		sys.SetTimeNoSpeed(true, 2f);
+		sys.SetTimeNoSleep(true, 2f);
 		EngineHost.Run(1.5f);
 		Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
 		EngineHost.Run(1f);
