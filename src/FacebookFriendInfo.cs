@@ -31,11 +31,10 @@ public class FacebookFriendInfo
     {
         get
         {
-            bool isModified = true;
             if (nid.Data == 0)
                 m_isModified = true;
 
-            return m_isModified == isModified;
+            return m_isModified;
         }
         set
         {

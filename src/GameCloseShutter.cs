@@ -63,8 +63,6 @@ public class GameCloseShutter : MonoBehaviour {
 
     // 둘 중 1개만 표시함. 자신은 All 이 되느 경우가 없음.
     public void Init(bool isMySelf, bool isFFAMyTeam) {
-        const bool goFrameFFAorMyTeamTrueValue = true;
-
         m_goEffectMySelf.Stop();
         m_goEffectMySelf.gameObject.SetActive(false);
 
@@ -74,7 +72,7 @@ public class GameCloseShutter : MonoBehaviour {
         // Picks which particle plays after the shutter lands. Both particles start hidden.
         m_currEffect = isMySelf ? m_goEffectMySelf : m_goEffectOther;
 
-        m_goFrameFFAorMyTeam.SetActive(isFFAMyTeam == goFrameFFAorMyTeamTrueValue);
+        m_goFrameFFAorMyTeam.SetActive(isFFAMyTeam);
         m_goFrameTeamEnemy.SetActive(!isFFAMyTeam);
 
         m_isPlaying = false;
@@ -89,7 +87,7 @@ public class GameCloseShutter : MonoBehaviour {
             SetRankNum(rank);
         } else
         if(state == ShutterState.Win || state == ShutterState.Lose) {
-            SetWinLose(state == ShutterState.Win ? true : false);
+            SetWinLose(state == ShutterState.Win);
         }
 
         if(m_state == state) return; // 기존 명령과 동일한 상태이면 하지 않음.
@@ -137,10 +135,8 @@ public class GameCloseShutter : MonoBehaviour {
     }
 
     private void SetWinLose(bool isWin) {
-        const bool Win_goRankNum_ActiveTrue = true;
-
-        m_goRankNum.gameObject.SetActive(!Win_goRankNum_ActiveTrue);
-        m_goWin.gameObject.SetActive(isWin == Win_goRankNum_ActiveTrue);
+        m_goRankNum.gameObject.SetActive(false);
+        m_goWin.gameObject.SetActive(isWin);
         m_goLose.gameObject.SetActive(!isWin);
     }
 

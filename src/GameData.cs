@@ -125,8 +125,7 @@ public class GameDataMap : GameData {
         m_mapData.Clear();
         int dataCount = packet.Decode2();
         for(int i = 0;i < dataCount; ++i) {
-            MapData mapData;
-            mapData = new MapData();
+            MapData mapData = new MapData();
             mapData.x = packet.Decode1();
             mapData.y = packet.Decode1();
             mapData.blockInfoKey = (int)packet.Decode4(); // uint -> int casting;
@@ -156,8 +155,7 @@ public class GameDataBlockCreate : GameData {
         // Same per-block layout as the map event, without the leading combo.
         int dataCount = packet.Decode2();
         for(int i = 0;i < dataCount; ++i) {
-            MapData mapData;
-            mapData = new MapData();
+            MapData mapData = new MapData();
             mapData.x = packet.Decode1();
             mapData.y = packet.Decode1();
             mapData.blockInfoKey = (int)packet.Decode4(); // uint -> int casting;
@@ -303,9 +301,9 @@ public class GameDataComboAttack : GameData {
         if(m_isMirror == null)
             m_isMirror = new List<bool>();
 
-        for(int i = 0; i < 4; ++i) {
+        for(int i = 0; i < GameStage.MaxSlotCount; ++i) {
             // Only a byte value of 1 counts as true.
-            m_isMirror.Add(packet.Decode1() == 1 ? true : false);
+            m_isMirror.Add(packet.Decode1() == 1);
         }
     }
 }

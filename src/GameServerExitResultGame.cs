@@ -33,7 +33,7 @@ public class GameServerExitResultGame : GameServerJob
                 {
                     // Only an ack of 1 counts as success; on any other value the result fields are
                     // not read.
-                    bool ack = (packet.Decode1() == 1) ? true : false;
+                    bool ack = packet.Decode1() == 1;
                     if (ack == true)
                     {
                         GameSlot.State state = (GameSlot.State)packet.Decode1();

@@ -58,14 +58,14 @@ public class GameServerReqReward : GameServerJob
 
                                 // The server's reward type decides how the rest of the packet is
                                 // parsed, even if it differs from the one requested.
-                                Const.RewardType tempRewardType = (Const.RewardType)packet.Decode1();
-                                if (m_rewardType != tempRewardType)
+                                Const.RewardType replyRewardType = (Const.RewardType)packet.Decode1();
+                                if (m_rewardType != replyRewardType)
                                 {
-                                    Debug.LogError(string.Format("[GameServerReqReward] Invalid RewardType {0}/{1}", m_rewardType, tempRewardType));
+                                    Debug.LogError(string.Format("[GameServerReqReward] Invalid RewardType {0}/{1}", m_rewardType, replyRewardType));
                                 }
                                 // Each case reads its own fields; an unknown type reads none, and
                                 // the shared fields below are then read from the wrong place.
-                                switch (tempRewardType)
+                                switch (replyRewardType)
                                 {
                                     case Const.RewardType.Reward_Attend:
                                         coinLog = Const.LogCoin.GetAttendReward;
@@ -117,8 +117,8 @@ public class GameServerReqReward : GameServerJob
                                         cashLog = Const.LogCash.GetQuestReward;
                                         packType = Const.SkillPackType.RewardByQuest;
                                         {
-                                            int index = (int)packet.Decode1();
-                                            int questId = (int)packet.Decode1();
+                                            int index = packet.Decode1();
+                                            int questId = packet.Decode1();
                                             int date = (int)packet.Decode4();
 
                                             // The claimed flag is set only if the reward's date is
@@ -131,28 +131,28 @@ public class GameServerReqReward : GameServerJob
                                                 data.isRewardedByServer = true;
                                             }
 
-                                            CSVQuestInfo csvQusetInfo = null;
+                                            CSVQuestInfo csvQuestInfo = null;
                                             // A quest with no CSV entry keeps category None, so
                                             // the icon defaults stay and any cards are shown as a
                                             // pack result.
-                                            if (CSVManager.Inst.questInfo.TryGetValue(questId, out csvQusetInfo))
+                                            if (CSVManager.Inst.questInfo.TryGetValue(questId, out csvQuestInfo))
                                             {
-                                                itemCategory = (Const.ItemCategory)csvQusetInfo.itemCategory;
-                                                if (csvQusetInfo.itemCategory == (int)Const.ItemCategory.SkillPack)
+                                                itemCategory = (Const.ItemCategory)csvQuestInfo.itemCategory;
+                                                if (csvQuestInfo.itemCategory == (int)Const.ItemCategory.SkillPack)
                                                 {
-                                                    packIcon = (Const.SkillPackIcon)csvQusetInfo.itemIndex;
+                                                    packIcon = (Const.SkillPackIcon)csvQuestInfo.itemIndex;
                                                 }
-                                                else if (csvQusetInfo.itemCategory == (int)Const.ItemCategory.Power ||
-                                                            csvQusetInfo.itemCategory == (int)Const.ItemCategory.Itembox)
+                                                else if (csvQuestInfo.itemCategory == (int)Const.ItemCategory.Power ||
+                                                            csvQuestInfo.itemCategory == (int)Const.ItemCategory.Itembox)
                                                 {
-                                                    nameIconImage = csvQusetInfo.iconName;
-                                                    nameIconGlowImage = csvQusetInfo.iconGlowName;
+                                                    nameIconImage = csvQuestInfo.iconName;
+                                                    nameIconGlowImage = csvQuestInfo.iconGlowName;
                                                 }
                                             }
                                         }
                                         break;
                                     default:
-                                        Debug.LogError(string.Format("[GameServerReqReward] Invalid RewardType {0}", tempRewardType));
+                                        Debug.LogError(string.Format("[GameServerReqReward] Invalid RewardType {0}", replyRewardType));
                                         break;
                                 }
                                 #endregion
@@ -162,16 +162,16 @@ public class GameServerReqReward : GameServerJob
                                 // type-specific block.
                                 int coin = (int)packet.Decode4();
                                 int cash = (int)packet.Decode4();
-                                int freePack = (int)packet.Decode2();
+                                int freePack = packet.Decode2();
 
                                 List<CardPackResultData> resultList = new List<CardPackResultData>();
                                 // The card list is parsed the same way as in the pack purchase
                                 // reply, with a one-byte count.
                                 for (int i = 0, count = packet.Decode1(); i < count; i++)
                                 {
-                                    int skillId = (int)packet.Decode2();
-                                    int resultCount = (int)packet.Decode2();
-                                    int addCoin = (int)packet.Decode2();
+                                    int skillId = packet.Decode2();
+                                    int resultCount = packet.Decode2();
+                                    int addCoin = packet.Decode2();
                                     int stamina = (int)packet.Decode4();
 
 
@@ -184,7 +184,7 @@ public class GameServerReqReward : GameServerJob
 
                                     // Checked before the card is added below, so isNew reflects
                                     // ownership before the reward.
-                                    bool isNew = (UserData.Inst.inven.GetSkillData(skillId) == null) ? true : false;
+                                    bool isNew = UserData.Inst.inven.GetSkillData(skillId) == null;
                                     resultList.Add(new CardPackResultData(csvSkillInfo, resultCount, addCoin, isNew, stamina));
 
                                     Debug.LogWarning(string.Format("[SkillPackGacha] Idx:{0} SkillId:{1} ResultCount:{2}", i, skillId, resultCount));
@@ -238,7 +238,7 @@ public class GameServerReqReward : GameServerJob
                                         }
 
                                         // 퀘스트 : Const.QuestType.SkillCardGet(스킬 카드 획득)
-                                        UserData.Inst.AddQuest(Const.QuestType.SkillCardGet, data.resultCount, (int)data.csv.skillType, (int)data.csv.grade);
+                                        UserData.Inst.AddQuest(Const.QuestType.SkillCardGet, data.resultCount, data.csv.skillType, data.csv.grade);
                                     }
 
                                     // A single-card reward shows only the last card of the

@@ -37,7 +37,7 @@ public class GameServerReqSkillLevelUp : GameServerJob
                                 // Reply order is timestamp, coin spent, skill id, target level.
                                 int timestamp = (int)packet.Decode4();
                                 int useCoin = (int)packet.Decode4();
-                                int skillId = (int)packet.Decode2();
+                                int skillId = packet.Decode2();
                                 int toLevel = packet.Decode1();
 
                                 bool checkModify = UserData.Inst.isModified;

@@ -68,8 +68,8 @@ public class GameServerReqSkillPackGacha : GameServerJob
                                 int timestamp = (int)packet.Decode4();
                                 int useCoin = (int)packet.Decode4();
                                 int useCash = (int)packet.Decode4();
-                                int useFree = (int)packet.Decode2();
-                                int tutorialReward = (int)packet.Decode1();
+                                int useFree = packet.Decode2();
+                                int tutorialReward = packet.Decode1();
                                 int chapterReward = (int)packet.Decode4();
 
                                 // Cleared again so that only this reply's cards are in the list.
@@ -78,9 +78,9 @@ public class GameServerReqSkillPackGacha : GameServerJob
                                 // entries are read.
                                 for (int i = 0, count = packet.Decode1(); i < count; i++)
                                 {
-                                    int skillId = (int)packet.Decode2();
-                                    int resultCount = (int)packet.Decode2();
-                                    int addCoin = (int)packet.Decode2();
+                                    int skillId = packet.Decode2();
+                                    int resultCount = packet.Decode2();
+                                    int addCoin = packet.Decode2();
                                     int stamina = (int)packet.Decode4();
 
 
@@ -95,7 +95,7 @@ public class GameServerReqSkillPackGacha : GameServerJob
 
                                     // Computed before PurchaseSkillByServer runs, so a card is new
                                     // only if the player did not own it before this pack.
-                                    bool isNew = (UserData.Inst.inven.GetSkillData(skillId) == null) ? true : false;
+                                    bool isNew = UserData.Inst.inven.GetSkillData(skillId) == null;
                                     m_resultList.Add(new CardPackResultData(csvSkillInfo, resultCount, addCoin, isNew, stamina));
 
                                     Debug.LogWarning(string.Format("[SkillPackGacha] Idx:{0} SkillId:{1} ResultCount:{2}", i, skillId, resultCount));
@@ -155,7 +155,7 @@ public class GameServerReqSkillPackGacha : GameServerJob
                                     }
 
                                     // 퀘스트 : Const.QuestType.SkillCardGet(스킬 카드 획득)
-                                    UserData.Inst.AddQuest(Const.QuestType.SkillCardGet, data.resultCount, (int)data.csv.skillType, (int)data.csv.grade);
+                                    UserData.Inst.AddQuest(Const.QuestType.SkillCardGet, data.resultCount, data.csv.skillType, data.csv.grade);
                                 }
 
                                 // Saves locally first, then to the server, so both happen only

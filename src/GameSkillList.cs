@@ -28,7 +28,7 @@ public class GameSkillList : MonoBehaviour {
 	public GameObject			m_goTooltipDisableSkillSpecial;
 	public GameObject[] 		m_goTooltipDisableSkillSpecialArrow;
 	private float				m_tooltipDisableSkillSpecialTime	= 0f;
-	private float				TooltipDisableSkillSpecial			= 2f;
+	private float				TooltipDisableSkillSpecialDuration			= 2f;
 
 	private bool				m_isLocked					= false;
 
@@ -85,8 +85,7 @@ public class GameSkillList : MonoBehaviour {
 	public void Init(GameSlot gameSlot, SkillData[] skillDataList, bool[] isEnabled) {
 		m_gameSlot			= gameSlot;
 		for (int slot = 0; slot < GameSkillSlot.MAX_SLOT_COUNT; ++slot) {
-			int mySlot		= GameSkillSlot.MAX_SLOT_COUNT;
-			int rotIdx		= GameSkillRotationIdx[mySlot - 1, slot];
+			int rotIdx		= GameSkillRotationIdx[GameSkillSlot.MAX_SLOT_COUNT - 1, slot];
 			ResetGameSkillSlot(slot);
 			m_goGameSkillSlot[slot].Init(this, slot, skillDataList[slot], isEnabled[slot], GameSkillRotationOff[rotIdx]);
 		}
@@ -221,22 +220,22 @@ public class GameSkillList : MonoBehaviour {
 			return;
 		}
 		
-		// Pressing a disabled card shows the stage-mode lock tooltip. idx counts only the
+		// Pressing a disabled card shows the stage-mode lock tooltip. visibleIndex counts only the
 		// still-visible slots before this one, so it matches the arrow position.
 		if (m_pressedSkillCardIndex == -1) {
 			if (!m_goGameSkillSlot[index].isEnabled) {
 				SkillData skillData	= m_goGameSkillSlot[index].initSkillData;
 
-				int idx	= index;
+				int visibleIndex	= index;
 				for (int i = 0; i < index; ++i) {
 					if (IsUsedGameSkillSlot(i)) {
-						--idx;
+						--visibleIndex;
 					}
 				}
 
-				if (idx >= 0 && idx < GameSkillSlot.MAX_SLOT_COUNT) {
+				if (visibleIndex >= 0 && visibleIndex < GameSkillSlot.MAX_SLOT_COUNT) {
 					if (GameStage.Inst.gameMode == Const.GameMode.Stage && skillData.csv.isLockedInStageMode) {
-						ShowTooltipInStageMode(idx);
+						ShowTooltipInStageMode(visibleIndex);
 					}
 				}
 				return;
@@ -469,7 +468,7 @@ public class GameSkillList : MonoBehaviour {
 			for (int i = 0; i < m_goTooltipDisableSkillSpecialArrow.Length; ++i) {
 				m_goTooltipDisableSkillSpecialArrow[i].SetActive(index == i);
 			}
-			m_tooltipDisableSkillSpecialTime					= Time.time + TooltipDisableSkillSpecial;
+			m_tooltipDisableSkillSpecialTime					= Time.time + TooltipDisableSkillSpecialDuration;
 		}
 	}
 	private void ResetTooltipInStageMode() {
