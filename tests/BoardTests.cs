@@ -4,8 +4,8 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// The board (jobs B1-B5) on the shipped BlockInfo rows, with the scene's block prefabs and HUD; the combo (B4)
-// on the scene's own stage 1.
+// The board on the shipped BlockInfo rows, with the scene's block prefabs and HUD; the combo on the
+// scene's own stage 1.
 public class BoardTests
 {
 	GameSlotMySelf m_slot;
@@ -109,7 +109,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void B1_BallHitCountsDownAndDestroysBoxAtZero()
+	public void BallHitCountsDownAndDestroysBoxAtZero()
 	{
 		Build();
 		BlockBox box = Put(2, 3, 2, 2);
@@ -147,7 +147,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void B2_SpecialBoxesWorkAtZeroAndHoldTheTurn()
+	public void SpecialBoxesWorkAtZeroAndHoldTheTurn()
 	{
 		Build();
 		for (int x = 0; x < 7; x++) Put(2, x, 3, 10);
@@ -210,7 +210,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void B3_SavedTurnRestoresTheBoard()
+	public void SavedTurnRestoresTheBoard()
 	{
 		Build();
 		Put(2, 1, 4, 9).Discount(4, false);
@@ -240,7 +240,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void B4_ComboTiersStatesAndEffects()
+	public void ComboTiersStatesAndEffects()
 	{
 		CoreTests.StartGame();
 		m_slot = CoreTests.PlayStage1();
@@ -322,7 +322,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void B5_PressDragAimReleaseShootsAndRunsTheTurn()
+	public void PressDragAimReleaseShootsAndRunsTheTurn()
 	{
 		Build();
 		UICamera.currentCamera = new GameObject("Camera").AddComponent<Camera>();

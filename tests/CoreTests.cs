@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Start, stages, system and resources (jobs S1, S2, S3, S5), through the example's scene.
+/// Start, stages, system and resources, through the example's scene.
 /// </summary>
 public class CoreTests
 {
@@ -49,7 +49,7 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void S1_StartShowsLoginThenLobby()
+	public void StartShowsLoginThenLobby()
 	{
 		EngineHost.Reset();
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "core-tests-prefs.txt");
@@ -79,7 +79,7 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void S2_LobbyToGameAndBackRebuildsGameStage()
+	public void LobbyToGameAndBackRebuildsGameStage()
 	{
 		StartGame();
 		GameStage first = StageManager.Inst.gameStage;
@@ -105,7 +105,7 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void S2_ResetAndGotoLoginSavesClearedDataAndReloads()
+	public void ResetAndGotoLoginSavesClearedDataAndReloads()
 	{
 		StartGame();
 		StageManager old = StageManager.Inst;
@@ -123,7 +123,7 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void S3_NoSleepScheduleAndLongFocusLossReturnsToLogin()
+	public void NoSleepScheduleAndLongFocusLossReturnsToLogin()
 	{
 		StartGame();
 		SystemManager sys = SystemManager.Inst;
@@ -153,7 +153,7 @@ public class CoreTests
 	}
 
 	[Fact]
-	public void S5_LoadResourceFromBundleOrResources()
+	public void LoadResourceFromBundleOrResources()
 	{
 		EngineHost.Reset();
 		ResourceManager rm = ResourceManager.Instance;

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Game data (jobs D1-D4): the shipped tables through CSVManager, the slot-type rules, XML resources,
+/// Game data: the shipped tables through CSVManager, the slot-type rules, XML resources,
 /// and the rules and error paths they rest on.
 /// </summary>
 public class DataTests
@@ -52,7 +52,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void D1_LoadFillsEveryTableWithoutError()
+	public void LoadFillsEveryTableWithoutError()
 	{
 		LoadShipped();
 
@@ -83,7 +83,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void D1_ReloadKeepsTheSameRows()
+	public void ReloadKeepsTheSameRows()
 	{
 		LoadShipped();
 		int china = CSVManager.Inst.aiNameChina.Count;
@@ -99,7 +99,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void D2_QueriesGiveWhatTheShippedRowsImply()
+	public void QueriesGiveWhatTheShippedRowsImply()
 	{
 		LoadShipped();
 		CSVManager m = CSVManager.Inst;
@@ -139,7 +139,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void D2_SkillDataAndEffectsFollowTheTables()
+	public void SkillDataAndEffectsFollowTheTables()
 	{
 		LoadShipped();
 
@@ -161,7 +161,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void D3_SlotTypeRules()
+	public void SlotTypeRules()
 	{
 		LoadShipped();
 		GameSlotType s = GameSlotType.Inst;
@@ -180,7 +180,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void D4_XmlResourceReadsTypedAttributes()
+	public void XmlResourceReadsTypedAttributes()
 	{
 		EngineHost.Reset();
 		string dataPath = CopyAssets();

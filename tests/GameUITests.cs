@@ -10,7 +10,7 @@ using WebServerStub;
 using Xunit;
 
 /// <summary>
-/// In-game UI and the game's popups (jobs G4–G7, P9–P13), on the started game: the HUD parts are
+/// In-game UI and the game's popups, on the started game: the HUD parts are
 /// built by the example's scene builders, the popups opened through PopupManager.
 /// </summary>
 public class GameUITests : IDisposable
@@ -110,7 +110,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void G4_HudShowsAttackedCountComboStateFrameTeamUserAndSkills()
+	public void HudShowsAttackedCountComboStateFrameTeamUserAndSkills()
 	{
 		GameSlotUIOther ui = Build(Example.Scene.BuildGameSlotUIOther);
 		ui.Init(false, Const.EffectType.Empty, Const.EffectType.Empty);
@@ -170,7 +170,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void G5_SkillCardsFanFollowTheDragAndUseAboveTheLine()
+	public void SkillCardsFanFollowTheDragAndUseAboveTheLine()
 	{
 		// BlackOut is aimed at others: locked in a stage.
 		Const.SkillType[] hand = { Const.SkillType.Electric, Const.SkillType.CopySkill, Const.SkillType.BlackOut };
@@ -241,7 +241,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void G6_LoseScreenAfterShutter_ExitPerGameMode()
+	public void LoseScreenAfterShutter_ExitPerGameMode()
 	{
 		GameSlotUIMySelf ui = Build(Example.Scene.BuildGameSlotUIMySelf);
 		ui.Init(true, Const.EffectType.Empty, Const.EffectType.Empty);
@@ -290,7 +290,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void G7_ShutterShowsRankOrWinLoseAndEnds_FrameClosedShowsRank()
+	public void ShutterShowsRankOrWinLoseAndEnds_FrameClosedShowsRank()
 	{
 		GameObject prefab = Example.Scene.BuildGameCloseShutterPrefab();
 		GameCloseShutter s = Build(h => NGUITools.AddChild(h, prefab).GetComponent<GameCloseShutter>());
@@ -328,7 +328,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void P9_StageWonAndLost_LabelsStarsReplayAndOneSave()
+	public void StageWonAndLost_LabelsStarsReplayAndOneSave()
 	{
 		int ret = -1;
 		StageGameWinPopup win = (StageGameWinPopup)Open(new StageGameWinParam(PopupManager.PopupType.StageGameWin, 1, 7, 1234, 2, 50, r => ret = r));
@@ -359,7 +359,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void P10_StageInfo_CardsThenPlayStartsTheStage_SkillChangeOpensSkillPage()
+	public void StageInfo_CardsThenPlayStartsTheStage_SkillChangeOpensSkillPage()
 	{
 		UserInven inven = UserData.Inst.inven;
 		int[] keys = { Skill(Const.SkillType.Electric).skillId, Skill(Const.SkillType.BlackOut).skillId };
@@ -396,7 +396,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void P11_TutorialPopups_BlockSkillAndAnimations()
+	public void TutorialPopups_BlockSkillAndAnimations()
 	{
 		CSVBlockInfo csv = CSVManager.Inst.blockInfo.Values.First(b => b.prefabName.Length > 0);
 		Block block = new GameObject("Block").AddComponent<Block>();
@@ -433,7 +433,7 @@ public class GameUITests : IDisposable
 	[InlineData(GameSlotType.SlotType.FFA2)]
 	[InlineData(GameSlotType.SlotType.FFA4)]
 	[InlineData(GameSlotType.SlotType.Team4)]
-	public void P12_TrainingModeStartsAgainstTheComputer(GameSlotType.SlotType slotType)
+	public void TrainingModeStartsAgainstTheComputer(GameSlotType.SlotType slotType)
 	{
 		TrainingModePopup p = (TrainingModePopup)Open(new PopupParam(PopupManager.PopupType.TrainingMode, null));
 		typeof(TrainingModePopup).GetMethod("OnClicked" + slotType).Invoke(p, null);
@@ -447,7 +447,7 @@ public class GameUITests : IDisposable
 	}
 
 	[Fact]
-	public void P13_TeamMatch_RandomTeam4_OrFriendlyAfterFriendsAndConnectedUsers()
+	public void TeamMatch_RandomTeam4_OrFriendlyAfterFriendsAndConnectedUsers()
 	{
 		Example.Program.StartServers(out m_server, out m_web);
 		UserData.Inst.account.memberNo = 77;

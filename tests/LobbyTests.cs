@@ -8,7 +8,7 @@ using WebServerStub;
 using Xunit;
 
 /// <summary>
-/// Lobby popups and menu (jobs P3–P8, L1, L2) in the started game (CoreTests.StartGame): each popup
+/// Lobby popups and menu in the started game (CoreTests.StartGame): each popup
 /// opens through PopupManager.AddPopup on the example's prefab; buttons are the click handlers.
 /// </summary>
 public class LobbyTests
@@ -40,7 +40,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void P3_QuestPopup_RewardClaimedThroughWebAndGameServer_DayRolls()
+	public void QuestPopup_RewardClaimedThroughWebAndGameServer_DayRolls()
 	{
 		// A new user logs in with both servers running on the settings' ports.
 		GameServer game;
@@ -116,7 +116,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void P4_RewardItem_CoinOrCash_SpritesTextAndBurst()
+	public void RewardItem_CoinOrCash_SpritesTextAndBurst()
 	{
 		CoreTests.StartGame();
 		RewardItemPopup popup = Open<RewardItemPopup>(new RewardItemParam(PopupManager.PopupType.RewardItemPopup, 120, false, "icon_coin", "icon_coin_glow"));
@@ -149,7 +149,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void P5_SkillLevelUp_GaugeEndsInTheNextLevelsBand()
+	public void SkillLevelUp_GaugeEndsInTheNextLevelsBand()
 	{
 		CoreTests.StartGame();
 		CSVSkillInfo csv = CSVManager.Inst.skillInfo.Values.First(s => s.levelMax >= 3);
@@ -178,7 +178,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void P6_Terms_OkOnlyWithBothChecks_AgreeSavesFlags()
+	public void Terms_OkOnlyWithBothChecks_AgreeSavesFlags()
 	{
 		CoreTests.StartGame();
 		TermsPopup popup = Open<TermsPopup>(new PopupParam(PopupManager.PopupType.Terms, null));
@@ -202,7 +202,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void P7_Rating_YesOpensMarket_IgnoreSavesFlag()
+	public void Rating_YesOpensMarket_IgnoreSavesFlag()
 	{
 		CoreTests.StartGame();
 		Application.openedURLs.Clear();
@@ -227,7 +227,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void P8_PremiumPackageResult_PanelOfItsPackage_GoToShop()
+	public void PremiumPackageResult_PanelOfItsPackage_GoToShop()
 	{
 		CoreTests.StartGame();
 		// The param class is internal to the game (one assembly in Unity): made by its type name.
@@ -252,7 +252,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L1_PageMenu_SelectionTutorialStepsAndNewBadges()
+	public void PageMenu_SelectionTutorialStepsAndNewBadges()
 	{
 		CoreTests.StartGame();
 		PageMenu menu = LobbyStage.Inst.m_pageMenu;
@@ -304,7 +304,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void L2_Energy_FliesToItsColumnAndHides()
+	public void Energy_FliesToItsColumnAndHides()
 	{
 		CoreTests.StartGame();
 		BlockList blockList = GameStage.Inst.gameSlotMySelf.blockList;

@@ -5,7 +5,7 @@ using WebServerStub;
 using Xunit;
 
 /// <summary>
-/// Matches (jobs G1-G4): the opponent's events, the replay of its board, the computer opponent,
+/// Matches: the opponent's events, the replay of its board, the computer opponent,
 /// the boards' HUD. Events are laid out as the game server sends them (PacketWriter).
 /// </summary>
 public class MatchTests
@@ -139,7 +139,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G1_DecodeGameDataReadsEveryTypeAsItsInitDoes()
+	public void DecodeGameDataReadsEveryTypeAsItsInitDoes()
 	{
 		EngineHost.Reset();
 		Assert.Equal(new Vector2(1.5f, -2f), Decode<GameDataCharacterPos>(Ev(GameDataType.GameDataType_CharacterPos).PutFloat(1.5f).PutFloat(-2f)).pos);
@@ -177,7 +177,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_ReplayAppliesPacketsOneAFrameInIndexOrder()
+	public void ReplayAppliesPacketsOneAFrameInIndexOrder()
 	{
 		GameSlotOther other = StartUserMatch();
 		other.AddReceivePacket(Packet(1, Cells(GameDataType.GameDataType_BlockDestroy, 0, 0, 0)));
@@ -191,7 +191,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_DuplicateAndAlreadyAppliedPacketsAreDropped()
+	public void DuplicateAndAlreadyAppliedPacketsAreDropped()
 	{
 		GameSlotOther other = StartUserMatch();
 		other.AddReceivePacket(Packet(0, Map(0, 0, 0)));
@@ -211,7 +211,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_StallShowsLoadingThenJumpsToTheNextMapComboOrDiscountPacket()
+	public void StallShowsLoadingThenJumpsToTheNextMapComboOrDiscountPacket()
 	{
 		GameSlotOther other = StartUserMatch();
 		other.AddReceivePacket(Packet(0, Map(0, 0, 0)));
@@ -235,7 +235,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_BoardEventsChangeTheOpponentBoard()
+	public void BoardEventsChangeTheOpponentBoard()
 	{
 		GameSlotOther other = StartUserMatch();
 		other.ProcessGameData(Decode<GameDataMap>(Map(3, 0, 0, 1, 0, 2, 0, 9, 0)));
@@ -265,7 +265,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_ComboAttackSendsBlocksAndDiscountTakesThemBack()
+	public void ComboAttackSendsBlocksAndDiscountTakesThemBack()
 	{
 		GameSlotOther other = StartUserMatch();
 		GameSlotMySelf mySelf = GameStage.Inst.gameSlotMySelf;
@@ -288,7 +288,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_UseSkillAndLose()
+	public void UseSkillAndLose()
 	{
 		GameSlotOther other = StartUserMatch();
 		SkillData[] skills = other.InitAILevelInfo(CSVManager.Inst.GetAILevelInfo(UserData.Inst.eloNum), true);
@@ -305,7 +305,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_ServerEventForAnUnknownSeatIsLoggedAndTheMatchGoesOn()
+	public void ServerEventForAnUnknownSeatIsLoggedAndTheMatchGoesOn()
 	{
 		GameServer server;
 		WebServer web;
@@ -330,7 +330,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G2_InteractiveTurnCountCountsTheSkillIconDown()
+	public void InteractiveTurnCountCountsTheSkillIconDown()
 	{
 		GameSlotOther other = StartUserMatch();
 		SkillData guard = new SkillData();
@@ -356,7 +356,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_TrainingFFA2PlaysTheComputerUntilItLoses()
+	public void TrainingFFA2PlaysTheComputerUntilItLoses()
 	{
 		GameStage stage = StartTraining(p => p.OnClickedFFA2());
 		Assert.Equal(Const.GameMode.PVPAI, stage.gameMode);
@@ -381,7 +381,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_ComputerAimsWhereItsPreviewHitsMost()
+	public void ComputerAimsWhereItsPreviewHitsMost()
 	{
 		GameSlotOther other = StartUserMatch();
 		other.ProcessGameData(Decode<GameDataMap>(Map(0, 3, 4)));
@@ -394,7 +394,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G3_ComputerTurnEndsCountItsSkillLockAndBlackOutDown()
+	public void ComputerTurnEndsCountItsSkillLockAndBlackOutDown()
 	{
 		GameSlotOther ai = (GameSlotOther)StartTraining(p => p.OnClickedFFA2()).gameSlots[1];
 		// Another board's attack skills of 3 turn ends each reach the computer at its start.
@@ -411,7 +411,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G4_EmptySeatsShowTheEmptyShutter()
+	public void EmptySeatsShowTheEmptyShutter()
 	{
 		GameStage stage = StartTraining(p => p.OnClickedFFA2());
 		Assert.Equal(GameCloseShutter.ShutterState.Empty, ((GameSlotUIOther)stage.gameSlots[2].m_gameSlotUI).GetShutterState());
@@ -419,7 +419,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void G4_EachComputerOpponentShowsItsFlag()
+	public void EachComputerOpponentShowsItsFlag()
 	{
 		GameStage stage = StartTraining(p => p.OnClickedFFA4());
 		for (int i = 1; i < GameStage.MaxSlotCount; i++)

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Popup stack, notices and sound (jobs P1, P2, S4), on the started game (CoreTests.StartGame).
+/// Popup stack, notices and sound, on the started game (CoreTests.StartGame).
 /// </summary>
 public class PopupTests
 {
@@ -25,7 +25,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void P1_PopupStackDepthsAndCloseAll()
+	public void PopupStackDepthsAndCloseAll()
 	{
 		CoreTests.StartGame();
 		Popup a = Open(PopupManager.PopupType.Option);
@@ -40,7 +40,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void P1_BackButtonClosesTopUnlessItRefuses()
+	public void BackButtonClosesTopUnlessItRefuses()
 	{
 		CoreTests.StartGame();
 		Popup option = Open(PopupManager.PopupType.Option);
@@ -55,7 +55,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void P1_LoadingCountAndStrongBlur()
+	public void LoadingCountAndStrongBlur()
 	{
 		CoreTests.StartGame();
 		PM.AddLoading();
@@ -80,7 +80,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void P2_NoticeButtonsAnswerTheirNumber()
+	public void NoticeButtonsAnswerTheirNumber()
 	{
 		CoreTests.StartGame();
 		List<int> answers = new List<int>();
@@ -110,7 +110,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void P2_WaitingNoticeOpensAfterTheFirstCloses()
+	public void WaitingNoticeOpensAfterTheFirstCloses()
 	{
 		CoreTests.StartGame();
 		List<string> answers = new List<string>();
@@ -128,7 +128,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void P2_ProtocolAndAdErrorNoticesCallBack()
+	public void ProtocolAndAdErrorNoticesCallBack()
 	{
 		CoreTests.StartGame();
 		int got = -1;
@@ -145,7 +145,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void S4_PlaySfxIndexesAndRefusals()
+	public void PlaySfxIndexesAndRefusals()
 	{
 		CoreTests.StartGame();
 		SoundManager sm = SoundManager.Inst;
@@ -184,7 +184,7 @@ public class PopupTests
 	}
 
 	[Fact]
-	public void S4_BgmAndBlockHitVolume()
+	public void BgmAndBlockHitVolume()
 	{
 		CoreTests.StartGame();
 		SoundManager sm = SoundManager.Inst;

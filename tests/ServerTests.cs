@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs R1–R4: each job sent from its start through GameServerManager to the game server stand-in
+// The game server jobs: each sent from its start through GameServerManager to the game server stand-in
 // on the settings' port; then the error codes.
 public class ServerTests : IDisposable
 {
@@ -83,7 +83,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void R1_SkillLevelUp_SpendsCoinsAndRaisesLevel()
+	public void SkillLevelUp_SpendsCoinsAndRaisesLevel()
 	{
 		CSVSkillInfo csv = NormalSkill();
 		Seed(csv, 500, new[] { 120 });
@@ -99,7 +99,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void R2_SkillPackGacha_AddsCardsSpendsFreePackAndPaysSurplusAsCoins()
+	public void SkillPackGacha_AddsCardsSpendsFreePackAndPaysSurplusAsCoins()
 	{
 		CSVSkillInfo owned = NormalSkill(), fresh = NormalSkill(1);
 		Seed(owned, 0, new int[0]);
@@ -129,7 +129,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void R3_AttendReward_CountsTheDayAndPaysWithPopups()
+	public void AttendReward_CountsTheDayAndPaysWithPopups()
 	{
 		int today = Help.GetTodayDateUtc();
 		m_server.Player.Attend = new AttendRecord
@@ -155,7 +155,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void R3_QuestReward_MarksTheQuestAndAddsCards()
+	public void QuestReward_MarksTheQuestAndAddsCards()
 	{
 		CSVSkillInfo csv = NormalSkill();
 		int today = User.dynamic.todayDate;
@@ -182,7 +182,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void R4_ExitResult_SetsTheSlotsStateAndShowsTheResult()
+	public void ExitResult_SetsTheSlotsStateAndShowsTheResult()
 	{
 		m_server.Player.Elo = 1090;
 		m_server.Player.Match = new MatchRecord { Rank = 1, EloChange = 15 };
@@ -199,7 +199,7 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void R4_ExitResult_NoAck_ShowsNoticeLeadingToLogin()
+	public void ExitResult_NoAck_ShowsNoticeLeadingToLogin()
 	{
 		GameSlotUIMySelf ui = ExitUserMatch();
 		Pump(() => PopupManager.Inst.IsActivePopup(PopupManager.PopupType.NoticeSimple));

@@ -9,7 +9,7 @@ using GameServerStub;
 using WebServerStub;
 using Xunit;
 
-// Jobs U1–U6 on data each test makes (table rows are added for the test and taken out after),
+// The user data jobs on data each test makes (table rows are added for the test and taken out after),
 // then the rules: quest progress per type, claimable, the day roll, attendance, friends, and the
 // web round trip against the web server stand-in on the settings' port. Only the "UserData"
 // object is built: these jobs need no other part of the scene.
@@ -99,7 +99,7 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
-	public void U1_Account_SavesIds_AndOtherDeviceIdResetsUserData()
+	public void Account_SavesIds_AndOtherDeviceIdResetsUserData()
 	{
 		UserAccount account = User.account;
 		account.androidUniqueID = "device-A";
@@ -124,7 +124,7 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
-	public void U2_Achievements_EachMetOneReportedOnce_AndKeptThroughSaveLoad()
+	public void Achievements_EachMetOneReportedOnce_AndKeptThroughSaveLoad()
 	{
 		CSVManager.Inst.achiInfo.Add(new CSVAchievementInfo { key = 801, achiType = (int)Const.AchievementType.PVPWinCount, param = 3 });
 		CSVManager.Inst.achiInfo.Add(new CSVAchievementInfo { key = 802, achiType = (int)Const.AchievementType.PVPWinCount, param = 10 });
@@ -149,7 +149,7 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
-	public void U3_Quests_RollSixProgressClaimSaveAndLoad()
+	public void Quests_RollSixProgressClaimSaveAndLoad()
 	{
 		Roll(g => Quest(g, Const.QuestType.Login, 1), g => Quest(g, Const.QuestType.StageClear, 2),
 			g => Quest(g, Const.QuestType.ShowAd, 1), g => Quest(g, Const.QuestType.PVPPlayWithFriend, 1),
@@ -170,7 +170,7 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
-	public void U4_Attendance_OnlyInsideWindowAndOnceADay()
+	public void Attendance_OnlyInsideWindowAndOnceADay()
 	{
 		AttendData attend = Event.attendData;
 		Assert.False(attend.isRewardEnable);                 // no event rows
@@ -197,7 +197,7 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
-	public void U5_Friends_LoadedFromWebServerWithFallbacks_SavedAndLoaded()
+	public void Friends_LoadedFromWebServerWithFallbacks_SavedAndLoaded()
 	{
 		StartWeb();
 		lock (m_web.Lock)
@@ -241,7 +241,7 @@ public class UserTests : IDisposable
 	}
 
 	[Fact]
-	public void U6_FacebookFriend_ProfilePathByNid()
+	public void FacebookFriend_ProfilePathByNid()
 	{
 		FacebookFriendInfo info = new FacebookFriendInfo();
 		Assert.Equal(string.Empty, info.profilePath);
