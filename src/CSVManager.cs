@@ -1841,11 +1841,11 @@ public class CSVManager
 			// skill's type. A gap is logged for each missing level.
 			for (int level = 0; level < csvSkillLevelInfoMin.levelMax; ++level)
 			{
-				int levelTemp = level + 1;
-				int keyTemp = CSVSkillLevelInfo.GetKey(skillInfo.skillType, levelTemp);
-				if (CSVManager.Inst.skillLevelInfo.ContainsKey(keyTemp) == false)
+				int skillLevel = level + 1;
+				int levelKey = CSVSkillLevelInfo.GetKey(skillInfo.skillType, skillLevel);
+				if (CSVManager.Inst.skillLevelInfo.ContainsKey(levelKey) == false)
 				{
-					Debug.LogError(string.Format("[CSV] Invalid CSVSkillLevelInfo key:{0} (SkillType:{1} Level:{2})", keyTemp, skillInfo.skillType, levelTemp));
+					Debug.LogError(string.Format("[CSV] Invalid CSVSkillLevelInfo key:{0} (SkillType:{1} Level:{2})", levelKey, skillInfo.skillType, skillLevel));
 				}
 			}
 		}
